@@ -1,0 +1,10 @@
+using Entitas;
+using Entitas.CodeGenerator;
+
+namespace Dralerio.Component.Cooking
+{
+    [Pool("Gameplay")]
+    public class WarmableComponent : IComponent
+    {
+    }
+}

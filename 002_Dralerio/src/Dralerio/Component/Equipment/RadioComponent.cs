@@ -1,0 +1,11 @@
+using Entitas;
+using Entitas.CodeGenerator;
+
+namespace Dralerio.Component.Equipment
+{
+    [Pool("Gameplay")]
+    public class RadioComponent : IComponent
+    {
+        public bool IsOn;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dralerio.Component.GameData
+{
+    public class KitchenUpgrade
+    {
+        public int Order;
+        public KitchenUpgradeType Type;
+        public string Id;
+    }
+}

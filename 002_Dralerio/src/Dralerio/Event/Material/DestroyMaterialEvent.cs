@@ -1,0 +1,11 @@
+using Entitas;
+using Entitas.CodeGenerator;
+
+namespace Dralerio.Event.Material
+{
+    [Pool("Gameplay")]
+    public class DestroyMaterialEvent : IComponent
+    {
+        public Entity Entity;
+    }
+}

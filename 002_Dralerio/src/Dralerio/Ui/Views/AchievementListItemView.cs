@@ -1,0 +1,99 @@
+using EnhancedUI;
+using EnhancedUI.EnhancedScroller;
+using Dralerio.Component.GameData;
+using Dralerio.Component.PlayerData;
+using Dralerio.LevelDesign;
+using Dralerio.Utilities;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Dralerio.Ui.Views
+{
+  public class AchievementListItemView : EnhancedScrollerCellView
+  {
+    public RTLTMPro.RTLTextMeshPro NameText;
+    public RTLTMPro.RTLTextMeshPro DescriptionText;
+    public Image PanelImage;
+    public Sprite UnlockedSprite;
+    public Sprite LockedSprite;
+    [Header("Gem")]
+    public GameObject GemRoot;
+    public RTLTMPro.RTLTextMeshPro GemText;
+    [Header("Gold")]
+    public GameObject GoldRoot;
+    public RTLTMPro.RTLTextMeshPro GoldText;
+    [Header("Xp")]
+    public GameObject XpRoot;
+    public RTLTMPro.RTLTextMeshPro XpText;
+    [Header("Progress")]
+    public GameObject ProgressRoot;
+    public Image ProgressBar;
+    public RTLTMPro.RTLTextMeshPro ProgressText;
+    [Space]
+
+    public RTLTMPro.RTLTextMeshPro DoneText;
+    public Image DoneImage;
+    public Image TagImage;
+    public Button RecieveButton;
+    private AchievementListController _controller;
+    private string _id;
+
+    public void SetData(AchievementListController controller, string id)
+    {
+      _controller = controller;
+      _id = id;
+      RefreshCellView();
+    }
+
+    /// <summary>
+    /// Reward icons are hidden once claimed. The progress bar shows only for locked incremental
+    /// achievements.
+    /// </summary>
+    public override void RefreshCellView()
+    {
+      base.RefreshCellView();
+      var playerTask = StatHelper.GetPlayerAchievement(_id);
+      var gameTask = StatHelper.GetGameAchievement(_id);
+      NameText.text = gameTask.Name;
+      DescriptionText.text = gameTask.Description;
+      PanelImage.sprite = playerTask.Unlocked ? UnlockedSprite : LockedSprite;
+      GemRoot.SetActive(!playerTask.Claimed && gameTask.Gem > 0);
+      GoldRoot.SetActive(!playerTask.Claimed && gameTask.Gold > 0);
+      XpRoot.SetActive(!playerTask.Claimed && gameTask.Xp > 0);
+      GemText.text = $"{gameTask.Gem}";
+      GoldText.text = $"{gameTask.Gold}";
+      XpText.text = $"{gameTask.Xp}";
+      ProgressRoot.SetActive(!playerTask.Unlocked && gameTask.Incremental);
+      if (gameTask.Incremental)
+      {
+        // Progress is a fraction, for example 3 of 4 steps fills 0.75 of the bar. Steps of zero
+        // would divide by zero.
+        var progress = (float)playerTask.Progress / (float)gameTask.Steps;
+        ProgressBar.fillAmount = progress;
+        ProgressText.text = $"{playerTask.Progress}/{gameTask.Steps}";
+      }
+      DoneText.enabled = playerTask.Claimed;
+      DoneImage.enabled = playerTask.Claimed;
+      TagImage.enabled = playerTask.Unlocked && !playerTask.Claimed;
+      RecieveButton.gameObject.SetActive(playerTask.Unlocked && !playerTask.Claimed);
+    }
+
+    /// <summary>
+    /// Particles spawn only for reward types greater than zero. The claim itself is handed to the
+    /// controller.
+    /// </summary>
+    public void OnClaimButton()
+    {
+      var gameAchievement = StatHelper.GetGameAchievement(_id);
+      if (gameAchievement.Gem > 0)
+      {
+        PrefabRepository.Instance.GemParticle.FastInstantiate(GemText.transform.position, Quaternion.identity);
+      }
+      if (gameAchievement.Gold > 0)
+      {
+        PrefabRepository.Instance.GoldParticle.FastInstantiate(GoldText.transform.position, Quaternion.identity);
+      }
+      _controller.OnClaim(_id);
+    }
+  }
+}

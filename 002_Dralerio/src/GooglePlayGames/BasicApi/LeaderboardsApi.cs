@@ -1,0 +1,20 @@
+namespace GooglePlayGames.BasicApi {
+    /// <summary>
+    /// All three enums start at 1, so zero is not a named value.
+    /// </summary>
+    public enum LeaderboardStart {
+        TopScores = 1,
+        PlayerCentered = 2,
+    }
+
+    public enum LeaderboardCollection {
+        Public = 1,
+        Social = 2,
+    }
+
+    public enum LeaderboardTimeSpan {
+        Daily = 1,
+        Weekly = 2,
+        AllTime = 3,
+    }
+}
