@@ -52,6 +52,10 @@ public static class AdTrackManager
         public string info;
     }
     
+    // Tracker codes of this app; hidden, like the AdTrack tokens in CafeBazaarController.
+    private const string InstallCode = "YOUR_ADTRACK_INSTALL_CODE";
+    private const string PurchaseCode = "YOUR_ADTRACK_PURCHASE_CODE";
+
     private static BenchmarkSDK _sdk;
     private static Cache _cache;
     private static Task<bool> _initTask;
@@ -63,14 +67,26 @@ public static class AdTrackManager
     /// </summary>
     public static async void Init(string deviceid)
     {
+        _sdk = new BenchmarkSDK(InstallCode, PurchaseCode, deviceid);
+        try
+        {
+            _cache = FileUtility.Load<Cache>("cache.dat");
+        }
+        catch (System.Security.Cryptography.CryptographicException exception)
+        {
+            UnityEngine.Debug.LogException(exception);
+        }
+        if (_cache == null)
+            _cache = new Cache();
+
         var successfullySentTokens = new List<string>();
         var response = "";
-        bool ok = await Task.Run(() => _sdk.SendInstallRequest(ref response));
+        bool ok = await Task.Run(() => _sdk.SendInstallRequest(out response));
         // An empty response counts as a failure, the same as a false result.
         if (!ok || response == "")
         {
             _cache.NeedToSendInstallEvent = true;
-            FileUtility.Save(_cache, "cache.dat");
+            SaveCache();
             return;
         }
         else
@@ -84,12 +100,12 @@ public static class AdTrackManager
         if ( _responseJson.status == 0 )
         {
             _cache.NeedToSendInstallEvent = false;
-            FileUtility.Save(_cache, "cache.dat");
+            SaveCache();
         }
         else
         {
             _cache.NeedToSendInstallEvent = true;
-            FileUtility.Save(_cache, "cache.dat");
+            SaveCache();
             return;
         }
         
@@ -123,7 +139,7 @@ public static class AdTrackManager
                 UnityEngine.Debug.Log($"[AdTrackManager] Retries complete. Remaining: {_cache.purchases.Count}");
             
             if (_cache.purchases.Count != 0)
-                FileUtility.Save(_cache, "cache.dat");
+                SaveCache();
         }
     }
 
@@ -157,7 +173,23 @@ public static class AdTrackManager
         
         // On failure the whole cache, including this item, is written to disk; on success the item
         // is removed only in memory.
-        if (!success) FileUtility.Save(_cache, "cache.dat");
+        if (!success) SaveCache();
         else _cache.purchases.Remove(item);
+    }
+
+    /// <summary>
+    /// FileUtility's key is zeroed here, which DES refuses as a weak key: the save fails, is
+    /// logged, and tracking goes on.
+    /// </summary>
+    private static void SaveCache()
+    {
+        try
+        {
+            FileUtility.Save(_cache, "cache.dat");
+        }
+        catch (System.Security.Cryptography.CryptographicException exception)
+        {
+            UnityEngine.Debug.LogException(exception);
+        }
     }
 }

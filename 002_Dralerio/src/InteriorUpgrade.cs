@@ -1,4 +1,3 @@
-using Assets.Scripts.Utility.ComponentPool;
 using DoozyUI;
 using Entitas;
 using Dralerio;

@@ -1,7 +1,7 @@
 using DarkTonic.MasterAudio;
 using DG.Tweening;
 using Entitas;
-using Dralerio.Component.BoardProp;
+using Dralerio.Component.Wave;
 using Dralerio.LevelDesign;
 using Dralerio.Views;
 using UnityEngine;

@@ -103,8 +103,8 @@ namespace Dralerio
             Ready = false;
         }
 
-        private void queryInventorySucceededEvent(System.Collections.Generic.List<BazaarPurchase> purchases,
-            System.Collections.Generic.List<BazaarSkuInfo> skus)
+        private void queryInventorySucceededEvent(global::System.Collections.Generic.List<BazaarPurchase> purchases,
+            global::System.Collections.Generic.List<BazaarSkuInfo> skus)
         {
             Debug.LogFormat("queryInventorySucceededEvent. total skus: {0}, total purchases: {1}", skus.Count,
                 purchases.Count);
@@ -127,7 +127,7 @@ namespace Dralerio
         {
             Debug.Log("validating purchase: " + purchase.ProductId);
 
-            var values = new System.Collections.Generic.Dictionary<string, string>
+            var values = new global::System.Collections.Generic.Dictionary<string, string>
             {
                 {"u", Pools.sharedInstance.data.player.deviceID},
                 {"p", "YOUR_VERIFICATION_SECRET"},
@@ -142,7 +142,7 @@ namespace Dralerio
                 },
             };
 
-            var content = new System.Net.Http.FormUrlEncodedContent(values);
+            var content = new global::System.Net.Http.FormUrlEncodedContent(values);
 
             HttpClientUtility.PostToVerificaion("babapaz/purchase_verification/verify_v2.php", content, "[CafeBazaarController] Verification", res =>
             {
@@ -180,7 +180,7 @@ namespace Dralerio
                 {
                     OnVerifyPurchaseFailed("Couldn't parse response:   " + res);
                 }
-            });
+            }, () => OnVerifyPurchaseFailed("verification request failed"));
         }
 
         private void OnVerifyPurchaseSucceeded(BazaarPurchase purchase)

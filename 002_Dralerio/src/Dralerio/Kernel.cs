@@ -23,9 +23,7 @@ using Dralerio.Utilities;
 using UnityEngine;
 using Dralerio.Component.Currency;
 using Dralerio.Component.PlayerData;
-using Assets.Scripts.Utils.VisitorBackup;
 using Dralerio.System.Upgrades;
-using Dralerio.Utilities.Queue;
 using Dralerio.System.AchievementStatsGeneration;
 using Dralerio.System.TaskStatsGeneration;
 using Dralerio.System.Task;
@@ -359,7 +357,7 @@ namespace Dralerio
             // The streak is clamped to the last entry. For example, with 7 rewards and a streak of
             // 9, index 6 is used.
             var nextStreak = Mathf.Min(Pools.sharedInstance.data.game.DailyRewards.Count - 1, player.DailyReward.CurrentStreak);
-            DailyReward dailyReward = pools.data.game.DailyRewards[nextStreak];
+            Component.GameData.DailyReward dailyReward = pools.data.game.DailyRewards[nextStreak];
             if (!RemoteConfig.RemoveExtraRewards)
             {
                 NotificationUtility.ScheduleDailyReward(dailyReward.Gem, dailyReward.Gold);

@@ -28,7 +28,7 @@ namespace Dralerio.LevelDesign
             // StoveType values outside these five leave the stat null, as does missing equipment,
             // and AddStove then throws.
             Component.GameData.EquipmentStat EquipmentStat = null;
-            if (StoveType == StoveType.Frying)
+            if (StoveType == StoveType.Pan)
                 EquipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.FryingPan);
             else if (StoveType == StoveType.Basket)
                 EquipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.DeepFryer);

@@ -18,7 +18,7 @@ namespace Dralerio.LevelDesign
             if (stage != 0) return;
 
             var foodKey = string.Empty;
-            if (EquipmentType == EquipmentType.FridgeDrink)
+            if (EquipmentType == EquipmentType.Fridge)
                 foodKey = Constants.Equipment.DrinkFridge;
             else if (EquipmentType == EquipmentType.FryingPan)
                 foodKey = Constants.Equipment.FryingPan;

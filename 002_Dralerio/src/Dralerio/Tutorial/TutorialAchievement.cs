@@ -30,7 +30,7 @@ namespace Dralerio.Tutorial {
 		/// </summary>
 		public void OnShow() {
 			#region acceptance checks
-			Stage stage = StatHelper.GetStage();
+			Component.GameData.Stage stage = StatHelper.GetStage();
 
 			if (stage.Id != "dralerioi") {
 				return;

@@ -10,7 +10,6 @@ using UnityEngine;
 using Dralerio.Component.GameData;
 using Dralerio.Component.Wave;
 using Dralerio.Event.Material;
-using Dralerio.Event.Wave;
 using Dralerio.System.Wave;
 
 namespace Dralerio.Tutorial{

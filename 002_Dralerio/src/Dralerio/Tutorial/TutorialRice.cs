@@ -88,8 +88,8 @@ namespace Dralerio.Tutorial
 			}
 			else if (_fillablePotGroup.ContainsEntity(entity))
 			{
-				MaterialComponent component = entity.material;
-				if (component.Type == MaterialType.CholoBase && component.ExactType == (int) CholoBase.Rice)
+				MaterialComponent material = entity.material;
+				if (material.Type == MaterialType.CholoBase && material.ExactType == (int) CholoBase.Rice)
 				{
 					// An enabled filler means cooking has started; otherwise a pot that still has
 					// portions is reported as ready.

@@ -12,14 +12,10 @@ using Dralerio.Component.Wave;
 using Dralerio.Component.Cooking;
 using Dralerio.Component.Touch;
 
-using Dralerio.Component.EntityData;
 
 using Dralerio.Event.Material;
 using Dralerio.Event.Cooking;
 using Dralerio.Event.Touch;
-using Dralerio.Component.Generic;
-using Dralerio.Component.Spawner;
-using Dralerio.Event.UI;
 using Dralerio.System.Wave;
 
 namespace Dralerio.Tutorial

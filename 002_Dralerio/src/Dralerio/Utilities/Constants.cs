@@ -221,7 +221,7 @@ namespace Dralerio.Utilities
                     // Pashmak has a single known sub-type, and any other value returns null.
                     switch ((PashmakType)exactType)
                     {
-                        case PashmakType.Pashmak: return Pashmak;
+                        case PashmakType.Default: return Pashmak;
                     }
                 }
                 else if (materialType == MaterialType.Ajil)

@@ -18,7 +18,7 @@ namespace Dralerio.Utilities
 
         public JSONObject Convert(JSONObject input)
         {
-            var stages = new System.Collections.Generic.Dictionary<string, Dralerio.Component.PlayerData.Stage>();
+            var stages = new global::System.Collections.Generic.Dictionary<string, Dralerio.Component.PlayerData.Stage>();
             // Reads stages through the current Stage type, so that type must still accept this
             // older data.
             stages.FromJson(input["Stages"]);

@@ -17,7 +17,7 @@ namespace Dralerio.Utilities
 
         public JSONObject Convert(JSONObject input)
         {
-            var tutorialProgress = new System.Collections.Generic.SortedList<string, bool>();
+            var tutorialProgress = new global::System.Collections.Generic.SortedList<string, bool>();
             
             // This appends without checking, so input must not already have TutorialProgress.
             input.AddField("TutorialProgress", tutorialProgress.ToJson());

@@ -1,8 +1,6 @@
 using Dralerio.Component.GameData;
 using Dralerio.Component.PlayerData;
 using Dralerio.Component.Wave;
-using Dralerio.Observers;
-using Dralerio.UI;
 using UnityEngine;
 
 namespace Dralerio.Utilities

@@ -325,7 +325,7 @@ namespace Dralerio.Utilities
         {
             switch (pashmakType)
             {
-                case Component.Material.PashmakType.Pashmak:
+                case Component.Material.PashmakType.Default:
                     return GetFoodPrice(Constants.Food.Pashmak);
                 default:
                     return 0;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Entitas;
 using Dralerio.Component.GameData;
 using Dralerio.Component.PlayerData;
-using Dralerio.Observers;
 using Dralerio.System.Wave;
-using Dralerio.UI;
 using UnityEngine;
 
 namespace Dralerio.Utilities

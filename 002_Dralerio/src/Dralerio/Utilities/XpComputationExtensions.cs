@@ -1,7 +1,5 @@
 using System.Linq;
 
-using Dralerio.Data;
-using Dralerio.Logging;
 using Dralerio.Component;
 using Dralerio.Component.Wave;
 using Dralerio.Component.GameData;
@@ -23,7 +21,7 @@ namespace Dralerio.Utilities
 		/// </summary>
 		private static int GetFoodXp(string id)
 		{
-			FoodStat foodStat = id.GetFoodStat();
+			FoodStat foodStat = StatHelper.GetFoodStat(id);
 			return foodStat.XpPerPortion;
 		}
 
@@ -339,13 +337,13 @@ namespace Dralerio.Utilities
 		}
         
 		/// <summary>
-		/// Only the Pashmak member scores. Any other value of this enum adds 0.
+		/// Only the Default member scores. Any other value of this enum adds 0.
 		/// </summary>
 		public static int ComputeXp(this PashmakType pashmakType)
 		{
 			switch (pashmakType)
 			{
-				case PashmakType.Pashmak:
+				case PashmakType.Default:
 					return GetFoodXp(Constants.Food.Pashmak);
 				default:
 					return 0;

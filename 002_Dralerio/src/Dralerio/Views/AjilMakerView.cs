@@ -66,7 +66,7 @@ namespace Dralerio.Views
             string itemId = null;
             switch (foodType)
             {
-                case AjilType.DC:
+                case AjilType.Peste:
                     itemId = Constants.Equipment.AjilMakerPeste;
                     break;
                 case AjilType.Badoom:

@@ -1,7 +1,6 @@
 using System.Linq;
 using DG.Tweening;
 using Entitas;
-using Dralerio.Component.Tags;
 using Dralerio.LevelDesign;
 using UnityEngine;
 using System.Collections.Generic;

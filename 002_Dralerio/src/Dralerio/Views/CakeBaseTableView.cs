@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Entitas;
 using Dralerio.Component.Touch;
-using Dralerio.Component.Tags;
 using Dralerio.LevelDesign;
 using Dralerio.Utilities;
 using UnityEngine;

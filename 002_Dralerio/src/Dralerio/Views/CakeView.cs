@@ -68,9 +68,9 @@ namespace Dralerio.Views
                 element.CookingRoot.SetActive(false);
                 element.CookedRoot.SetActive(true);
 
-                // A finished cake always uses the OvenUsed stage; a held cake still in the oven
+                // A finished cake always uses the Cooked stage; a held cake still in the oven
                 // uses its current stage.
-                var cookingStage = (CookingStage)(cake.Cooked ? CookingStage.OvenUsed : entity.cookable.Stage);
+                var cookingStage = (CookingStage)(cake.Cooked ? CookingStage.Cooked : entity.cookable.Stage);
 
                 CakeTypeView.CookedBaseSprite baseSprite = element.CookedBaseSprites.Single(sprite => sprite.CookingStage == cookingStage);
                 element.CookedBaseRenderer.sprite = baseSprite.LevelSprites[baseLevel - 1];

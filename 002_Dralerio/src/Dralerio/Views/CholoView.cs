@@ -3,7 +3,6 @@ using System.Linq;
 using Entitas;
 using Dralerio.Component.Material;
 using Dralerio.Component.Material.Compound;
-using Dralerio.Component.Tags;
 using Dralerio.Utilities;
 using UnityEngine;
 using UnityEngine.EventSystems;

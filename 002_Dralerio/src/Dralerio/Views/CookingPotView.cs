@@ -1,5 +1,4 @@
 using Entitas;
-using Dralerio.Utils;
 using UnityEngine;
 
 namespace Dralerio.Views

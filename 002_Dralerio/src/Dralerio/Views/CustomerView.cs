@@ -4,10 +4,7 @@ using System.Linq;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
 using Entitas;
-using EntityUtils;
 using Dralerio.Component.Wave;
-using Dralerio.Data.Wave;
-using Dralerio.Systems.Wave;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Random = UnityEngine.Random;
@@ -51,7 +48,7 @@ namespace Dralerio.Views
 
             // The intro runs once per pool use, and only after the view has been parented under
             // its spot; until then the walk state is seen again and waited on.
-            if (!_introDone && customerComponent.State == CustomerState.Walk)
+            if (!_introDone && customerComponent.State == CustomerState.Intro)
             {
                 var customerSpot = entity.placeable.Spot;
                 if (transform.parent == customerSpot.view.GameObject.transform)

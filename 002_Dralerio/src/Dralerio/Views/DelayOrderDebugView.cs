@@ -2,7 +2,6 @@ using DG.Tweening;
 using Entitas;
 using Dralerio.Component.Touch;
 using Dralerio.LevelDesign;
-using Dralerio.Screens;
 using RTLTMPro;
 using UnityEngine;
 using UnityEngine.UI;

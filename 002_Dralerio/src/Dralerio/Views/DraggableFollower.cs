@@ -4,7 +4,6 @@ using DG.Tweening;
 using Entitas;
 using Dralerio.Component.Placement;
 using Dralerio.Component.Touch;
-using Dralerio.Utils;
 using UnityEngine;
 using UnityEngine.Rendering;
 

@@ -3,7 +3,6 @@ using Entitas;
 using Dralerio.Component.Material;
 using Dralerio.Component.Touch;
 using Dralerio.LevelDesign;
-using Dralerio.Publisher;
 using Dralerio.Utilities;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Entitas;
 using Dralerio.Component.Touch;
-using Dralerio.Publisher;
 using Dralerio.Utilities;
 using UnityEngine;
 
@@ -12,7 +11,7 @@ namespace Dralerio.Views
         public SpriteRenderer Renderer;
         public LevelSprites[] Levels;
 
-        [System.Serializable]
+        [global::System.Serializable]
         public class LevelSprites
         {
             public Sprite[] SpotSprites;

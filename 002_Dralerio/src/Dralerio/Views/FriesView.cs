@@ -4,7 +4,6 @@ using DG.Tweening;
 using Entitas;
 using Dralerio.Component.Material;
 using Dralerio.Event;
-using Dralerio.Publisher;
 using Dralerio.Utilities;
 using UnityEngine;
 
@@ -97,14 +96,14 @@ namespace Dralerio.Views
         }
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class FriesSauceSprite
     {
         public SauceType SauceType;
         public SpriteRenderer Sprite;
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class FriesSpotSprite
     {
         public GameObject RootGameObject;
@@ -113,7 +112,7 @@ namespace Dralerio.Views
         public FriesSauceSprite[] SauceSprites;
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class FriesLevelSprite
     {
         public GameObject RootGameObject;

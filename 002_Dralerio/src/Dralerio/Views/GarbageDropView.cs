@@ -10,7 +10,7 @@ using UnityEngine;
 
 namespace Dralerio.Views
 {
-    [System.Serializable]
+    [global::System.Serializable]
     public class GarbageStateSprite
     {
         public DropState DropState;

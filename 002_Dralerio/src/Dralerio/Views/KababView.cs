@@ -4,7 +4,6 @@ using Entitas;
 using Dralerio.Component.Cooking;
 using Dralerio.Component.Material;
 using Dralerio.Component.Touch;
-using Dralerio.Publisher;
 using Dralerio.Utilities;
 using UnityEngine;
 using static Dralerio.Utilities.Constants;
@@ -103,14 +102,14 @@ namespace Dralerio.Views
         }
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class KababMealSprites
     {
         public MealType Type;
         public LevelSprite[] TableSprites;
         public PickedCookingStageSprite[] PickedSprites;
 
-        [System.Serializable]
+        [global::System.Serializable]
         public class LevelSprite
         {
             public int Level;
@@ -118,14 +117,14 @@ namespace Dralerio.Views
             public Sprite[] ReadySprites;
         }
 
-        [System.Serializable]
+        [global::System.Serializable]
         public class CookingStageSprite
         {
             public CookingStage Stage;
             public Sprite[] SpotSprites;
         }
 
-        [System.Serializable]
+        [global::System.Serializable]
         public class PickedCookingStageSprite
         {
             public CookingStage Stage;

@@ -7,8 +7,6 @@ using UnityEngine;
 
 namespace Dralerio.Views
 {
-    using Base;
-
     using Component.Cooking;
     using Component.Material;
     using Component.Touch;

@@ -1,4 +1,3 @@
-using Dralerio.Base;
 using Dralerio.Component.Material;
 using Dralerio.LevelDesign;
 using Dralerio.Utilities;

@@ -7,7 +7,7 @@ using static Dralerio.Utilities.Constants;
 
 namespace Dralerio.Views
 {
-    [System.Serializable]
+    [global::System.Serializable]
     public class PanMealSprites
     {
         public Sprite CookingRaw;
@@ -20,7 +20,7 @@ namespace Dralerio.Views
         [Space] public Sprite Warming;
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class BasketMealSprites
     {
         public Sprite DraggedCooked;
@@ -29,7 +29,7 @@ namespace Dralerio.Views
         [Space] public Sprite Warming;
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class MealSounds
     {
         public MealType MealType;

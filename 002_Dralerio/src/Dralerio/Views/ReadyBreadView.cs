@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Entitas;
 using Dralerio.Component.Material;
-using Dralerio.Component.Tags;
 using Dralerio.Component.Touch;
 using Dralerio.Utilities;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dralerio.Component.GameData;
-using Dralerio.UseCase;
 using Dralerio.Utilities;
 using UnityEngine;
 

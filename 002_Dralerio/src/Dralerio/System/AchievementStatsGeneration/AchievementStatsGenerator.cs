@@ -47,7 +47,7 @@ namespace Dralerio.System.AchievementStatsGeneration
         private void AggregatedGroupOnOnEntityAdded(Group group, Entity entity, int index, IComponent component)
         {
             var playerEntity = Pools.sharedInstance.data.playerEntity;
-            Player player = playerEntity.player;
+            Component.PlayerData.Player player = playerEntity.player;
             var hasChanged = false;
 
             foreach (IAchievementStatGenerator generator in _statGenerators)

@@ -5,7 +5,6 @@ using Dralerio.Component.Material;
 using Dralerio.Component.Material.Compound;
 using Dralerio.System.Wave;
 using Dralerio.Utilities;
-using Dralerio.Utilities.Extensions.Entity;
 
 namespace Dralerio.System.Cooking
 {

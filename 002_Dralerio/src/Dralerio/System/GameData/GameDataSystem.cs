@@ -1,5 +1,5 @@
 using Dralerio.Component.GameData;
-using Kernel;
+using static Dralerio.Kernel;
 using System;
 using System.Collections.Generic;
 using Entitas;
@@ -170,7 +170,7 @@ namespace Dralerio.System.GameData
                         // The order Id is its position within the level's Orders list.
                         var gameOrder = new Component.GameData.Order {Id = k};
                         gameOrder.Type = (Component.GameData.OrderType) orderJson["Type"].i;
-                        if (gameOrder.Type == Component.GameData.OrderType.NewOrder)
+                        if (gameOrder.Type == Component.GameData.OrderType.Customer)
                         {
                             gameOrder.TotalTime = orderJson["TotalTime"].f;
                             gameOrder.TipTime = orderJson["TipTime"].f;

@@ -54,7 +54,7 @@ namespace Dralerio.System.Level
             }
             
             var levelEntity = _gameplayPool.CreateEntity();
-            var levelComponent = levelEntity.CreateComponent<LevelComponent>(GameplayComponentLookup.Level);
+            var levelComponent = levelEntity.CreateComponent<LevelComponent>(GameplayComponentIds.Level);
             levelComponent.Data = level;
             levelComponent.ExtraData = extraLevel;
             levelComponent.ExtraIdxLimit = extraIdxLimit;
@@ -72,7 +72,7 @@ namespace Dralerio.System.Level
             levelComponent.TipGoldGained = 0f;
             levelComponent.CustomersServed = 0;
             levelComponent.CustomersLost = 0;
-            levelEntity.AddComponent(GameplayComponentLookup.Level, levelComponent);
+            levelEntity.AddComponent(GameplayComponentIds.Level, levelComponent);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace Dralerio.System.LevelUp
             if (!hashMatch)
             {
                 PlayerController.Instance.ResetCriticalStats(player);
-                p1.TriggerComponentReplacement(DataComponentLookup.Player);
+                p1.TriggerComponentReplacement(DataComponentIds.Player);
                 DataSerialization.SavePlayerData(player);
                 return;
             }
@@ -125,7 +125,7 @@ namespace Dralerio.System.LevelUp
             
             player.Hash = PlayerController.Instance.ComputeHash(player);
             
-            p1.TriggerComponentReplacement(DataComponentLookup.Player);
+            p1.TriggerComponentReplacement(DataComponentIds.Player);
             DataSerialization.SavePlayerData(player);
             
             AnalyticsManager.Log(false);

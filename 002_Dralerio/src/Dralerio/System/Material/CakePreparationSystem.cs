@@ -112,7 +112,7 @@ namespace Dralerio.System.Material
                     continue;
                 }
 
-                cake.TriggerComponentReplacement(EntityComponentLookup.Cake);
+                cake.TriggerComponentReplacement(GameplayComponentIds.Cake);
             }
 
             foreach (var entity in entities)

@@ -49,7 +49,7 @@ namespace Dralerio.System.Material
                     if (material.hasPot)
                     {
                         material.pot.Remaining--;
-                        material.TriggerComponentReplacement(GameplayComponentLookup.Pot);
+                        material.TriggerComponentReplacement(GameplayComponentIds.Pot);
                     }
                     else
                     {
@@ -79,23 +79,11 @@ namespace Dralerio.System.Material
                 {
                     var extrasType = (ExtrasType) material.material.ExactType;
 
-                    // Fish must be cooked; other extras have no cooking check.
-                    if (extrasType == ExtrasType.Fish)
-                    {
-                        if (material.cookable.Stage != CookingStage.Cooked)
-                            continue;
-                    }
-                    
+                    // Extras have no cooking check and are not used up; they remain to be used again.
                     if (cholo.cholo.Extras.Contains(extrasType))
                         continue;
                 
                     cholo.cholo.Extras.Add(extrasType);
-
-                    // Only fish is used up; other extras remain to be used again.
-                    if (extrasType == ExtrasType.Fish)
-                    {
-                        _pool.DestroyEntity(material);    
-                    }
                 }
                 else
                 {
@@ -104,7 +92,7 @@ namespace Dralerio.System.Material
                     continue;
                 }
             
-                cholo.TriggerComponentReplacement(GameplayComponentLookup.Cholo);    
+                cholo.TriggerComponentReplacement(GameplayComponentIds.Cholo);    
             }
 
             foreach (var entity in entities)

@@ -50,7 +50,7 @@ namespace Dralerio.System.Material
                 }
                 
                 // This runs for any material type, even when nothing was added.
-                fries.TriggerComponentReplacement(EntityComponentLookup.Fries);
+                fries.TriggerComponentReplacement(GameplayComponentIds.Fries);
             }
 
             foreach (var entity in entities)

@@ -75,7 +75,7 @@ namespace Dralerio.System.Material
                     continue;
                 }
                 
-                pizza.TriggerComponentReplacement(EntityComponentLookup.Pizza);
+                pizza.TriggerComponentReplacement(GameplayComponentIds.Pizza);
             }
 
             foreach (var entity in entities)

@@ -77,7 +77,7 @@ namespace Dralerio.System.Material
                 }
             
                 // This also runs for material types that none of the branches handle.
-                sandwich.TriggerComponentReplacement(GameplayComponentLookup.Sandwich);    
+                sandwich.TriggerComponentReplacement(GameplayComponentIds.Sandwich);    
             }
 
             foreach (var entity in entities)

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Entitas;
 using Dralerio.Component.Currency;
-using Dralerio.Event.Currency;
 using Dralerio.Event.Task;
 using Dralerio.System.Wave;
 using Dralerio.Utilities;
@@ -60,7 +59,7 @@ namespace Dralerio.System.Task
             // Save, replacement trigger and analytics run once per batch, after every claim in the
             // list is applied.
             DataSerialization.SavePlayerData(_pool.player);
-            _pool.playerEntity.TriggerComponentReplacement(DataComponentIds.PlayerTask);
+            _pool.playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
             AnalyticsManager.Log(false);
             // Claim entities are destroyed only after saving, so each claim is processed exactly
             // once.

@@ -68,7 +68,7 @@ namespace Dralerio.System.TaskStatsGeneration
             if (dirty)
             {
                 DataSerialization.SavePlayerData(player);
-                playerEntity.TriggerComponentReplacement(DataComponentIds.PlayerTask);
+                playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace Dralerio.System.Wave {
 		public static Entity AddDelayOrder(this Entity entity, Order data) {
 			// CreateComponent may hand back a reused instance, so every field is reset here rather
 			// than relying on defaults.
-			DelayOrderComponent component = entity.CreateComponent<DelayOrderComponent>(GameplayComponentsLookup.DelayOrder);
+			DelayOrderComponent component = entity.CreateComponent<DelayOrderComponent>(GameplayComponentIds.DelayOrder);
 			component.Data = data;
 
 			// Unlike AddOrder, the item lists are set to null, not cleared; code reading a delay
@@ -36,7 +36,7 @@ namespace Dralerio.System.Wave {
 			component.ExtraGold = 0;
 			component.ExtraXp = 0;
 			component.Customer = null;
-			return entity.AddComponent(GameplayComponentsLookup.DelayOrder, component);
+			return entity.AddComponent(GameplayComponentIds.DelayOrder, component);
 		}
 
 		public static Entity ReplaceDelayOrder(this Entity entity, float newTimeElapsed) {
@@ -45,11 +45,11 @@ namespace Dralerio.System.Wave {
 			// reactive systems are not triggered.
 			if (Mathf.Approximately(component.TimeElapsed, newTimeElapsed)) return entity;
 			component.TimeElapsed = newTimeElapsed;
-			return entity.ReplaceComponent(GameplayComponentsLookup.DelayOrder, component);
+			return entity.ReplaceComponent(GameplayComponentIds.DelayOrder, component);
 		}
 
 		public static Entity AddOrder(this Entity entity, Order data, Entity customer) {
-			OrderComponent component = entity.CreateComponent<OrderComponent>(GameplayComponentsLookup.Order);
+			OrderComponent component = entity.CreateComponent<OrderComponent>(GameplayComponentIds.Order);
 			component.Data = data;
 			component.TimeElapsed = 0;
 			component.ExtraGold = 0;
@@ -79,7 +79,7 @@ namespace Dralerio.System.Wave {
 			if (data.FriedMushrooms != null) component.FriedMushrooms.AddRange(data.FriedMushrooms);
 			if (data.Fries != null) component.Fries.AddRange(data.Fries);
 			if (data.Soups != null) component.Soups.AddRange(data.Soups);
-			return entity.AddComponent(GameplayComponentsLookup.Order, component);
+			return entity.AddComponent(GameplayComponentIds.Order, component);
 		}
 
 		public static Entity ReplaceOrder(this Entity entity, float newTimeElapsed) {
@@ -87,11 +87,11 @@ namespace Dralerio.System.Wave {
 			// Same early return as ReplaceDelayOrder: an unchanged elapsed time raises no event.
 			if (Mathf.Approximately(component.TimeElapsed, newTimeElapsed)) return entity;
 			component.TimeElapsed = newTimeElapsed;
-			return entity.ReplaceComponent(GameplayComponentsLookup.Order, component);
+			return entity.ReplaceComponent(GameplayComponentIds.Order, component);
 		}
 
 		public static Entity AddCustomer(this Entity entity, Customer data, Entity order, Entity orderSpot, int spotIndex) {
-			CustomerComponent component = entity.CreateComponent<CustomerComponent>(GameplayComponentsLookup.Customer);
+			CustomerComponent component = entity.CreateComponent<CustomerComponent>(GameplayComponentIds.Customer);
 			component.Data = data;
 			component.State = CustomerState.Intro; // defaulting state to intro
 			component.Mood = CustomerMood.
@@ -100,7 +100,7 @@ namespace Dralerio.System.Wave {
 			component.Order = order;
 			component.OrderSpot = orderSpot;
 			component.CachedSpotIndex = spotIndex;
-			return entity.AddComponent(GameplayComponentsLookup.Customer, component);
+			return entity.AddComponent(GameplayComponentIds.Customer, component);
 		}
 
 		public static Entity ReplaceCustomer(this Entity entity, CustomerState newState, CustomerMood newMood,
@@ -113,7 +113,7 @@ namespace Dralerio.System.Wave {
 			component.State = newState;
 			component.Mood = newMood;
 			component.StateElapsed = newStateElapsed;
-			return entity.ReplaceComponent(GameplayComponentsLookup.Customer, component);
+			return entity.ReplaceComponent(GameplayComponentIds.Customer, component);
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Entitas;
-using Dralerio.Component.Interior;
 using Dralerio.Component.Currency;
 using Dralerio.Component.PlayerData;
 using Dralerio.Component.Wave;
@@ -65,7 +64,7 @@ namespace Dralerio.System.Wave
                     _gamePool.CreateEntity().AddPickGoldEvent(goldEntity);
                 }
 
-                levelEntity.TriggerComponentReplacement((int) LevelComponentsLookup.Level);
+                levelEntity.TriggerComponentReplacement((int) GameplayComponentIds.Level);
                 return;
             }
             
@@ -154,7 +153,7 @@ namespace Dralerio.System.Wave
 
             _gamePool
                 .CreateEntity()
-                .AddComponent((int) GameplayComponentsLookup.LevelResult, levelResult);
+                .AddComponent((int) GameplayComponentIds.LevelResult, levelResult);
         }
 
         LevelResultComponent ComputeLevelResult(LevelComponent level)

@@ -111,7 +111,7 @@ namespace Dralerio.System.Wave
 
                     if (!orderEntity.hasView)
                     {
-                        orderEntity.AddView();
+                        orderEntity.AddView(null);
                     }
 
                     var playerData = StatHelper.GetPlayerStageData();
@@ -222,7 +222,7 @@ namespace Dralerio.System.Wave
                 level.Ended = true;
                 // The Level component is changed in place, so replacement is forced to notify
                 // reactive systems such as LevelEndSystem.
-                _pool.levelEntity.TriggerComponentReplacement((int) LevelComponentsLookup.Level);
+                _pool.levelEntity.TriggerComponentReplacement((int) GameplayComponentIds.Level);
             }
 
             // Game still running
@@ -289,7 +289,7 @@ namespace Dralerio.System.Wave
                         if (_customersGroup.count == 0)
                         {
                             level.Ended = true;
-                            _pool.levelEntity.TriggerComponentReplacement((int) LevelComponentsLookup.Level);
+                            _pool.levelEntity.TriggerComponentReplacement((int) GameplayComponentIds.Level);
                         }
 
                         break;
@@ -341,7 +341,7 @@ namespace Dralerio.System.Wave
                         customerEntity
                             .AddPlaceable(spotEntity)
                             .AddInstantiable(customerPrefab.Prefab)
-                            .AddView()
+                            .AddView(null)
                             .AddCustomer(customerData, orderEntity, orderSpot, spotEntity.spot.Index);
                     }
                 }

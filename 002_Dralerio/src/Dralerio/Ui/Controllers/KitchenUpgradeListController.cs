@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 using EnhancedUI.EnhancedScroller;
+using Entitas;
 using Dralerio.Component.Currency;
 using Dralerio.Component.GameData;
+using Dralerio.System.Wave;
 using Dralerio.Tutorial;
 using Dralerio.Ui;
 using Dralerio.Ui.Views;

@@ -2,7 +2,6 @@ using Entitas;
 using Dralerio.Component.GameData;
 using Dralerio.Component.PlayerData;
 using Dralerio.System.Wave;
-using Dralerio.System.Wave.Data;
 using Dralerio.Utilities;
 using System.Linq;
 using UnityEngine;

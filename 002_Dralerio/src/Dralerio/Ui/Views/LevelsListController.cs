@@ -4,7 +4,6 @@ using DoozyUI;
 using Entitas;
 using Dralerio.Component.GameData;
 using Dralerio.Component.PlayerData;
-using Dralerio.System.Wave.Data;
 using Dralerio.Utilities;
 using UnityEngine;
 using UnityEngine.UI;  

@@ -113,7 +113,7 @@ namespace Dralerio.Ui.Views
         {
             // The streak is read before it is incremented, so it indexes the reward just earned;
             // streak 0 pays VideoRewards[0].
-            VideoReward videoReward = game.VideoRewards[player.VideoReward.CurrentStreak];
+            Component.GameData.VideoReward videoReward = game.VideoRewards[player.VideoReward.CurrentStreak];
 
             // Example: zone "abc" at streak 2 gives the source id "abc.2".
             string stageId = string.Format("{0}.{1}", ZoneId, player.VideoReward.CurrentStreak);
@@ -197,7 +197,7 @@ namespace Dralerio.Ui.Views
                 SponsorVideo sponsorVideo = Videos[i];
                 // Rewards are read by index i, so Videos.Length must not exceed
                 // VideoRewards.Count.
-                VideoReward videoReward = game.VideoRewards[i];
+                Component.GameData.VideoReward videoReward = game.VideoRewards[i];
 
                 sponsorVideo.RewardText.enabled = true;
                 if (videoReward.Gem > 0 && videoReward.Gold > 0)

@@ -52,7 +52,7 @@ namespace Dralerio.Ui.Views
             DateTime lastVisitDateTime = DateTime.FromBinary(player.VideoReward.LastClaimTimestamp);
             DateTime now = DateTime.Now;
 
-            VideoReward nextReward = game.VideoRewards[player.VideoReward.CurrentStreak];
+            Component.GameData.VideoReward nextReward = game.VideoRewards[player.VideoReward.CurrentStreak];
             DateTime expirationDateTime = lastVisitDateTime.AddSeconds(nextReward.WaitTimeSeconds);
             TimeSpan timeRemaining = expirationDateTime - now;
             bool isExpired = now > expirationDateTime;

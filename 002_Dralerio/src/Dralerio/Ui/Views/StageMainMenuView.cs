@@ -99,7 +99,7 @@ namespace Dralerio.Ui.Views
             else
             {
                 GameComponent gameRoot = Pools.sharedInstance.data.game;
-                Stage stage = gameRoot.Stages[Id];
+                Component.GameData.Stage stage = gameRoot.Stages[Id];
                 // Example: a stage with MinPlayerLevel 5 shows Unlock from player level 4 onward,
                 // one level early.
                 bool enoughLevel = stage.MinPlayerLevel <= player.Level + 1;

@@ -2,7 +2,6 @@ using System.Linq;
 using Entitas;
 using Dralerio.Component.GameData;
 using Dralerio.Component.PlayerData;
-using Dralerio.Message;
 using Dralerio.System.Wave;
 using RTLTMPro;
 using UnityEngine;

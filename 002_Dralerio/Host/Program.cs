@@ -1,0 +1,249 @@
+// Stands in for the Unity player on the device: the settings, the frame loop, and the player's touches,
+// read from standard input as one typed command per line.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Reflection;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using DoozyUI;
+using Entitas;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Dralerio.Host
+{
+    using Component = UnityEngine.Component;
+
+    /// <summary>The start's settings: arguments first, then environment variables, then plain defaults.</summary>
+    public static class Settings
+    {
+        public static string Server = Environment.GetEnvironmentVariable("DRALERIO_SERVER") ?? "";
+        public static string Data = FindData();
+        public static string FollowUrl = "http://127.0.0.1/follow";
+
+        /// <summary>--server URL, --persistent DIR (the save's folder), --version X.Y.ZZ (Application.version).</summary>
+        public static void Apply(string[] args)
+        {
+            for (var i = 0; i + 1 < args.Length; i += 2)
+            {
+                switch (args[i])
+                {
+                    case "--server": Server = args[i + 1]; break;
+                    case "--persistent": Environment.SetEnvironmentVariable("DRALERIO_PERSISTENT_PATH", args[i + 1]); break;
+                    case "--version": Environment.SetEnvironmentVariable("DRALERIO_APP_VERSION", args[i + 1]); break;
+                    case "--data": Data = args[i + 1]; break;
+                    default: throw new ArgumentException("unknown setting " + args[i]);
+                }
+            }
+            if (Server != "" && !Server.EndsWith("/"))
+                Server += "/";
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DRALERIO_RESOURCES")))
+                Environment.SetEnvironmentVariable("DRALERIO_RESOURCES", Path.Combine(Data, "Resources"));
+        }
+
+        // 002_Dralerio/Data from the current folder or the program's, or one of their parents.
+        private static string FindData()
+        {
+            foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            {
+                for (var folder = new DirectoryInfo(start); folder != null; folder = folder.Parent)
+                {
+                    foreach (var data in new[] { Path.Combine(folder.FullName, "002_Dralerio", "Data"), Path.Combine(folder.FullName, "Data") })
+                        if (Directory.Exists(Path.Combine(data, "GameData")))
+                            return data;
+                }
+            }
+            return Path.Combine("002_Dralerio", "Data");
+        }
+    }
+
+    /// <summary>Starts the game and runs its frames; waits pace simulated time to the real clock, as the game reads both.</summary>
+    public static class Game
+    {
+        public const float Step = 1f / 30f;
+
+        public static void Start()
+        {
+            Scenes.Register();
+            HostLoop.LoadFirstScene();
+            HostLoop.RunUntil(() => Kernel.Instance != null && Kernel.Instance.LoadingCameraRoot == null, 30f, Step, 20);
+            Wait(2f);
+        }
+
+        /// <summary>Runs frames for the given seconds of real time, letting replies from the servers arrive.</summary>
+        public static void Wait(float seconds)
+        {
+            var clock = Stopwatch.StartNew();
+            for (var frame = 1; frame * Step <= seconds + 0.0001f && !HostLoop.IsQuitting; frame++)
+            {
+                HostLoop.Frame(Step);
+                var ahead = frame * Step * 1000 - clock.ElapsedMilliseconds;
+                if (ahead > 0)
+                    Thread.Sleep((int)ahead);
+            }
+        }
+    }
+
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Settings.Apply(args);
+            Console.WriteLine("[host] data " + Settings.Data + ", server " + (Settings.Server == "" ? "(none)" : Settings.Server)
+                + ", save " + Path.Combine(Application.persistentDataPath, "player.dat"));
+            Game.Start();
+            Commands.Look();
+            string line;
+            while (!HostLoop.IsQuitting && (line = Console.ReadLine()) != null)
+            {
+                if (line.Trim() == "" || line.TrimStart().StartsWith("#"))
+                    continue;
+                Console.WriteLine("> " + line.Trim());
+                Commands.Run(line);
+            }
+            HostLoop.Quit();
+            return 0;
+        }
+    }
+
+    /// <summary>The player's touches and the host's own commands, one line each (see the README).</summary>
+    public static class Commands
+    {
+        public static void Run(string line)
+        {
+            var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            try
+            {
+                switch (words[0])
+                {
+                    case "press": Press(words); break;
+                    case "event": UIManager.SendGameEvent(words[1]); break;
+                    case "show": UIManager.ShowUiElement(words[1]); break;
+                    case "hide": UIManager.HideUiElement(words[1]); break;
+                    case "back": UIManager.Back(); break;
+                    case "tap": Tap(Find(words[1])); break;
+                    case "drag": Drag(Find(words[1]), Find(words[2])); break;
+                    case "pause": HostLoop.ApplicationPause(true); HostLoop.ApplicationFocus(false); break;
+                    case "resume": HostLoop.ApplicationFocus(true); HostLoop.ApplicationPause(false); break;
+                    case "wait": Game.Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); return;
+                    case "look": Look(); return;
+                    case "quit": HostLoop.Quit(); return;
+                    default: Console.WriteLine("[host] commands: press, event, show, hide, back, tap, drag, pause, resume, wait, look, quit"); return;
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[host] " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+            }
+            Game.Wait(0.3f);
+        }
+
+        /// <summary>
+        /// press NAME: a shown popup's button, else a button on screen, else a DoozyUI button click by that name.
+        /// press OBJECT METHOD [ARG]: the method on the object, as a button's listener calls it.
+        /// </summary>
+        private static void Press(string[] words)
+        {
+            if (words.Length > 2)
+            {
+                var go = Find(words[1]);
+                var target = go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethods().Any(m => m.Name == words[2]));
+                if (target == null)
+                    throw new ArgumentException(go.name + " has no method " + words[2]);
+                var result = HostButton.Call(target, words[2], words.Length > 3 ? words[3] : null);
+                if (result != null)
+                    Console.WriteLine("[host] " + result);
+                return;
+            }
+            var notification = UIManager.VisibleNotifications.Reverse().FirstOrDefault(n => n.buttons.Any(b => b != null && b.buttonName == words[1]));
+            if (notification != null)
+            {
+                notification.PressButton(words[1]);
+                return;
+            }
+            var button = Buttons().FirstOrDefault(b => b.Key == words[1]).Value;
+            if (button != null)
+                button.Click();
+            else
+                UIManager.SendButtonClick(words[1], false, false, null, null);
+        }
+
+        private static void Tap(GameObject go)
+        {
+            ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { pointerPress = go }, ExecuteEvents.pointerClickHandler);
+        }
+
+        private static void Drag(GameObject from, GameObject to)
+        {
+            var data = new PointerEventData(EventSystem.current) { pointerDrag = from, position = to.transform.position };
+            ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
+            ExecuteEvents.Execute(from, data, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(to, data, ExecuteEvents.dropHandler);
+            ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler);
+        }
+
+        // NAME or NAME#K (the K-th active object of that name, from 0); a copy's "(Clone)" may be left out.
+        private static GameObject Find(string spec)
+        {
+            var parts = spec.Split('#');
+            var index = parts.Length > 1 ? int.Parse(parts[1]) : 0;
+            var found = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+                .Where(go => go.name == parts[0] || go.name == parts[0] + "(Clone)").Skip(index).FirstOrDefault();
+            if (found == null)
+                throw new ArgumentException("nothing named " + spec + " is on screen");
+            return found;
+        }
+
+        // The buttons a player can touch now, each with its name as typed (NAME#K for the later ones of a name).
+        private static List<KeyValuePair<string, HostButton>> Buttons()
+        {
+            var all = UnityEngine.Object.FindObjectsOfType<HostButton>();
+            var list = new List<KeyValuePair<string, HostButton>>();
+            foreach (var button in all)
+            {
+                var name = button.name.Replace("(Clone)", "");
+                var same = all.Where(b => b.name.Replace("(Clone)", "") == name).ToList().IndexOf(button);
+                var element = ElementOf(button.transform);
+                if (button.Interactable && (element == null || element.isVisible))
+                    list.Add(new KeyValuePair<string, HostButton>(same == 0 ? name : name + "#" + same, button));
+            }
+            return list;
+        }
+
+        private static UIElement ElementOf(Transform transform)
+        {
+            for (; transform != null; transform = transform.parent)
+                if (transform.GetComponent<UIElement>() != null)
+                    return transform.GetComponent<UIElement>();
+            return null;
+        }
+
+        /// <summary>What the player sees: pages, popups, what can be touched, and the player's stats.</summary>
+        public static void Look()
+        {
+            var pages = UnityEngine.Object.FindObjectsOfType<UIElement>().Where(e => e.isVisible).Select(e => e.elementName);
+            Console.WriteLine("pages: " + string.Join(", ", pages));
+            foreach (var n in UIManager.VisibleNotifications)
+                Console.WriteLine("popup: " + n.title + ": " + n.message + string.Concat(n.buttons.Where(b => b != null).Select(b => " [" + b.buttonName + "]")));
+            Console.WriteLine("touch: " + string.Join(", ", Buttons().Select(b => b.Key
+                + (b.Value.Label != null && b.Value.Label.text != "" ? " \"" + b.Value.Label.text.Replace("\n", " ") + "\"" : ""))));
+            var board = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
+                .Where(c => !(c is Selectable) && (c is IPointerClickHandler || c is IBeginDragHandler || c is IDropHandler))
+                .Select(c => c.name).Distinct().ToList();
+            if (board.Count > 0)
+                Console.WriteLine("board: " + string.Join(", ", board));
+            var data = Pools.sharedInstance.data;
+            if (data != null && data.playerEntity != null)
+            {
+                var player = data.player;
+                var levels = data.hasGame ? data.game.PlayerLevels : null;
+                var next = levels != null && player.Level + 1 < levels.Count ? "/" + levels[player.Level + 1].Xp : "";
+                Console.WriteLine($"player: level {player.Level + 1}, xp {player.Xp}{next}, gold {player.Gold}, gems {player.Gem}");
+            }
+        }
+    }
+}
