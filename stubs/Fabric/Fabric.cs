@@ -55,11 +55,8 @@ namespace Fabric.Crashlytics
     {
         public static void RecordCustomException(string name, string reason, string stackTraceString)
         {
+            // One line: the log itself has already printed the stack trace.
             Console.WriteLine($"[Crashlytics] {name}: {reason}");
-            if (!string.IsNullOrEmpty(stackTraceString))
-            {
-                Console.WriteLine(stackTraceString);
-            }
         }
     }
 }
