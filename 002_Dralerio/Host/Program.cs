@@ -41,6 +41,8 @@ namespace Dralerio.Host
             }
             if (Server != "" && !Server.EndsWith("/"))
                 Server += "/";
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DRALERIO_APP_VERSION")))
+                Environment.SetEnvironmentVariable("DRALERIO_APP_VERSION", "1.0.00");
             if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DRALERIO_RESOURCES")))
                 Environment.SetEnvironmentVariable("DRALERIO_RESOURCES", Path.Combine(Data, "Resources"));
         }
@@ -68,6 +70,9 @@ namespace Dralerio.Host
 
         public static void Start()
         {
+            // A new game in this process starts as a new app would: the scene-singleton cache that
+            // outlives a scene (PrefabRepository's) is cleared.
+            typeof(Dralerio.LevelDesign.PrefabRepository).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Scenes.Register();
             HostLoop.LoadFirstScene();
             HostLoop.RunUntil(() => Kernel.Instance != null && Kernel.Instance.LoadingCameraRoot == null, 30f, Step, 20);
@@ -113,6 +118,9 @@ namespace Dralerio.Host
     /// <summary>The player's touches and the host's own commands, one line each (see the README).</summary>
     public static class Commands
     {
+        /// <summary>The last command's failure (a test checks it).</summary>
+        public static Exception LastError;
+
         public static void Run(string line)
         {
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -137,7 +145,8 @@ namespace Dralerio.Host
             }
             catch (Exception e)
             {
-                Console.WriteLine("[host] " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+                LastError = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                Console.WriteLine("[host] " + LastError);
             }
             Game.Wait(0.3f);
         }
@@ -168,6 +177,8 @@ namespace Dralerio.Host
             var button = Buttons().FirstOrDefault(b => b.Key == words[1]).Value;
             if (button != null)
                 button.Click();
+            else if (UnityEngine.Object.FindObjectsOfTypeAll(typeof(HostButton)).Any(b => b.name.Replace("(Clone)", "") == words[1].Split('#')[0]))
+                Console.WriteLine("[host] " + words[1] + " can't be touched now");
             else
                 UIManager.SendButtonClick(words[1], false, false, null, null);
         }
@@ -227,10 +238,16 @@ namespace Dralerio.Host
         {
             var pages = UnityEngine.Object.FindObjectsOfType<UIElement>().Where(e => e.isVisible).Select(e => e.elementName);
             Console.WriteLine("pages: " + string.Join(", ", pages));
+            var tutorial = Dralerio.Tutorial.TutorialManager.Instance;
+            if (tutorial != null && tutorial.IsTutorialRunning() && tutorial.View.Text.isActiveAndEnabled)
+                Console.WriteLine("tutorial: " + tutorial.View.Text.text);
             foreach (var n in UIManager.VisibleNotifications)
                 Console.WriteLine("popup: " + n.title + ": " + n.message + string.Concat(n.buttons.Where(b => b != null).Select(b => " [" + b.buttonName + "]")));
             Console.WriteLine("touch: " + string.Join(", ", Buttons().Select(b => b.Key
                 + (b.Value.Label != null && b.Value.Label.text != "" ? " \"" + b.Value.Label.text.Replace("\n", " ") + "\"" : ""))));
+            var sliders = UnityEngine.Object.FindObjectsOfType<Slider>().Where(slider => ElementOf(slider.transform)?.isVisible ?? false);
+            if (sliders.Any())
+                Console.WriteLine("sliders: " + string.Join(", ", sliders.Select(slider => slider.name + " " + slider.value.ToString("0.0", CultureInfo.InvariantCulture))));
             var board = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
                 .Where(c => !(c is Selectable) && (c is IPointerClickHandler || c is IBeginDragHandler || c is IDropHandler))
                 .Select(c => c.name).Distinct().ToList();

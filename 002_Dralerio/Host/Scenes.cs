@@ -36,6 +36,8 @@ namespace Dralerio.Host
         {
             var kernel = Make.Add<Kernel>("Kernel");
             kernel.showTutorial = true;
+            // One GameData entry: the A/B test window is kept closed (it ended in 1970), so segment 0 is used.
+            kernel.AbTestExpiry = 1;
             kernel.GameData = new[]
             {
                 new Kernel.GameDataFile
@@ -99,6 +101,7 @@ namespace Dralerio.Host
             var element = Element(name);
             var view = element.gameObject.AddComponent<TutorialView>();
             view.Background = Add<TutorialBackground>("Background", element);
+            view.Text = Txt("Text", element);
             view.ArrowImages = new TutorialArrowImage[0];
             On(element, view.OnStartedToShow, view.OnHide);
             Doozy("TutorialTap", element, null, history: false);
@@ -162,8 +165,10 @@ namespace Dralerio.Host
             list.ToggleGroup = Add<ToggleGroup>("Toggles", page);
             var detail = list.ItemDetailView = Add<UpgradableDetailView>("Detail", page);
             detail.Controller = list;
-            detail.UpgradeButton = Btn("Upgrade", detail, list, "OnUpgradeButton").GetComponent<Button>();
-            detail.RefillButton = Btn("Refill", detail, list, "OnRefillButton").GetComponent<Button>();
+            detail.ContentRoot = Obj("Content", detail);
+            detail.UpgradeButton = Btn("Upgrade", detail.ContentRoot.transform, list, "OnUpgradeButton").GetComponent<Button>();
+            detail.RefillPanelRoot = Obj("RefillPanel", detail.ContentRoot.transform);
+            detail.RefillButton = Btn("Refill", detail.RefillPanelRoot.transform, list, "OnRefillButton").GetComponent<Button>();
             detail.StageShopIcons = Prefabs.StageUpgradables().Select(stage => new StageShopIcons
             {
                 StageId = stage.Key,

@@ -8,9 +8,9 @@ namespace DoozyUI
 {
     /// <summary>
     /// A page or panel that UIManager shows and hides by name. Show makes its object active, sets
-    /// isVisible and raises the in-animation events; Hide raises the out-animation events, clears
-    /// isVisible and makes the object inactive. Animations take no time, so start and finish
-    /// events come together.
+    /// isVisible and raises the in-animation start event; Hide raises the out-animation start event
+    /// and clears isVisible. An animated show or hide finishes on the next frame (an instant one at
+    /// once): then the finish event is raised, and a hidden element's object made inactive.
     /// </summary>
     public class UIElement : MonoBehaviour
     {
@@ -28,7 +28,7 @@ namespace DoozyUI
             if (!gameObject.activeSelf)
                 gameObject.SetActive(true);
             onInAnimationsStart.Invoke();
-            onInAnimationsFinish.Invoke();
+            Finish(instantAction, true, () => onInAnimationsFinish.Invoke());
         }
 
         public void Hide(bool instantAction)
@@ -36,8 +36,25 @@ namespace DoozyUI
             Debug.Log("[UI] hide " + elementName);
             isVisible = false;
             onOutAnimationsStart.Invoke();
-            onOutAnimationsFinish.Invoke();
-            gameObject.SetActive(false);
+            Finish(instantAction, false, () =>
+            {
+                onOutAnimationsFinish.Invoke();
+                gameObject.SetActive(false);
+            });
+        }
+
+        // The finish of an animation that was not overtaken by the opposite one in the meantime.
+        private void Finish(bool instantAction, bool visible, System.Action finish)
+        {
+            var context = System.Threading.SynchronizationContext.Current;
+            if (instantAction || context == null)
+                finish();
+            else
+                context.Post(_ =>
+                {
+                    if (this != null && isVisible == visible)
+                        finish();
+                }, null);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -7,10 +8,13 @@ using Xunit;
 
 namespace Dralerio.Tests
 {
-    // The tracker stand-in, reached through the proxy setting as the SDK's constant host would be.
+    // The server stand-in: the tracker, reached through the proxy setting as the SDK's constant host would be, and the
+    // game's servers at Url, serving a copy of the repo's remote-config files (DataFolder) that a test may change.
     public sealed class TrackerFixture : IDisposable
     {
         public readonly int Port;
+        public readonly string Url;
+        public readonly string DataFolder;
         private readonly Microsoft.AspNetCore.Builder.WebApplication _app;
 
         public TrackerFixture()
@@ -19,7 +23,11 @@ namespace Dralerio.Tests
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            _app = StubServer.Server.Build(Port, "Data");
+            Url = "http://127.0.0.1:" + Port + "/";
+            DataFolder = Directory.CreateTempSubdirectory("dralerio-server-data").FullName;
+            foreach (var file in Directory.GetFiles(Repo.RemoteConfigFolder))
+                File.Copy(file, Path.Combine(DataFolder, Path.GetFileName(file)));
+            _app = StubServer.Server.Build(Port, DataFolder);
             _app.StartAsync().Wait();
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + Port);
         }
@@ -27,7 +35,8 @@ namespace Dralerio.Tests
         public void Dispose() => _app.StopAsync().Wait();
     }
 
-    [CollectionDefinition("server")]
+    // Its tests run a game on the engine stand-in's loop (one per process), so they run apart from the other tests.
+    [CollectionDefinition("server", DisableParallelization = true)]
     public class ServerCollection : ICollectionFixture<TrackerFixture> { }
 
     [Collection("server")]

@@ -128,8 +128,9 @@ namespace Dralerio
 
         private IEnumerator Start()
         {
-            // The request carries the player's device id and segment, and Kernel subscribes to
-            // OnGetGeneralData in the same frame it adds the player.
+            // The request carries the player's device id and segment. Kernel makes the player and
+            // subscribes to OnGetGeneralData in its Start, in the first frame.
+            yield return null;
             while (Pools.sharedInstance.data == null || Pools.sharedInstance.data.playerEntity == null)
                 yield return null;
 
