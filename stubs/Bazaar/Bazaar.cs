@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 
 namespace BazaarPlugin
 {
@@ -79,7 +78,7 @@ namespace BazaarPlugin
         {
             _bound = true;
             Log("billing service bound");
-            Later(IABEventManager.BillingSupported);
+            UnityEngine.HostLoop.Post(IABEventManager.BillingSupported);
         }
 
         public static void enableLogging(bool shouldLog)
@@ -97,14 +96,14 @@ namespace BazaarPlugin
         {
             if (!_bound)
             {
-                Later(() => IABEventManager.QueryInventoryFailed("billing service not bound"));
+                UnityEngine.HostLoop.Post(() => IABEventManager.QueryInventoryFailed("billing service not bound"));
                 return;
             }
 
             var purchases = Owned.Where(purchase => skus.Contains(purchase.ProductId)).ToList();
             var skuInfos = skus.Select(sku => new BazaarSkuInfo { ProductId = sku }).ToList();
             Log($"inventory queried: {skus.Length} skus, {purchases.Count} purchases");
-            Later(() => IABEventManager.QueryInventorySucceeded(purchases, skuInfos));
+            UnityEngine.HostLoop.Post(() => IABEventManager.QueryInventorySucceeded(purchases, skuInfos));
         }
 
         public static void purchaseProduct(string sku)
@@ -112,7 +111,7 @@ namespace BazaarPlugin
             if (!_bound || QueuedTestTokens.Count == 0)
             {
                 Log($"purchase of {sku} not made: no payment");
-                Later(() => IABEventManager.PurchaseFailed("no payment was made"));
+                UnityEngine.HostLoop.Post(() => IABEventManager.PurchaseFailed("no payment was made"));
                 return;
             }
 
@@ -125,7 +124,7 @@ namespace BazaarPlugin
             };
             Owned.Add(purchase);
             Log($"purchase of {sku} made (queued by a test)");
-            Later(() => IABEventManager.PurchaseSucceeded(purchase));
+            UnityEngine.HostLoop.Post(() => IABEventManager.PurchaseSucceeded(purchase));
         }
 
         public static void consumeProduct(string sku)
@@ -133,13 +132,13 @@ namespace BazaarPlugin
             var purchase = Owned.FirstOrDefault(owned => owned.ProductId == sku);
             if (!_bound || purchase == null)
             {
-                Later(() => IABEventManager.ConsumePurchaseFailed($"{sku} is not owned"));
+                UnityEngine.HostLoop.Post(() => IABEventManager.ConsumePurchaseFailed($"{sku} is not owned"));
                 return;
             }
 
             Owned.Remove(purchase);
             Log($"purchase of {sku} consumed");
-            Later(() => IABEventManager.ConsumePurchaseSucceeded(purchase));
+            UnityEngine.HostLoop.Post(() => IABEventManager.ConsumePurchaseSucceeded(purchase));
         }
 
         private static void Log(string message)
@@ -147,19 +146,6 @@ namespace BazaarPlugin
             if (_logging)
             {
                 Console.WriteLine("[BazaarIAB] " + message);
-            }
-        }
-
-        private static void Later(Action callback)
-        {
-            var context = SynchronizationContext.Current;
-            if (context != null)
-            {
-                context.Post(_ => callback(), null);
-            }
-            else
-            {
-                callback();
             }
         }
     }

@@ -46,15 +46,14 @@ namespace DoozyUI
         // The finish of an animation that was not overtaken by the opposite one in the meantime.
         private void Finish(bool instantAction, bool visible, System.Action finish)
         {
-            var context = System.Threading.SynchronizationContext.Current;
-            if (instantAction || context == null)
+            if (instantAction)
                 finish();
             else
-                context.Post(_ =>
+                HostLoop.Post(() =>
                 {
                     if (this != null && isVisible == visible)
                         finish();
-                }, null);
+                });
         }
     }
 

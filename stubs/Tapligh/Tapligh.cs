@@ -1,7 +1,6 @@
 // Stand-in for the Tapligh rewarded-ad SDK: an ad is always loaded, watched to the end, and its token verifies.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 
 public enum AdResult
 {
@@ -86,21 +85,21 @@ namespace Tapligh
         {
             if (!_initialized)
             {
-                Later(() => OnLoadErrorListener?.Invoke(unitCode, LoadErrorStatus.INTERNAL_ERROR));
+                UnityEngine.HostLoop.Post(() => OnLoadErrorListener?.Invoke(unitCode, LoadErrorStatus.INTERNAL_ERROR));
                 return;
             }
 
             var token = "tapligh-ad-" + ++_lastToken;
             LoadedAds[unitCode] = token;
             UnshownTokens.Add(token);
-            Later(() => OnLoadReadyListener?.Invoke(unitCode, token));
+            UnityEngine.HostLoop.Post(() => OnLoadReadyListener?.Invoke(unitCode, token));
         }
 
         public static void ShowAd(string unitCode)
         {
             if (!LoadedAds.TryGetValue(unitCode, out var token))
             {
-                Later(() => OnAdListener?.Invoke(AdResult.NO_AD_READY, string.Empty));
+                UnityEngine.HostLoop.Post(() => OnAdListener?.Invoke(AdResult.NO_AD_READY, string.Empty));
                 return;
             }
 
@@ -108,7 +107,7 @@ namespace Tapligh
             UnshownTokens.Remove(token);
             WatchedTokens.Add(token);
             Console.WriteLine($"[Tapligh] showing ad {token}: watched to the end");
-            Later(() =>
+            UnityEngine.HostLoop.Post(() =>
             {
                 OnRewardReadyListener?.Invoke("1");
                 OnAdListener?.Invoke(AdResult.AD_VIDEO_CLOSED_AFTER_FULL_VIEW, token);
@@ -136,20 +135,7 @@ namespace Tapligh
             }
 
             Console.WriteLine($"[Tapligh] token {token} verified: {result}");
-            Later(() => OnTokenVerifyFinishedListener?.Invoke(result));
-        }
-
-        private static void Later(Action callback)
-        {
-            var context = SynchronizationContext.Current;
-            if (context != null)
-            {
-                context.Post(_ => callback(), null);
-            }
-            else
-            {
-                callback();
-            }
+            UnityEngine.HostLoop.Post(() => OnTokenVerifyFinishedListener?.Invoke(result));
         }
     }
 }

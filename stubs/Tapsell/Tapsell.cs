@@ -1,7 +1,6 @@
 // Stand-in for the Tapsell ad SDK: an ad is always available and, when shown, watched to the end.
 using System;
 using System.Collections.Generic;
-using System.Threading;
 
 namespace TapsellSDK
 {
@@ -81,13 +80,13 @@ namespace TapsellSDK
         {
             if (!_initialized)
             {
-                Later(() => onError(new TapsellError { message = "not initialized" }));
+                UnityEngine.HostLoop.Post(() => onError(new TapsellError { message = "not initialized" }));
                 return;
             }
 
             var ad = new TapsellAd { adId = "tapsell-ad-" + ++_lastAdId, zoneId = zoneId };
             UnshownAds.Add(ad.adId);
-            Later(() => onAdAvailable(ad));
+            UnityEngine.HostLoop.Post(() => onAdAvailable(ad));
         }
 
         /// <summary>
@@ -103,20 +102,7 @@ namespace TapsellSDK
 
             Console.WriteLine($"[Tapsell] showing ad {ad.adId} of zone {ad.zoneId}: watched to the end");
             var result = new TapsellAdFinishedResult { adId = ad.adId, zoneId = ad.zoneId, completed = true };
-            Later(() => _rewardListener?.Invoke(result));
-        }
-
-        private static void Later(Action callback)
-        {
-            var context = SynchronizationContext.Current;
-            if (context != null)
-            {
-                context.Post(_ => callback(), null);
-            }
-            else
-            {
-                callback();
-            }
+            UnityEngine.HostLoop.Post(() => _rewardListener?.Invoke(result));
         }
     }
 }
