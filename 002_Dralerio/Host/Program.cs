@@ -188,31 +188,47 @@ namespace Dralerio.Host
             ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { pointerPress = go }, ExecuteEvents.pointerClickHandler);
         }
 
+        private static Camera _eventCamera;
+
         private static void Drag(GameObject from, GameObject to)
         {
-            var data = new PointerEventData(EventSystem.current) { pointerDrag = from, position = to.transform.position };
+            if (_eventCamera == null)
+                _eventCamera = Camera.main != null ? Camera.main : new GameObject("EventCamera").AddComponent<Camera>();
+            var data = new PointerEventData(EventSystem.current) { pointerDrag = from, position = to.transform.position, pressEventCamera = _eventCamera };
             ExecuteEvents.Execute(from, data, ExecuteEvents.beginDragHandler);
             ExecuteEvents.Execute(from, data, ExecuteEvents.dragHandler);
             ExecuteEvents.Execute(to, data, ExecuteEvents.dropHandler);
             ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler);
         }
 
-        // NAME or NAME#K (the K-th active object of that name, from 0); a copy's "(Clone)" may be left out.
+        // NAME or NAME#K (the K-th active object of that name, from 0), or PARENT/NAME (the first NAME under
+        // PARENT); a copy's "(Clone)" may be left out.
         private static GameObject Find(string spec)
         {
-            var parts = spec.Split('#');
+            var path = spec.Split('/');
+            var parts = path[0].Split('#');
             var index = parts.Length > 1 ? int.Parse(parts[1]) : 0;
             var found = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-                .Where(go => go.name == parts[0] || go.name == parts[0] + "(Clone)").Skip(index).FirstOrDefault();
+                .Where(go => Is(go, parts[0])).Skip(index).FirstOrDefault();
+            if (found != null && path.Length > 1)
+                found = found.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go != found && Is(go, path[1]));
             if (found == null)
                 throw new ArgumentException("nothing named " + spec + " is on screen");
             return found;
         }
 
-        // The buttons a player can touch now, each with its name as typed (NAME#K for the later ones of a name).
-        private static List<KeyValuePair<string, HostButton>> Buttons()
+        private static bool Is(GameObject go, string name)
         {
-            var all = UnityEngine.Object.FindObjectsOfType<HostButton>();
+            return go.activeInHierarchy && (go.name == name || go.name == name + "(Clone)");
+        }
+
+        // The buttons a player can touch now, each with its name as typed (NAME#K for the later ones of a name).
+        public static List<KeyValuePair<string, HostButton>> Buttons()
+        {
+            // A list's cells are counted in the list's order.
+            var all = UnityEngine.Object.FindObjectsOfType<HostButton>().Select((button, order) => new { button, order })
+                .OrderBy(b => b.button.GetComponent<EnhancedUI.EnhancedScroller.EnhancedScrollerCellView>()?.dataIndex ?? b.order)
+                .Select(b => b.button).ToArray();
             var list = new List<KeyValuePair<string, HostButton>>();
             foreach (var button in all)
             {
@@ -261,6 +277,7 @@ namespace Dralerio.Host
                 var next = levels != null && player.Level + 1 < levels.Count ? "/" + levels[player.Level + 1].Xp : "";
                 Console.WriteLine($"player: level {player.Level + 1}, xp {player.Xp}{next}, gold {player.Gold}, gems {player.Gem}");
             }
+            StageScenes.Describe();
         }
     }
 }
