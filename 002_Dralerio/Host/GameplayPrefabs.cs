@@ -144,13 +144,18 @@ namespace Dralerio.Host
             var keys = element.GetFields().Where(f => f.FieldType.IsEnum).ToArray();
             var combinations = keys.Aggregate(new[] { new object[0] }.AsEnumerable(),
                 (all, key) => all.SelectMany(c => Enum.GetValues(key.FieldType).Cast<object>().Select(v => c.Append(v).ToArray()))).ToArray();
-            var count = keys.Length > 0 ? combinations.Length : 3;
+            // Keyed entries that also name an upgrade level (e.g. a cake type's mold level) get one per level too.
+            var keyedLevel = keys.Length > 0 ? element.GetFields().FirstOrDefault(f => f.FieldType == typeof(int) && f.Name.EndsWith("Level")) : null;
+            var levels = keyedLevel != null ? 3 : 1;
+            var count = keys.Length > 0 ? combinations.Length * levels : 3;
             var array = Array.CreateInstance(element, count);
             for (var i = 0; i < count; i++)
             {
                 var entry = BlankOne(element, name + i, owner, depth);
                 for (var k = 0; entry != null && k < keys.Length; k++)
-                    keys[k].SetValue(entry, combinations[i][k]);
+                    keys[k].SetValue(entry, combinations[i / levels][k]);
+                if (entry != null && keyedLevel != null)
+                    keyedLevel.SetValue(entry, i % levels + 1);
                 if (entry != null && keys.Length == 0 && element.GetField("Level") is FieldInfo level && level.FieldType == typeof(int))
                     level.SetValue(entry, i + 1);
                 array.SetValue(entry, i);

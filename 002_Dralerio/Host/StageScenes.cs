@@ -242,6 +242,15 @@ namespace Dralerio.Host
                 _shown[line.Key] = line.Value;
                 Console.WriteLine("[level] " + line.Value);
             }
+            // The in-level tutorial's text as each step shows it (a tap counts only 1.5 s after the step shows).
+            var tutorial = Dralerio.Tutorial.TutorialManager.Instance;
+            var text = tutorial != null && tutorial.IsTutorialRunning() && tutorial.View.Text.isActiveAndEnabled ? tutorial.View.Text.text : "";
+            if (!_shown.TryGetValue("tutorial", out var said) || said != text)
+            {
+                _shown["tutorial"] = text;
+                if (text != "")
+                    Console.WriteLine("[tutorial] " + text);
+            }
         }
 
         /// <summary>Lines by key; with timers, the customers' patience left is added.</summary>
