@@ -24,12 +24,21 @@ namespace Dralerio.Host
         public static string Server = Environment.GetEnvironmentVariable("DRALERIO_SERVER") ?? "";
         public static string Data = FindData();
         public static string FollowUrl = "http://127.0.0.1/follow";
+        public static bool Developer;
 
-        /// <summary>--server URL, --persistent DIR (the save's folder), --version X.Y.ZZ (Application.version).</summary>
+        /// <summary>--server URL, --persistent DIR (the save's folder), --version X.Y.ZZ (Application.version), --developer (Kernel.developerMode).</summary>
         public static void Apply(string[] args)
         {
-            for (var i = 0; i + 1 < args.Length; i += 2)
+            for (var i = 0; i < args.Length; i += 2)
             {
+                if (args[i] == "--developer")
+                {
+                    Developer = true;
+                    i--;
+                    continue;
+                }
+                if (i + 1 == args.Length)
+                    throw new ArgumentException("no value for " + args[i]);
                 switch (args[i])
                 {
                     case "--server": Server = args[i + 1]; break;
@@ -128,19 +137,17 @@ namespace Dralerio.Host
             {
                 switch (words[0])
                 {
-                    case "press": Press(words); break;
-                    case "event": UIManager.SendGameEvent(words[1]); break;
-                    case "show": UIManager.ShowUiElement(words[1]); break;
-                    case "hide": UIManager.HideUiElement(words[1]); break;
+                    case "press": Press(words[1]); break;
+                    case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
                     case "back": UIManager.Back(); break;
-                    case "tap": Tap(Find(words[1])); break;
-                    case "drag": Drag(Find(words[1]), Find(words[2])); break;
+                    case "tap": Tap(OnBoard<IPointerClickHandler>(words[1])); break;
+                    case "drag": Drag(OnBoard<IBeginDragHandler>(words[1]), OnBoard<IDropHandler>(words[2])); break;
                     case "pause": HostLoop.ApplicationPause(true); HostLoop.ApplicationFocus(false); break;
                     case "resume": HostLoop.ApplicationFocus(true); HostLoop.ApplicationPause(false); break;
                     case "wait": Game.Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); return;
                     case "look": Look(); return;
                     case "quit": HostLoop.Quit(); return;
-                    default: Console.WriteLine("[host] commands: press, event, show, hide, back, tap, drag, pause, resume, wait, look, quit"); return;
+                    default: Console.WriteLine("[host] commands: press, type, back, tap, drag, pause, resume, wait, look, quit"); return;
                 }
             }
             catch (Exception e)
@@ -151,36 +158,27 @@ namespace Dralerio.Host
             Game.Wait(0.3f);
         }
 
-        /// <summary>
-        /// press NAME: a shown popup's button, else a button on screen, else a DoozyUI button click by that name.
-        /// press OBJECT METHOD [ARG]: the method on the object, as a button's listener calls it.
-        /// </summary>
-        private static void Press(string[] words)
+        /// <summary>press NAME: an active button of a shown popup, else a visible, interactable button on screen.</summary>
+        private static void Press(string name)
         {
-            if (words.Length > 2)
-            {
-                var go = Find(words[1]);
-                var target = go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethods().Any(m => m.Name == words[2]));
-                if (target == null)
-                    throw new ArgumentException(go.name + " has no method " + words[2]);
-                var result = HostButton.Call(target, words[2], words.Length > 3 ? words[3] : null);
-                if (result != null)
-                    Console.WriteLine("[host] " + result);
-                return;
-            }
-            var notification = UIManager.VisibleNotifications.Reverse().FirstOrDefault(n => n.buttons.Any(b => b != null && b.buttonName == words[1]));
+            var notification = UIManager.VisibleNotifications.Reverse().FirstOrDefault(n => Active(n).Any(b => b.buttonName == name));
             if (notification != null)
-            {
-                notification.PressButton(words[1]);
-                return;
-            }
-            var button = Buttons().FirstOrDefault(b => b.Key == words[1]).Value;
-            if (button != null)
-                button.Click();
-            else if (UnityEngine.Object.FindObjectsOfTypeAll(typeof(HostButton)).Any(b => b.name.Replace("(Clone)", "") == words[1].Split('#')[0]))
-                Console.WriteLine("[host] " + words[1] + " can't be touched now");
+                notification.PressButton(name);
             else
-                UIManager.SendButtonClick(words[1], false, false, null, null);
+                (Buttons().FirstOrDefault(b => b.Key == name).Value ?? throw new ArgumentException("nothing named " + name + " can be touched now")).Click();
+        }
+
+        private static IEnumerable<UIButton> Active(UINotification notification)
+        {
+            return notification.buttons.Where(b => b != null && b.gameObject.activeSelf);
+        }
+
+        /// <summary>type NAME TEXT: fills a shown input field, as the keyboard does.</summary>
+        private static void Type(string name, string text)
+        {
+            var field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.name == name && f.IsInteractable() && Shown(f.transform))
+                ?? throw new ArgumentException("no input field " + name + " on screen");
+            field.text = text;
         }
 
         private static void Tap(GameObject go)
@@ -201,10 +199,20 @@ namespace Dralerio.Host
             ExecuteEvents.Execute(from, data, ExecuteEvents.endDragHandler);
         }
 
-        // NAME or NAME#K (the K-th active object of that name, from 0), or PARENT/NAME (the first NAME under
-        // PARENT); a copy's "(Clone)" may be left out.
-        private static GameObject Find(string spec)
+        /// <summary>The pages that cover a level's board while they are shown.</summary>
+        public static readonly string[] BoardCovers = { "PausePage", "PostGamePage" };
+
+        private static bool Covered()
         {
+            return BoardCovers.Any(page => UIManager.GetUiElements(page).Any(e => e.isVisible));
+        }
+
+        // The board object that answers the touch: NAME or NAME#K (the K-th of that name, from 0), or PARENT/NAME
+        // (the first NAME under PARENT); a copy's "(Clone)" may be left out.
+        private static GameObject OnBoard<T>(string spec) where T : IEventSystemHandler
+        {
+            if (Covered())
+                throw new ArgumentException("the board is covered by a page");
             var path = spec.Split('/');
             var parts = path[0].Split('#');
             var index = parts.Length > 1 ? int.Parse(parts[1]) : 0;
@@ -212,8 +220,8 @@ namespace Dralerio.Host
                 .Where(go => Is(go, parts[0])).Skip(index).FirstOrDefault();
             if (found != null && path.Length > 1)
                 found = found.GetComponentsInChildren<Transform>().Select(t => t.gameObject).FirstOrDefault(go => go != found && Is(go, path[1]));
-            if (found == null)
-                throw new ArgumentException("nothing named " + spec + " is on screen");
+            if (found == null || !found.GetComponents<MonoBehaviour>().Any(c => c is T && c.isActiveAndEnabled))
+                throw new ArgumentException("nothing named " + spec + " on the board answers that touch");
             return found;
         }
 
@@ -222,31 +230,30 @@ namespace Dralerio.Host
             return go.activeInHierarchy && (go.name == name || go.name == name + "(Clone)");
         }
 
-        // The buttons a player can touch now, each with its name as typed (NAME#K for the later ones of a name).
+        // The buttons a player can touch now, in their order on screen, each with its name as typed (NAME#K for the
+        // later ones of a name).
         public static List<KeyValuePair<string, HostButton>> Buttons()
         {
-            // A list's cells are counted in the list's order.
-            var all = UnityEngine.Object.FindObjectsOfType<HostButton>().Select((button, order) => new { button, order })
-                .OrderBy(b => b.button.GetComponent<EnhancedUI.EnhancedScroller.EnhancedScrollerCellView>()?.dataIndex ?? b.order)
-                .Select(b => b.button).ToArray();
+            var all = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+                .SelectMany(t => t.GetComponentsInChildren<HostButton>()).ToArray();
             var list = new List<KeyValuePair<string, HostButton>>();
             foreach (var button in all)
             {
                 var name = button.name.Replace("(Clone)", "");
                 var same = all.Where(b => b.name.Replace("(Clone)", "") == name).ToList().IndexOf(button);
-                var element = ElementOf(button.transform);
-                if (button.Interactable && (element == null || element.isVisible))
+                if (button.Interactable && Shown(button.transform))
                     list.Add(new KeyValuePair<string, HostButton>(same == 0 ? name : name + "#" + same, button));
             }
             return list;
         }
 
-        private static UIElement ElementOf(Transform transform)
+        // On screen: not inside a DoozyUI element that is hidden.
+        private static bool Shown(Transform transform)
         {
             for (; transform != null; transform = transform.parent)
                 if (transform.GetComponent<UIElement>() != null)
-                    return transform.GetComponent<UIElement>();
-            return null;
+                    return transform.GetComponent<UIElement>().isVisible;
+            return true;
         }
 
         /// <summary>What the player sees: pages, popups, what can be touched, and the player's stats.</summary>
@@ -258,16 +265,20 @@ namespace Dralerio.Host
             if (tutorial != null && tutorial.IsTutorialRunning() && tutorial.View.Text.isActiveAndEnabled)
                 Console.WriteLine("tutorial: " + tutorial.View.Text.text);
             foreach (var n in UIManager.VisibleNotifications)
-                Console.WriteLine("popup: " + n.title + ": " + n.message + string.Concat(n.buttons.Where(b => b != null).Select(b => " [" + b.buttonName + "]")));
+                Console.WriteLine("popup: " + n.title + ": " + n.message + string.Concat(Active(n).Select(b => " [" + b.buttonName + "]")));
             Console.WriteLine("touch: " + string.Join(", ", Buttons().Select(b => b.Key
                 + (b.Value.Label != null && b.Value.Label.text != "" ? " \"" + b.Value.Label.text.Replace("\n", " ") + "\"" : ""))));
-            var sliders = UnityEngine.Object.FindObjectsOfType<Slider>().Where(slider => ElementOf(slider.transform)?.isVisible ?? false);
+            var sliders = UnityEngine.Object.FindObjectsOfType<Slider>().Where(slider => Shown(slider.transform));
             if (sliders.Any())
                 Console.WriteLine("sliders: " + string.Join(", ", sliders.Select(slider => slider.name + " " + slider.value.ToString("0.0", CultureInfo.InvariantCulture))));
+            foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>().Where(f => Shown(f.transform)))
+                Console.WriteLine("input " + field.name + ": " + field.text);
+            foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != "" && Shown(t.transform)))
+                Console.WriteLine("text " + text.name + ": " + text.text);
             var board = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
                 .Where(c => !(c is Selectable) && (c is IPointerClickHandler || c is IBeginDragHandler || c is IDropHandler))
                 .Select(c => c.name).Distinct().ToList();
-            if (board.Count > 0)
+            if (board.Count > 0 && !Covered())
                 Console.WriteLine("board: " + string.Join(", ", board));
             var data = Pools.sharedInstance.data;
             if (data != null && data.playerEntity != null)

@@ -36,6 +36,7 @@ namespace Dralerio.Host
         {
             var kernel = Make.Add<Kernel>("Kernel");
             kernel.showTutorial = true;
+            kernel.developerMode = Settings.Developer;
             // One GameData entry: the A/B test window is kept closed (it ended in 1970), so segment 0 is used.
             kernel.AbTestExpiry = 1;
             kernel.GameData = new[]
@@ -78,7 +79,12 @@ namespace Dralerio.Host
             Make.Add<TapsellController>("TapsellController").AlwaysCacheZones = new[] { SponsorZone };
             Make.Add<TaplighController>("TaplighController");
             var analytics = Make.Add<AnalyticsManager>("AnalyticsManager");
+            // The developer panel, shown by AnalyticsManager in developer mode.
             analytics.logCanvas = Obj("AnalyticsLogCanvas", analytics);
+            foreach (var method in new[] { "AddXp", "AddGold", "AddGem", "ShowLog", "SetSegment" })
+                Btn(method, analytics.logCanvas.transform, analytics, method);
+            analytics.segmentInputField = Add<InputField>("SegmentInput", analytics.logCanvas.transform);
+            analytics.logText = Add<Text>("Log", analytics.logCanvas.transform);
             analytics.logCanvas.SetActive(false);
             Make.Add<CrashlyticsUnityLog>("CrashlyticsUnityLog");
 
@@ -188,6 +194,9 @@ namespace Dralerio.Host
             list.ItemPrefab = Prefabs.LevelItem();
             list.ItemsScroll = Scroll("Levels", page);
             Spot("intro_level_play", page);
+            var next = Doozy("NextLevel", page, null, new[] { "LevelsPage", "hud_menu", "bg_blur" }, new[] { "LoadGameLevel" }, false);
+            next.Target = list;
+            next.Method = "OnLoadNextLevel";
             On(page, list.OnShow, list.OnHide);
         }
 

@@ -215,6 +215,8 @@ namespace Dralerio.Host
             Console.WriteLine($"level {level.Data.Id}: {level.TimeElapsed:0}/{level.Data.Time + level.ExtraTime:0} s" + (level.Ended ? ", ended" : ""));
             foreach (var line in Board.Lines(pool, true))
                 Console.WriteLine("  " + line.Value);
+            foreach (var order in UnityEngine.Object.FindObjectsOfType<OrderDebugView>())
+                Console.WriteLine("  order debug view on " + order.transform.parent.name + ": " + order.IdText.text);
             var debug = UnityEngine.Object.FindObjectOfType<LevelDebugView>();
             if (debug != null)
             {

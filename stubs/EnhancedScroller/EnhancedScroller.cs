@@ -123,6 +123,7 @@ namespace EnhancedUI.EnhancedScroller
             {
                 var cellView = Delegate.GetCellView(this, i, i);
                 cellView.dataIndex = i;
+                cellView.transform.SetSiblingIndex(i);
                 cellView.active = true;
                 _activeCellViews.Add(cellView);
                 cellViewVisibilityChanged?.Invoke(cellView);
