@@ -142,6 +142,8 @@ namespace Dralerio.Tests
             reward.LastClaimTimestamp = DateTime.Now.Date.AddDays(-1).ToBinary();
             Assert.True(DailyRewardController.HasReward());
             Assert.Equal(3, DailyRewardController.ComputeStreak());
+            reward.CurrentStreak = 6;
+            Assert.Equal(7, DailyRewardController.ComputeStreak());
             reward.LastClaimTimestamp = DateTime.Now.Date.AddDays(-3).ToBinary();
             Assert.Equal(1, DailyRewardController.ComputeStreak());
             reward.LastClaimTimestamp = DateTime.Now.Date.ToBinary();
@@ -316,9 +318,11 @@ namespace Dralerio.Tests
             HostGame.Do("press Settings", "press DecreaseMusic", "press DecreaseSfx", "press DecreaseSfx");
             Assert.Equal(0.8f, DarkTonic.MasterAudio.PersistentAudioSettings.MusicVolume.Value, 3);
             Assert.Equal(0.6f, DarkTonic.MasterAudio.PersistentAudioSettings.GetBusVolume("IngameEffects").Value, 3);
+            var id = HostGame.Player.Id;
             HostGame.Do("press ResetData");
             Assert.Equal(0, HostGame.Player.Gold);
             Assert.Equal(0, HostGame.Save(folder).GetProperty("Gold").GetInt32());
+            Assert.Equal(id, HostGame.Save(folder).GetProperty("Id").GetString());
             Assert.Equal(1f, DarkTonic.MasterAudio.PersistentAudioSettings.MusicVolume.Value, 3);
         }
 

@@ -43,8 +43,8 @@ namespace Dralerio.Ui.Controllers
 			// stored midnight, claim at 20:00 day 2 is 1.83 days, so streak grows; otherwise it
 			// restarts at 1.
 			var currentStreak = elapsed < 2 ? playerData.DailyReward.CurrentStreak + 1 : 1;
-			// Capped at the last reward index so the streak always selects an existing reward.
-			currentStreak = Mathf.Min(gameRewards.Count - 1, currentStreak);
+			// Capped at the reward count so the streak (one-based) always selects an existing reward.
+			currentStreak = Mathf.Min(gameRewards.Count, currentStreak);
 
 			return currentStreak;
 		}

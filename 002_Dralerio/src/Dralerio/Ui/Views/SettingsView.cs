@@ -125,14 +125,15 @@ namespace Dralerio.Ui.Views
         }
 
         /// <summary>
-        /// Replaces the player with a freshly initialised one, saves it, and resets all volumes to
-        /// full.
+        /// Replaces the player with a freshly initialised one of the same id, saves it, and resets all
+        /// volumes to full.
         /// </summary>
         public void OnResetData()
         {
             var playerEntityment = Pools.sharedInstance.data.playerEntity;
             var player = new Player();
             player.Initialize();
+            player.Id = playerEntityment.player.Id;
             DataSerialization.SavePlayerData(player);
 
             // The component index 4 must be the one holding Player data on the player entity.
