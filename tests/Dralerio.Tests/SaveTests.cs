@@ -43,11 +43,15 @@ namespace Dralerio.Tests
         public void OldSaveLoadsThroughTheConverterChainAsCurrent()
         {
             // A save of version 10002: the fields the later converters add are not there yet.
-            var old = new Player { Id = "p-1", Name = "nomad", Gem = 6000, Gold = 700, Xp = 90, Level = 5 }.ToJson();
+            var stage = new Dralerio.Component.PlayerData.Stage { Id = "dralerioi", LevelStars = { { "level_g3", 2 } } };
+            var old = new Player { Id = "p-1", Name = "nomad", Gem = 6000, Gold = 700, Xp = 90, Level = 5, Stages = { { "dralerioi", stage } } }.ToJson();
             foreach (var added in new[] { "Hash", "TutorialProgress", "DailyReward", "VideoReward", "ClaimedSpecialRewards", "PayingUser" })
             {
                 old.RemoveField(added);
             }
+            old["Stages"]["dralerioi"].RemoveField("TaskStats");
+            old["Stages"]["dralerioi"].RemoveField("Tasks");
+            _data.game.Stages["dralerioi"] = new Stage { Id = "dralerioi", Tasks = new() };
             File.WriteAllText(_savePath, new JSONObject(json =>
             {
                 json.AddField("Version", 10002);
@@ -68,10 +72,12 @@ namespace Dralerio.Tests
             Assert.Equal(new[] { "achievment_1_1" }, player.Achievements.Keys);
             Assert.Empty(player.TutorialProgress);
             Assert.False(player.PayingUser);
+            // 10002->10003 pads the level id.
+            Assert.Equal(2, player.Stages["dralerioi"].LevelStars["level_g03"]);
 
-            // The converted save is written back at once, as the current version.
+            // Loading leaves the file as it was: the game saves the loaded player itself.
             var saved = new JSONObject(File.ReadAllText(_savePath));
-            Assert.Equal(10018, saved["Version"].i);
+            Assert.Equal(10002, saved["Version"].i);
         }
 
         [Fact]

@@ -18,13 +18,10 @@ namespace Dralerio.Utilities
 
         public JSONObject Convert(JSONObject input)
         {
-            var stages = new global::System.Collections.Generic.Dictionary<string, Dralerio.Component.PlayerData.Stage>();
-            // Reads stages through the current Stage type, so that type must still accept this
-            // older data.
-            stages.FromJson(input["Stages"]);
-
-            foreach (var stage in stages)
+            var stages = input["Stages"];
+            foreach (var stage in stages.list)
             {
+                var levelStars = stage["LevelStars"];
                 // Only digits 1 to 9 are renamed, for example "level_g3" becomes "level_g03". Ids
                 // from 10 upward already have two digits.
                 for (int i = 1; i <= 9; i++)
@@ -32,18 +29,14 @@ namespace Dralerio.Utilities
                     string oldId = "level_g" + i;
                     string newId = "level_g0" + i;
 
-                    if (stage.Value.LevelStars.ContainsKey(oldId))
+                    if (levelStars.HasField(oldId))
                     {
                         // If both ids exist, the old value overwrites the new one.
-                        stage.Value.LevelStars[newId] = stage.Value.LevelStars[oldId];
-                        stage.Value.LevelStars.Remove(oldId);
+                        levelStars.SetField(newId, levelStars[oldId]);
+                        levelStars.RemoveField(oldId);
                     }
                 }
             }
-
-            // Removing first keeps a single "Stages" field, since AddField appends.
-            input.RemoveField("Stages");
-            input.AddField("Stages", stages.ToJson());
 
             return input;
         }

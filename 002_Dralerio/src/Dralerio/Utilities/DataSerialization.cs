@@ -136,8 +136,8 @@ namespace Dralerio.Utilities
         }
 
         /// <summary>
-        /// Returns false only for a version that cannot be converted; a converted save is written
-        /// straight back at the current version.
+        /// Returns false only for a version that cannot be converted; the converted save is not
+        /// written back here, the caller saves it.
         /// </summary>
         public static bool LoadPlayerData(this Component.PlayerData.Player player, string data)
         {
@@ -167,9 +167,7 @@ namespace Dralerio.Utilities
                     converterPayload = converter.Convert(converterPayload);
                 }
                 
-                // Saving right after conversion means the chain runs only once per old save.
                 player.FromJson(converterPayload);
-                SavePlayerData(player);
             }
 
             return true;
