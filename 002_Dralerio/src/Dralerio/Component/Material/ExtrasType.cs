@@ -1,6 +1,6 @@
 namespace Dralerio.Component.Material {
     /// <summary>
-    /// Eleven members numbered 0 to 10, Tomato first and Sauce last.
+    /// Twelve members numbered 0 to 11, Tomato first and Fish last.
     /// </summary>
     public enum ExtrasType {
         Tomato,
@@ -13,6 +13,7 @@ namespace Dralerio.Component.Material {
         Mushroom,
         Cheese,
         Sausage,
-        Sauce
+        Sauce,
+        Fish
     }
 }

@@ -79,11 +79,23 @@ namespace Dralerio.System.Material
                 {
                     var extrasType = (ExtrasType) material.material.ExactType;
 
-                    // Extras have no cooking check and are not used up; they remain to be used again.
+                    // Fish must be cooked; other extras have no cooking check.
+                    if (extrasType == ExtrasType.Fish)
+                    {
+                        if (material.cookable.Stage != CookingStage.Cooked)
+                            continue;
+                    }
+                    
                     if (cholo.cholo.Extras.Contains(extrasType))
                         continue;
                 
                     cholo.cholo.Extras.Add(extrasType);
+
+                    // Only fish is used up; other extras remain to be used again.
+                    if (extrasType == ExtrasType.Fish)
+                    {
+                        _pool.DestroyEntity(material);    
+                    }
                 }
                 else
                 {
