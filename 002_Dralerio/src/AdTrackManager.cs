@@ -68,16 +68,7 @@ public static class AdTrackManager
     public static async void Init(string deviceid)
     {
         _sdk = new BenchmarkSDK(InstallCode, PurchaseCode, deviceid);
-        try
-        {
-            _cache = FileUtility.Load<Cache>("cache.dat");
-        }
-        catch (System.Security.Cryptography.CryptographicException exception)
-        {
-            UnityEngine.Debug.LogException(exception);
-        }
-        if (_cache == null)
-            _cache = new Cache();
+        _cache = FileUtility.Load<Cache>("cache.dat") ?? new Cache();
 
         var successfullySentTokens = new List<string>();
         var response = "";
@@ -86,7 +77,7 @@ public static class AdTrackManager
         if (!ok || response == "")
         {
             _cache.NeedToSendInstallEvent = true;
-            SaveCache();
+            FileUtility.Save(_cache, "cache.dat");
             return;
         }
         else
@@ -100,12 +91,12 @@ public static class AdTrackManager
         if ( _responseJson.status == 0 )
         {
             _cache.NeedToSendInstallEvent = false;
-            SaveCache();
+            FileUtility.Save(_cache, "cache.dat");
         }
         else
         {
             _cache.NeedToSendInstallEvent = true;
-            SaveCache();
+            FileUtility.Save(_cache, "cache.dat");
             return;
         }
         
@@ -139,7 +130,7 @@ public static class AdTrackManager
                 UnityEngine.Debug.Log($"[AdTrackManager] Retries complete. Remaining: {_cache.purchases.Count}");
             
             if (_cache.purchases.Count != 0)
-                SaveCache();
+                FileUtility.Save(_cache, "cache.dat");
         }
     }
 
@@ -173,23 +164,7 @@ public static class AdTrackManager
         
         // On failure the whole cache, including this item, is written to disk; on success the item
         // is removed only in memory.
-        if (!success) SaveCache();
+        if (!success) FileUtility.Save(_cache, "cache.dat");
         else _cache.purchases.Remove(item);
-    }
-
-    /// <summary>
-    /// FileUtility's key is zeroed here, which DES refuses as a weak key: the save fails, is
-    /// logged, and tracking goes on.
-    /// </summary>
-    private static void SaveCache()
-    {
-        try
-        {
-            FileUtility.Save(_cache, "cache.dat");
-        }
-        catch (System.Security.Cryptography.CryptographicException exception)
-        {
-            UnityEngine.Debug.LogException(exception);
-        }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -13,6 +15,9 @@ namespace Dralerio.Tests
         [Fact]
         public void InitSendsTheInstallRequestForTheDeviceAndLogsTheFailedCacheSave()
         {
+            // Unity calls Init on its main loop, whose context logs the exception that ends an async void.
+            HostLoop.Reset();
+            HostLoop.Frame(0);
             var saveFailed = new ManualResetEventSlim();
             Application.LogCallback onLog = (condition, stackTrace, type) =>
             {
@@ -20,16 +25,16 @@ namespace Dralerio.Tests
                     saveFailed.Set();
             };
             Application.logMessageReceived += onLog;
+            // FileUtility keeps the folder of its first use, where a failed save leaves an empty cache.dat that makes
+            // the next Init throw on loading it, before the request: none is left before or after this test.
+            var cache = string.Format((string)typeof(FileUtility).GetField("path", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), "cache.dat");
+            File.Delete(cache);
             try
             {
-                // Unity calls Init on its main loop; here its continuations run on the thread pool.
-                var context = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
                 AdTrackManager.Init("adtrack-device-1");
-                SynchronizationContext.SetSynchronizationContext(context);
 
-                // The cache file is saved after the tracker's answer; FileUtility's zeroed DES key makes that save fail.
-                Assert.True(saveFailed.Wait(TimeSpan.FromSeconds(20)));
+                // The cache file is saved after the tracker's answer; FileUtility's zeroed DES key makes that save throw.
+                Assert.True(HostLoop.RunUntil(() => saveFailed.IsSet, 20, 1f / 30f, 100));
                 var request = StubServer.Server.TrackerRequests.Single(r => r.Query.TryGetValue("gps_adid", out var id) && id == "adtrack-device-1");
                 Assert.Equal("/track.php", request.Path);
                 Assert.False(request.Query.ContainsKey("purchaseMarket"));
@@ -37,7 +42,9 @@ namespace Dralerio.Tests
             }
             finally
             {
-                Application.logMessageReceived -= onLog;
+                File.Delete(cache);
+                // Drops the listener and gives the thread its own synchronization context back.
+                HostLoop.Reset();
             }
         }
     }
