@@ -105,7 +105,6 @@ namespace Dralerio
         public static bool RemoveExtraRewards;
         public static int TaplighPriority;
         public static int TapsellPriority;
-        public static int Segment = -1;
         public static bool RecievedSegment;
 
         private bool _serversSet;
@@ -173,7 +172,6 @@ namespace Dralerio
                 DataSerialization.SavePlayerData(player);
             }
 
-            Segment = player.abTestSegment;
             RecievedSegment = true;
         }
 

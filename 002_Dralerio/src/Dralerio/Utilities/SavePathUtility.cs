@@ -10,21 +10,11 @@ namespace Dralerio.Utilities
     public static class SavePathUtility
     {
         /// <summary>
-        /// The persistent folder, created when missing; null when the platform gives none.
+        /// The persistent folder (the platform creates it).
         /// </summary>
         public static string persistentDataPath
         {
-            get
-            {
-                var path = Application.persistentDataPath;
-                if (string.IsNullOrEmpty(path))
-                {
-                    return null;
-                }
-
-                Directory.CreateDirectory(path);
-                return path;
-            }
+            get { return Application.persistentDataPath; }
         }
 
         /// <summary>
@@ -33,13 +23,7 @@ namespace Dralerio.Utilities
         /// </summary>
         public static string GetPersistentFile(string fileName)
         {
-            var folder = persistentDataPath;
-            if (string.IsNullOrEmpty(folder))
-            {
-                return null;
-            }
-
-            var path = Path.Combine(folder, fileName);
+            var path = Path.Combine(persistentDataPath, fileName);
             return File.Exists(path) ? path : null;
         }
     }

@@ -47,7 +47,7 @@ namespace Dralerio.Views
             var customerComponent = entity.customer;
 
             // The intro runs once per pool use, and only after the view has been parented under
-            // its spot; until then the walk state is seen again and waited on.
+            // its spot; until then the intro state is seen again and waited on.
             if (!_introDone && customerComponent.State == CustomerState.Intro)
             {
                 var customerSpot = entity.placeable.Spot;
