@@ -133,6 +133,7 @@ namespace Dralerio.Host
         public static void Run(string line)
         {
             var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            LastError = null;
             try
             {
                 switch (words[0])

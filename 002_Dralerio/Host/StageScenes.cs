@@ -216,7 +216,7 @@ namespace Dralerio.Host
             foreach (var line in Board.Lines(pool, true))
                 Console.WriteLine("  " + line.Value);
             foreach (var order in UnityEngine.Object.FindObjectsOfType<OrderDebugView>())
-                Console.WriteLine("  order debug view on " + order.transform.parent.name + ": " + order.IdText.text);
+                Console.WriteLine("  order debug view on " + order.GetComponent<EntityLink>().Entity.placeable.Spot.spot.Id + ": " + order.IdText.text);
             var debug = UnityEngine.Object.FindObjectOfType<LevelDebugView>();
             if (debug != null)
             {

@@ -35,11 +35,7 @@ namespace Dralerio.Tests
         public void Dispose() => _app.StopAsync().Wait();
     }
 
-    // Its tests run a game on the engine stand-in's loop (one per process), so they run apart from the other tests.
-    [CollectionDefinition("server", DisableParallelization = true)]
-    public class ServerCollection : ICollectionFixture<TrackerFixture> { }
-
-    [Collection("server")]
+    [Collection("Game")]
     public class BenchmarkSdkTests
     {
         private static StubServer.TrackerRequest Last(string code) =>

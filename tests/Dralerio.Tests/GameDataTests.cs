@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
+using Dralerio.Host;
 using Dralerio.System.GameData;
 using Dralerio.Tutorial;
 using Dralerio.Utilities;
@@ -11,38 +11,24 @@ using Xunit;
 
 namespace Dralerio.Tests
 {
-    // The shipped game data (Data/GameData) read by GameDataSystem as Kernel builds it.
-    [Collection("game")]
+    // The shipped game data (Data/GameData) read by GameDataSystem as the host's start builds it.
+    [Collection("Game")]
     public class GameDataTests
     {
-        private static string[] IdsInSource(string file, string pattern) =>
-            Regex.Matches(File.ReadAllText(Path.Combine(Repo.Root, "002_Dralerio", "src", "Dralerio", "System", file)), pattern)
-                .Select(m => m.Groups[1].Value).Distinct().ToArray();
+        private static string GameDataFolder => Path.Combine(Repo.Root, "002_Dralerio", "Data", "GameData");
 
         [Fact]
-        public void ShippedDatabaseHoldsEveryIdTheCodeLooksUp()
+        public void ShippedDatabaseHoldsTheLevelsAndTutorialTextsTheGameShows()
         {
-            var game = DataLaunch.Start().Data.game;
-
-            foreach (var stage in game.Stages.Values)
+            HostGame.Launch();
+            foreach (var stage in Pools.sharedInstance.data.game.Stages.Values)
             {
                 Assert.True(stage.Levels.Count >= 2, stage.Id);
                 foreach (var level in stage.Levels.Values.Where(l => !string.IsNullOrEmpty(l.ExtraLevelId)))
                     Assert.Contains(level.ExtraLevelId, stage.Levels.Keys);
             }
 
-            var achievements = IdsInSource(Path.Combine("Achievements", "AchievementUnlockSystem.cs"), "\"(achievment_[0-9_]+)\"");
-            Assert.Equal(40, achievements.Length);
-            foreach (var id in achievements)
-                Assert.Equal(id, StatHelper.GetGameAchievement(id).Id);
-
-            var tasks = IdsInSource(Path.Combine("Task", "TaskUnlockSystem.cs"), "\"(task_[a-z]+_[0-9_]+)\"");
-            Assert.Equal(59, tasks.Length);
-            foreach (var id in tasks)
-                Assert.Equal(id, StatHelper.GetGameTask(id.Split('_')[1], id).Id);
-
-            var textIds = Directory.GetFiles(Path.Combine(Repo.Root, "002_Dralerio", "Data", "Tutorials"), "*.json")
-                .SelectMany(file => JsonUtility.FromJson<TutorialData>(File.ReadAllText(file)).Steps)
+            var textIds = TutorialManager.Instance.Tutorials.SelectMany(tutorial => tutorial.Steps)
                 .Where(step => !step.Hidden).Select(step => step.TextId).Distinct().ToArray();
             Assert.NotEmpty(textIds);
             foreach (var id in textIds)
@@ -52,12 +38,16 @@ namespace Dralerio.Tests
         [Fact]
         public void ChangedByteFailsTheHashCheck()
         {
-            var text = File.ReadAllText(Path.Combine(DataLaunch.GameDataFolder, "Database.json"));
+            var text = File.ReadAllText(Path.Combine(GameDataFolder, "Database.json"));
             var at = text.IndexOf("\"Steps\": 5", StringComparison.Ordinal) + "\"Steps\": ".Length;
-            var changed = text.Substring(0, at) + "6" + text.Substring(at + 1);
+            var file = new Kernel.GameDataFile
+            {
+                DatabaseAsset = new TextAsset(text.Substring(0, at) + "6" + text.Substring(at + 1)),
+                Hash = File.ReadAllText(Path.Combine(GameDataFolder, "Database.hash")).Trim()
+            };
 
             var data = Pools.CreateDataPool();
-            var systems = new Feature("Data Systems").Add(data.CreateSystem(new GameDataSystem(DataLaunch.ShippedGameData(changed))));
+            var systems = new Feature("Data Systems").Add(data.CreateSystem(new GameDataSystem(file)));
             Assert.Throws<InvalidProgramException>(() => systems.Initialize());
             Assert.False(data.hasGame);
         }

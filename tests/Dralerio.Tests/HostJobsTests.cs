@@ -1,5 +1,5 @@
-// The menu jobs (notes/jobs.md J2-J7, J12-J29) run through the host's scenes and the game's own classes,
-// as the player's typed commands drive them, plus the rules those jobs rest on.
+// The menu jobs (J2-J7, J12-J29) run through the host's start and scenes and the game's own classes, as the
+// player's typed commands drive them, plus the rules those jobs rest on.
 using System;
 using System.IO;
 using System.Linq;
@@ -24,13 +24,21 @@ namespace Dralerio.Tests
     {
     }
 
+    public static class Repo
+    {
+        public static string Root => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(ThisFile()), "..", ".."));
+        public static string RemoteConfigFolder => Path.Combine(Root, "002_Dralerio", "Data", "Resources", "RemoteConfig");
+
+        private static string ThisFile([global::System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
+    }
+
     /// <summary>One game at a time in this process: a save folder, an optional server stand-in, the host's scenes.</summary>
     public static class HostGame
     {
-        /// <summary>The server stand-in's address (the collection's TrackerFixture; the tracker is reached through its proxy).</summary>
-        public static string ServerUrl;
+        /// <summary>The server stand-in's address and data folder (the collection's TrackerFixture; the tracker is reached through its proxy).</summary>
+        public static string ServerUrl, ServerData;
 
-        public static string Launch(string folder = null, bool server = false, string version = "1.0.00")
+        public static string Launch(string folder = null, bool server = false, string version = "1.0.00", bool developer = false)
         {
             HostLoop.Reset();
             folder = folder ?? Directory.CreateTempSubdirectory("dralerio-").FullName;
@@ -38,10 +46,19 @@ namespace Dralerio.Tests
             Environment.SetEnvironmentVariable("DRALERIO_APP_VERSION", version);
             Settings.Server = server ? ServerUrl : "";
             Settings.Data = Path.Combine(Repo.Root, "002_Dralerio", "Data");
+            Settings.Developer = developer;
             Settings.Apply(new string[0]);
             Commands.LastError = null;
             Game.Start();
             return folder;
+        }
+
+        /// <summary>A start on a copy of the host's save of a player back after ten days (the intro tutorial done).</summary>
+        public static string LaunchReturning()
+        {
+            var folder = Directory.CreateTempSubdirectory("dralerio-").FullName;
+            File.Copy(Path.Combine(Repo.Root, "002_Dralerio", "Host", "Saves", "returning.dat"), Path.Combine(folder, "player.dat"));
+            return Launch(folder);
         }
 
         /// <summary>The same save, started again after the app was closed.</summary>
@@ -58,6 +75,14 @@ namespace Dralerio.Tests
                 Commands.Run(line);
                 Assert.Null(Commands.LastError);
             }
+        }
+
+        /// <summary>The back button, pressed until the page shows.</summary>
+        public static void Back(string page)
+        {
+            for (var i = 0; i < 5 && !Visible(page); i++)
+                Do("back");
+            Assert.True(Visible(page));
         }
 
         /// <summary>The name to press for the button labelled so (e.g. a kitchen item by its food's name).</summary>
@@ -89,6 +114,7 @@ namespace Dralerio.Tests
         public HostJobsTests(TrackerFixture server)
         {
             HostGame.ServerUrl = server.Url;
+            HostGame.ServerData = server.DataFolder;
         }
 
         [Fact]
@@ -120,9 +146,7 @@ namespace Dralerio.Tests
         [Fact]
         public void J4_J5_AReturningPlayerGetsTheDailyAndTheUpdateReward()
         {
-            var folder = Directory.CreateTempSubdirectory("dralerio-").FullName;
-            File.Copy(Path.Combine(Repo.Root, "002_Dralerio", "Host", "Saves", "returning.dat"), Path.Combine(folder, "player.dat"));
-            HostGame.Launch(folder);
+            var folder = HostGame.LaunchReturning();
             Assert.True(HostGame.Visible("DailyReward"));
             // 10 starting gems, 25 for the update and 15 for coming back after ten days.
             Assert.Equal(50, HostGame.Player.Gem);
@@ -168,14 +192,15 @@ namespace Dralerio.Tests
         [Fact]
         public void J7_AStageIsNotSoldWithoutTheMoney()
         {
-            HostGame.Launch();
-            HostGame.Do("press Play_dralerioi");
+            HostGame.LaunchReturning();
+            HostGame.Do("press Close", "back", "back", "press Play_dralerioi");
             HostGame.Upgrade("Frying pan", "Sandwich plate", "Deep fryer");
-            Assert.Equal(150, HostGame.Player.Gold);
-            HostGame.Do("hide KitchenUpgradePage", "show MainMenu", "press Unlock_kababi", "press UnlockStage");
+            Assert.Equal(170, HostGame.Player.Gold);
+            HostGame.Back("MainMenu");
+            HostGame.Do("press Unlock_kababi", "press UnlockStage");
             Assert.True(HostGame.Popup("GoToShop"));
             Assert.False(HostGame.Player.Stages.ContainsKey("kababi") && HostGame.Player.Stages["kababi"].Unlocked);
-            Assert.Equal(150, HostGame.Player.Gold);
+            Assert.Equal(170, HostGame.Player.Gold);
         }
 
         [Fact]
@@ -255,7 +280,7 @@ namespace Dralerio.Tests
             HostGame.Do("press Tasks", "press Claim", "wait 0.5");
             Assert.True(StatHelper.GetPlayerTask("dralerioi", "task_dralerioi_10_1").Claimed);
             // 3 upgrades and the task give 20 xp; two more upgrades reach the 30 of level 2.
-            HostGame.Do("hide TasksPage");
+            HostGame.Do("back");
             HostGame.Upgrade("Fries plate", "Bread");
             HostGame.Do("wait 0.5");
             Assert.Equal(1, HostGame.Player.Level);
@@ -266,9 +291,7 @@ namespace Dralerio.Tests
         [Fact]
         public void J18_ReachingAStagesLevelRemindsToUnlockIt()
         {
-            var folder = Directory.CreateTempSubdirectory("dralerio-").FullName;
-            File.Copy(Path.Combine(Repo.Root, "002_Dralerio", "Host", "Saves", "returning.dat"), Path.Combine(folder, "player.dat"));
-            HostGame.Launch(folder);
+            var folder = HostGame.LaunchReturning();
             string shown = null;
             TutorialManager.Instance.Event.AddListener(data => shown = data.TutorialId);
             HostGame.Do("press Close", "back", "back", "press Play_dralerioi");
@@ -302,6 +325,19 @@ namespace Dralerio.Tests
         }
 
         [Fact]
+        public void J20_APaidPurchaseRefusedByTheServerGrantsNothing()
+        {
+            var folder = HostGame.Launch(server: true);
+            BazaarPlugin.BazaarIAB.QueueTestPurchase("token-refused");
+            HostGame.Do("press Shop", "wait 0.5", "press Buy", "wait 1");
+            Assert.Contains(StubServer.Server.VerificationRequests, request => request.Form.ContainsValue("token-refused"));
+            Assert.Contains(UIManager.VisibleNotifications, n => n.message == "مشکل در تایید پرداخت");
+            Assert.Equal(10, HostGame.Player.Gem);
+            Assert.False(HostGame.Player.PayingUser);
+            Assert.Equal(0, HostGame.Save(folder).GetProperty("ShoppingInfo").GetProperty("Bills").GetArrayLength());
+        }
+
+        [Fact]
         public void J21_FollowingThePageIsRewardedOnce()
         {
             var folder = HostGame.Launch();
@@ -329,17 +365,16 @@ namespace Dralerio.Tests
         [Fact]
         public void J23_TheServersBackupIsOfferedAndRestored()
         {
-            var old = HostGame.Launch(server: true);
-            HostGame.Do("press Play_dralerioi");
-            HostGame.Upgrade("Fries");
-            var device = HostGame.Player.deviceID;
-            StubServer.Server.Backups[device] = File.ReadAllText(Path.Combine(old, "player.dat"));
-
+            // The backup is an old version's save: it is converted when offered, and written only when accepted.
+            StubServer.Server.Backups[SystemInfo.deviceUniqueIdentifier] = SaveTests.OldSave(SystemInfo.deviceUniqueIdentifier);
             var folder = HostGame.Launch(server: true);
             Assert.True(HostGame.Visible("RestoreBackup"));
+            Assert.Equal(300, HostGame.Save(folder).GetProperty("Gold").GetInt32());
             HostGame.Do("press Accept");
             Assert.True(HostLoop.IsQuitting);
-            Assert.Equal(260, HostGame.Save(folder).GetProperty("Gold").GetInt32());
+            var restored = new Player();
+            Assert.True(restored.LoadPlayerData(File.ReadAllText(Path.Combine(folder, "player.dat"))));
+            SaveTests.AssertConverted(restored);
         }
 
         [Fact]
@@ -350,6 +385,42 @@ namespace Dralerio.Tests
             Assert.True(HostGame.Visible("UpdatePopup"));
             HostGame.Do("press Later");
             Assert.False(HostGame.Visible("UpdatePopup"));
+        }
+
+        [Fact]
+        public void AnObsoleteVersionIsBlocked_BackIsRefused_LaterQuits()
+        {
+            var file = Path.Combine(HostGame.ServerData, "GameVersion.json");
+            var original = File.ReadAllText(file);
+            File.WriteAllText(file, original.Replace("\"ObsoleteVersion\": 0", "\"ObsoleteVersion\": 10000"));
+            try
+            {
+                HostGame.Launch(server: true);
+            }
+            finally
+            {
+                File.WriteAllText(file, original);
+            }
+            HostGame.Do("back");
+            Assert.True(HostGame.Visible("UpdatePopup"));
+            HostGame.Do("press Later");
+            Assert.True(HostLoop.IsQuitting);
+        }
+
+        [Fact]
+        public void TheDeveloperPanelGrantsAndSetsTheSegmentOnlyInDeveloperMode()
+        {
+            HostGame.Launch();
+            Commands.Run("press AddGold");
+            Assert.IsType<ArgumentException>(Commands.LastError);
+            Assert.Equal(300, HostGame.Player.Gold);
+
+            HostGame.Launch(developer: true);
+            HostGame.Do("press AddGold", "press AddGem", "type SegmentInput 2", "press SetSegment", "press ShowLog");
+            Assert.Equal(2300, HostGame.Player.Gold);
+            Assert.Equal(110, HostGame.Player.Gem);
+            Assert.Equal(2, HostGame.Player.abTestSegment);
+            Assert.Contains("\"s\": 2", UnityEngine.Object.FindObjectOfType<UnityEngine.UI.Text>().text);
         }
 
         [Fact]

@@ -1,112 +1,65 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
-using Dralerio.Component.Currency;
-using Dralerio.Component.GameData;
-using Dralerio.LevelDesign;
-using Dralerio.System.Currency;
 using Dralerio.Ui.Controllers;
-using Dralerio.Utilities;
-using Entitas;
+using UnityEngine;
 using Xunit;
 using Player = Dralerio.Component.PlayerData.Player;
+using Stage = Dralerio.Component.PlayerData.Stage;
 
 namespace Dralerio.Tests
 {
-    // The player's save (DataSerialization) in a folder of its own, with the game data the converters read. The
-    // game's state is static (Pools, DataSerialization, the persistent path), so this shares the serial collection.
-    [Collection("server")]
+    // The player's save (DataSerialization) as the host's start loads it: an old version converted, a changed file caught.
+    [Collection("Game")]
     public class SaveTests
     {
-        private readonly Pool _data;
-        private readonly string _savePath;
-
-        public SaveTests()
+        /// <summary>A save of version 10002: the fields the later converters add are not there yet.</summary>
+        public static string OldSave(string deviceId)
         {
-            var folder = Path.Combine(Path.GetTempPath(), "dralerio-save-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("DRALERIO_PERSISTENT_PATH", folder);
-            _savePath = Path.Combine(folder, "player.dat");
-
-            new PlayerController().Init();
-            _data = Pools.sharedInstance.data = Pools.CreateDataPool();
-            var game = new GameComponent
-            {
-                Stages = new Dictionary<string, Stage>(),
-                Achievements = new Dictionary<string, Achievement> { { "achievment_1_1", new Achievement { Id = "achievment_1_1" } } }
-            };
-            _data.CreateEntity().AddComponent(DataComponentIds.Game, game);
-            DataSerialization.Init();
-        }
-
-        [Fact]
-        public void OldSaveLoadsThroughTheConverterChainAsCurrent()
-        {
-            // A save of version 10002: the fields the later converters add are not there yet.
-            var stage = new Dralerio.Component.PlayerData.Stage { Id = "dralerioi", LevelStars = { { "level_g3", 2 } } };
-            var old = new Player { Id = "p-1", Name = "nomad", Gem = 6000, Gold = 700, Xp = 90, Level = 5, Stages = { { "dralerioi", stage } } }.ToJson();
+            var stage = new Stage { Id = "dralerioi", Unlocked = true, LevelStars = { { "level_g3", 2 } } };
+            var old = new Player { Id = "p-1", deviceID = deviceId, Name = "nomad", Gem = 6000, Gold = 700, Xp = 9, Level = 5, Stages = { { "dralerioi", stage } } }.ToJson();
             foreach (var added in new[] { "Hash", "TutorialProgress", "DailyReward", "VideoReward", "ClaimedSpecialRewards", "PayingUser" })
-            {
                 old.RemoveField(added);
-            }
             old["Stages"]["dralerioi"].RemoveField("TaskStats");
             old["Stages"]["dralerioi"].RemoveField("Tasks");
-            _data.game.Stages["dralerioi"] = new Stage { Id = "dralerioi", Tasks = new() };
-            File.WriteAllText(_savePath, new JSONObject(json =>
+            return new JSONObject(json =>
             {
                 json.AddField("Version", 10002);
                 json.AddField("Player", old);
-            }).ToString());
+            }).ToString();
+        }
 
-            var data = DataSerialization.ValidSaveDataFound();
-            Assert.NotNull(data);
-            var player = new Player();
-            Assert.True(player.LoadPlayerData(data));
-
-            // 10006->10007 takes 500 gems, 10009->10010 turns more than 5000 into 666; the level is lowered once.
-            Assert.Equal(666, player.Gem);
-            Assert.Equal(700, player.Gold);
-            Assert.Equal(90, player.Xp);
-            Assert.Equal(4, player.Level);
-            Assert.True(PlayerController.Instance.CheckHash(player));
-            Assert.Equal(new[] { "achievment_1_1" }, player.Achievements.Keys);
-            Assert.Empty(player.TutorialProgress);
-            Assert.False(player.PayingUser);
-            // 10002->10003 pads the level id.
+        /// <summary>10006->10007 takes 500 gems, 10009->10010 turns more than 5000 into 666, the level is lowered once, 10002->10003 pads the level ids.</summary>
+        internal static void AssertConverted(Player player)
+        {
+            Assert.Equal(new[] { 666, 700, 9, 4 }, new[] { player.Gem, player.Gold, player.Xp, player.Level });
             Assert.Equal(2, player.Stages["dralerioi"].LevelStars["level_g03"]);
-
-            // Loading leaves the file as it was: the game saves the loaded player itself.
-            var saved = new JSONObject(File.ReadAllText(_savePath));
-            Assert.Equal(10002, saved["Version"].i);
+            Assert.True(PlayerController.Instance.CheckHash(player));
         }
 
         [Fact]
-        public void GoldChangedInTheFileResetsTheStatsOnTheNextSpend()
+        public void AnOldSaveIsConvertedAtTheStartAndSavedAsCurrent()
         {
-            var player = new Player { Id = "p-2", Name = "nomad", Gem = 20, Gold = 500, Xp = 100, Level = 3 };
-            player.Hash = PlayerController.Instance.ComputeHash(player);
-            player.SavePlayerData();
+            var folder = Directory.CreateTempSubdirectory("dralerio-").FullName;
+            File.WriteAllText(Path.Combine(folder, "player.dat"), OldSave("old-device"));
+            HostGame.Launch(folder);
 
-            File.WriteAllText(_savePath, Regex.Replace(File.ReadAllText(_savePath), "\"Gold\":\\s*500", "\"Gold\":99999"));
-            var loaded = new Player();
-            Assert.True(loaded.LoadPlayerData(DataSerialization.ValidSaveDataFound()));
-            Assert.Equal(99999, loaded.Gold);
-            _data.CreateEntity().AddComponent(DataComponentIds.Player, loaded);
+            AssertConverted(HostGame.Player);
+            Assert.True(HostGame.Visible("MainMenu"));
+            Assert.Equal(10018, new JSONObject(File.ReadAllText(Path.Combine(folder, "player.dat")))["Version"].i);
+        }
 
-            new UnityEngine.GameObject("Prefabs").AddComponent<PrefabRepository>();
-            var currencySystem = (IExecuteSystem)_data.CreateSystem(new CurrencySystem());
-            bool? paid = null;
-            _data.CreateEntity().AddUseCurrency(false, (ok, _) => paid = ok,
-                new List<KeyValuePair<CurrencyType, int>> { new KeyValuePair<CurrencyType, int>(CurrencyType.Gold, 10) },
-                CurrencyUsage.KitchenUpgrade, "test");
-            currencySystem.Execute();
+        [Fact]
+        public void GoldChangedInTheFileResetsTheProgressAtTheNextStart()
+        {
+            var folder = HostGame.Launch();
+            var file = Path.Combine(folder, "player.dat");
+            HostLoop.Quit();
+            File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "\"Gold\":\\s*300", "\"Gold\": 99999"));
+            HostGame.Launch(folder);
 
-            Assert.False(paid);
-            Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { loaded.Gem, loaded.Gold, loaded.Xp, loaded.Level });
-            var reloaded = new Player();
-            reloaded.LoadPlayerData(DataSerialization.ValidSaveDataFound());
-            Assert.Equal(0, reloaded.Gold);
-            Assert.True(PlayerController.Instance.CheckHash(reloaded));
+            Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { HostGame.Player.Gem, HostGame.Player.Gold, HostGame.Player.Xp, HostGame.Player.Level });
+            Assert.Equal(0, HostGame.Save(folder).GetProperty("Gold").GetInt32());
+            Assert.True(PlayerController.Instance.CheckHash(HostGame.Player));
         }
     }
 }

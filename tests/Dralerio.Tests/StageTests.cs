@@ -1,5 +1,5 @@
 // A level of each stage played through the host's stage scenes and the game's own systems (J8-J11, J29's in-level
-// tutorials), by the pointer events a player's touches make, and the rules that play rests on.
+// tutorials), by the host's commands for a player's touches, and the rules that play rests on.
 using System;
 using System.IO;
 using System.Linq;
@@ -21,18 +21,16 @@ using Xunit;
 
 namespace Dralerio.Tests
 {
-    /// <summary>A level started from the level list, and a player's taps and drags on its board.</summary>
+    /// <summary>A level started from the level list, and a player's taps and drags on its board, through the host's commands.</summary>
     public static class Level
     {
-        private static Camera _camera;
-
         public static Pool Pool => Pools.sharedInstance.gameplay;
 
         /// <summary>The in-level tutorials a dralerioi level may start, marked watched when a test is not about them.</summary>
         public static readonly string[] DralerioiTutorials = { "sandwich", "burn", "samosas" };
 
-        /// <summary>A new game (the menu's intro tutorial closed), the stage unlocked and the level loaded by the level list.</summary>
-        public static string Play(string stage, string level, params string[] tutorialsDone)
+        /// <summary>A new game (the menu's intro tutorial closed), the stage unlocked, and its first level played from the menu.</summary>
+        public static string Play(string stage, params string[] tutorialsDone)
         {
             var folder = HostGame.Launch();
             TutorialManager.Instance.terminate = true;
@@ -41,16 +39,13 @@ namespace Dralerio.Tests
                 StatHelper.SetTutorialDone(id);
             if (!HostGame.Player.Stages.ContainsKey(stage))
                 StageController.Instance.UnlockStage(stage);
-            Start(stage, level);
+            HostGame.Do("back", "press Play_" + stage, "press Levels", "press PlayLevel");
+            Started();
             return folder;
         }
 
-        public static void Start(string stage, string level)
+        public static void Started()
         {
-            UIManager.SendGameEvent("SetStage_" + stage);
-            UIManager.ShowUiElement("LevelsPage");
-            Run(0.2f);
-            Object.FindObjectOfType<LevelsListController>().LoadLevel(level);
             Assert.True(HostLoop.RunUntil(() => HostGame.Visible("hud_ingame"), 20f));
             Run(0.6f);
         }
@@ -59,53 +54,14 @@ namespace Dralerio.Tests
 
         public static bool RunUntil(Func<bool> condition, float seconds = 30f) => HostLoop.RunUntil(condition, seconds, Game.Step);
 
-        /// <summary>"Spot/Item": the object named Item (a pooled copy) under the object named Spot.</summary>
-        public static GameObject Find(string path)
-        {
-            var all = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).ToList();
-            GameObject found = null;
-            foreach (var name in path.Split('/'))
-            {
-                var parent = found;
-                found = all.FirstOrDefault(go => (go.name == name || go.name == name + "(Clone)") && (parent == null || Under(go.transform, parent.transform)));
-                Assert.True(found != null, "nothing named " + path);
-            }
-            return found;
-        }
+        public static void Tap(string path) => HostGame.Do("tap " + path);
 
-        private static bool Under(Transform child, Transform parent)
-        {
-            for (child = child.parent; child != null; child = child.parent)
-                if (child == parent)
-                    return true;
-            return false;
-        }
-
-        public static void Tap(string path)
-        {
-            var go = Find(path);
-            ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { pointerPress = go }, ExecuteEvents.pointerClickHandler);
-            Run(0.2f);
-        }
-
-        public static void Drag(string from, string to)
-        {
-            if (_camera == null)
-                _camera = new GameObject("EventCamera").AddComponent<Camera>();
-            GameObject item = Find(from), target = Find(to);
-            var data = new PointerEventData(EventSystem.current) { pointerDrag = item, position = target.transform.position, pressEventCamera = _camera };
-            ExecuteEvents.Execute(item, data, ExecuteEvents.beginDragHandler);
-            ExecuteEvents.Execute(item, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(target, data, ExecuteEvents.dropHandler);
-            ExecuteEvents.Execute(item, data, ExecuteEvents.endDragHandler);
-            Run(0.2f);
-        }
+        public static void Drag(string from, string to) => HostGame.Do("drag " + from + " " + to);
 
         public static void TutorialTap()
         {
             Run(1.6f);
-            UIManager.SendButtonClick("TutorialTap", false, false, null, null);
-            Run(0.2f);
+            HostGame.Do("press TutorialTap");
         }
 
         /// <summary>The spot of the first customer waiting for an order that has the item, once one waits.</summary>
@@ -146,7 +102,7 @@ namespace Dralerio.Tests
         [Fact]
         public void Dralerioi_SandwichAndColaServed_ResultSaved_BackToTheMenu_NextLevelStartsClean()
         {
-            var folder = Level.Play("dralerioi", "level_g01", Level.DralerioiTutorials);
+            var folder = Level.Play("dralerioi", Level.DralerioiTutorials);
             var spot = Level.Customer(order => order.Sandwiches.Count > 0);
             Level.Tap("BreadSpawner");
             Level.Tap("MealSpawner");
@@ -167,7 +123,8 @@ namespace Dralerio.Tests
             HostGame.Do("press Continue");
             Assert.Null(GameKernel.Instance);
             Assert.True(HostGame.Visible("KitchenUpgradePage"));
-            Level.Start("dralerioi", "level_g02");
+            HostGame.Do("press Levels", "press NextLevel");
+            Level.Started();
             Assert.Equal("level_g02", Level.Pool.level.Data.Id);
             Assert.Equal(0, Level.Pool.level.CustomersServed);
             Assert.False(Level.Pool.hasLevelResult);
@@ -177,7 +134,7 @@ namespace Dralerio.Tests
         [Fact]
         public void Kababi_CholoTutorialRunsToItsEnd_CholoAndDooghServed()
         {
-            var folder = Level.Play("kababi", "level_k01");
+            var folder = Level.Play("kababi");
             Assert.True(Level.RunUntil(() => TutorialManager.Instance.IsTutorialRunning() && HostGame.Visible("Tutorial_1")));
             Level.TutorialTap();
             Level.Tap("Furnace");
@@ -200,7 +157,7 @@ namespace Dralerio.Tests
         [Fact]
         public void Pastry_CakeBakedInTheOvenAndServed()
         {
-            var folder = Level.Play("pastry", "level_pa01", "cake");
+            var folder = Level.Play("pastry", "cake");
             var spot = Level.Customer(order => order.Cakes.Count > 0);
             Level.Tap("MoldSpawner");
             Level.Drag("CakeBase/CakeBaseView", "Cake0/CakeView");
@@ -216,7 +173,7 @@ namespace Dralerio.Tests
         [Fact]
         public void Pizza_PizzaBakedAndSpriteServed_LevelWon()
         {
-            var folder = Level.Play("pizza", "level_pi01");
+            var folder = Level.Play("pizza");
             var spot = Level.Customer(order => order.Pizzas.Count > 0);
             Level.Tap("DoughSpawner");
             Level.Drag("Pizza0/PizzaView", "Oven0");
@@ -235,7 +192,7 @@ namespace Dralerio.Tests
         [Fact]
         public void FoodCooksThenBurns_BurntFoodIsRefusedAndGoesToTheGarbage()
         {
-            Level.Play("dralerioi", "level_g01", Level.DralerioiTutorials);
+            Level.Play("dralerioi", Level.DralerioiTutorials);
             Level.Tap("BreadSpawner");
             Level.Tap("MealSpawner");
             Assert.Equal(CookingStage.Raw, Level.On("Pan0").cookable.Stage);
@@ -253,7 +210,7 @@ namespace Dralerio.Tests
         [Fact]
         public void AnOrderTakesOnlyTheMatchingItem_ExtrasAndSaucesCount()
         {
-            Level.Play("dralerioi", "level_g01", Level.DralerioiTutorials);
+            Level.Play("dralerioi", Level.DralerioiTutorials);
             var spot = Level.Customer(order => order.Sandwiches.Count > 0);
             Level.Tap("BreadSpawner");
             Level.Drag("Sandwich0/SandwichView", spot + "/OrderView");
@@ -281,7 +238,7 @@ namespace Dralerio.Tests
         [Fact]
         public void ACustomerGrowsImpatientAndLeavesWhenTheOrderRunsOut()
         {
-            Level.Play("dralerioi", "level_g01", Level.DralerioiTutorials);
+            Level.Play("dralerioi", Level.DralerioiTutorials);
             var spot = Level.Customer(order => order.Sandwiches.Count > 0);
             var customer = Level.Pool.GetEntities(GameplayMatcher.Customer).Single(c => c.hasPlaceable && c.placeable.Spot.spot.Id == spot);
             Level.Run(20f);
@@ -292,13 +249,14 @@ namespace Dralerio.Tests
             Assert.Equal(1, Level.Pool.level.CustomersLost);
             Assert.Equal(CustomerState.Outro, customer.customer.State);
             Level.Run(3f);
-            Assert.False(Level.Find(spot).GetComponentsInChildren<Views.OrderView>().Any());
+            Commands.Run("drag DrinkFridge " + spot + "/OrderView");
+            Assert.IsType<ArgumentException>(Commands.LastError);
         }
 
         [Fact]
         public void ServingRewindsTheOrderClock_StarsFollowTheGoldTargets_TheLevelEndsOnTime()
         {
-            var folder = Level.Play("pastry", "level_pa01", "cake");
+            var folder = Level.Play("pastry", "cake");
             // The second customer wants a cake and a cola: the cola alone rewinds the order by the level's overtime.
             var spot = Level.Customer(order => order.Cakes.Count > 0 && order.Drinks.Count > 0);
             var order = Level.OrderAt(spot);
@@ -321,18 +279,19 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void LosingFocusPausesTheLevel_ResumeGoesOn()
+        public void LosingFocusPausesTheLevel_ThePausePageCoversTheBoard_ResumeGoesOn()
         {
-            Level.Play("pizza", "level_pi01");
-            HostLoop.ApplicationFocus(false);
-            Level.Run(0.2f);
+            Level.Play("pizza");
+            HostGame.Do("pause");
             Assert.True(HostGame.Visible("PausePage"));
             Assert.Equal(0f, Time.timeScale);
             var time = Level.Pool.level.TimeElapsed;
+            Commands.Run("tap DoughSpawner");
+            Assert.IsType<ArgumentException>(Commands.LastError);
             Level.Run(2f);
             Assert.Equal(time, Level.Pool.level.TimeElapsed);
-            HostLoop.ApplicationFocus(true);
-            HostGame.Do("press Resume");
+            Assert.Equal(PizzaType.None, Level.On("Pizza0").pizza.Type);
+            HostGame.Do("resume", "press Resume");
             Level.Run(1f);
             Assert.Equal(1f, Time.timeScale);
             Assert.True(Level.Pool.level.TimeElapsed > time);
@@ -342,22 +301,24 @@ namespace Dralerio.Tests
         public void DebugOverlaysShowTheWaveWindowAndOrderIds()
         {
             Prefabs.DebugOverlays = true;
+            var look = new StringWriter();
+            var console = Console.Out;
+            string spot;
             try
             {
-                Level.Play("pizza", "level_pi01");
-                var spot = Level.Customer(order => order.Pizzas.Count > 0);
-                Assert.Equal("0", Level.Find(spot + "/OrderView").GetComponent<Views.OrderDebugView>().IdText.text);
-                var window = new StringWriter();
-                GUI.output = window;
-                Object.FindObjectOfType<Views.LevelDebugView>().gameObject.SendMessage("OnGUI");
-                GUI.output = null;
-                Assert.Contains("[Wave Debug]", window.ToString());
-                Assert.Contains("level_pi01", window.ToString());
+                Level.Play("pizza");
+                spot = Level.Customer(order => order.Pizzas.Count > 0);
+                Console.SetOut(look);
+                HostGame.Do("look");
             }
             finally
             {
+                Console.SetOut(console);
                 Prefabs.DebugOverlays = false;
             }
+            Assert.True(look.ToString().Contains("order debug view on " + spot + ": 0"), look.ToString());
+            Assert.Contains("[Wave Debug]", look.ToString());
+            Assert.Contains("level_pi01", look.ToString());
         }
     }
 }
