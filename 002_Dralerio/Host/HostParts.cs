@@ -50,7 +50,7 @@ namespace Dralerio.Host
         }
 
         /// <summary>Calls a public method by name, with its one argument parsed from text, as a persistent listener does.</summary>
-        public static object Call(Component target, string method, string argument)
+        private static object Call(Component target, string method, string argument)
         {
             var info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .Where(m => m.Name == method && m.GetParameters().Length == (argument == null ? 0 : 1)).FirstOrDefault();

@@ -178,7 +178,11 @@ namespace Dralerio.Tests
         public void J6_J7_SelectAndBuyAStage()
         {
             var folder = HostGame.Launch();
-            HostGame.Do("press Unlock_kababi");
+            // A stage above the player's level shows its popup without the buy button.
+            HostGame.Do("press Locked_pizza");
+            Commands.Run("press UnlockStage");
+            Assert.IsType<ArgumentException>(Commands.LastError);
+            HostGame.Do("back", "press Unlock_kababi");
             Assert.True(HostGame.Popup("UnlockStage"));
             HostGame.Do("press UnlockStage");
             Assert.True(HostGame.Player.Stages["kababi"].Unlocked);
