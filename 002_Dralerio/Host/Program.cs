@@ -16,8 +16,6 @@ using UnityEngine.UI;
 
 namespace Dralerio.Host
 {
-    using Component = UnityEngine.Component;
-
     /// <summary>The start's settings: arguments first, then environment variables, then plain defaults.</summary>
     public static class Settings
     {
@@ -29,22 +27,15 @@ namespace Dralerio.Host
         /// <summary>--server URL, --persistent DIR (the save's folder), --version X.Y.ZZ (Application.version), --developer (Kernel.developerMode).</summary>
         public static void Apply(string[] args)
         {
-            for (var i = 0; i < args.Length; i += 2)
+            for (var i = 0; i < args.Length; i++)
             {
-                if (args[i] == "--developer")
-                {
-                    Developer = true;
-                    i--;
-                    continue;
-                }
-                if (i + 1 == args.Length)
-                    throw new ArgumentException("no value for " + args[i]);
                 switch (args[i])
                 {
-                    case "--server": Server = args[i + 1]; break;
-                    case "--persistent": Environment.SetEnvironmentVariable("DRALERIO_PERSISTENT_PATH", args[i + 1]); break;
-                    case "--version": Environment.SetEnvironmentVariable("DRALERIO_APP_VERSION", args[i + 1]); break;
-                    case "--data": Data = args[i + 1]; break;
+                    case "--server": Server = args[++i]; break;
+                    case "--persistent": Environment.SetEnvironmentVariable("DRALERIO_PERSISTENT_PATH", args[++i]); break;
+                    case "--version": Environment.SetEnvironmentVariable("DRALERIO_APP_VERSION", args[++i]); break;
+                    case "--data": Data = args[++i]; break;
+                    case "--developer": Developer = true; break;
                     default: throw new ArgumentException("unknown setting " + args[i]);
                 }
             }
