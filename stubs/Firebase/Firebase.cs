@@ -6,8 +6,7 @@ namespace Firebase
 {
     public enum DependencyStatus
     {
-        Available,
-        UnavailableOther
+        Available
     }
 
     public sealed class FirebaseApp
@@ -27,11 +26,6 @@ namespace Firebase.Messaging
 {
     public sealed class TokenReceivedEventArgs : EventArgs
     {
-        public TokenReceivedEventArgs(string token)
-        {
-            Token = token;
-        }
-
         public string Token { get; private set; }
     }
 

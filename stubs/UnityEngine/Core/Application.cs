@@ -7,21 +7,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
-    }
-
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
@@ -52,7 +40,6 @@ namespace UnityEngine
         public static string version { get { return Setting("DRALERIO_APP_VERSION", "1.0"); } }
         public static string identifier { get { return Setting("DRALERIO_APP_IDENTIFIER", "local.dralerio"); } }
         public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static NetworkReachability internetReachability { get { return HostLoop.Reachability; } }
 
         // Ends the host's loop (OnApplicationQuit is sent, PlayerPrefs are saved).
@@ -235,7 +222,6 @@ namespace UnityEngine
         }
 
         public string text { get { return Encoding.UTF8.GetString(_bytes); } }
-        public byte[] bytes { get { return _bytes; } }
 
         public override string ToString()
         {

@@ -11,12 +11,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go != null ? go.transform : null; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-
-        public bool CompareTag(string t)
-        {
-            return go.CompareTag(t);
-        }
 
         public override string name
         {
@@ -35,14 +29,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -70,11 +58,6 @@ namespace UnityEngine
         internal bool awoken;
         internal bool started;
         internal bool enableCalled;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
 
         // Runs the routine at once up to its first yield; it stops when the object is deactivated or destroyed.
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -113,11 +96,5 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            T so = (T)Activator.CreateInstance(typeof(T), true);
-            so.name = "";
-            return so;
-        }
     }
 }

@@ -50,8 +50,6 @@ namespace UnityEngine
             }
         }
 
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(sceneHandle); } }
-
         // Activating runs Awake/OnEnable down the tree; deactivating runs OnDisable and stops coroutines.
         public void SetActive(bool value)
         {
@@ -60,11 +58,6 @@ namespace UnityEngine
                 activeSelfFlag = value;
                 HostLoop.RefreshActive(this);
             }
-        }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
         }
 
         public T GetComponent<T>()
@@ -210,11 +203,6 @@ namespace UnityEngine
         public void SendMessage(string methodName)
         {
             HostLoop.SendMessage(this, methodName, null, false);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            HostLoop.SendMessage(this, methodName, value, true);
         }
     }
 }

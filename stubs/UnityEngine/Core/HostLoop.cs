@@ -307,15 +307,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void MoveToScene(GameObject root, int handle)
-        {
-            root.sceneHandle = handle;
-            foreach (Transform t in root.transform.children)
-            {
-                MoveToScene(t.go, handle);
-            }
-        }
-
         internal static void ComponentAdded(Component c)
         {
             if (c is MonoBehaviour mb && !behaviours.Contains(mb))

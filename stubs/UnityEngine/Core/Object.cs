@@ -6,19 +6,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
-
     public class Object
     {
         private string _name;
@@ -29,8 +16,6 @@ namespace UnityEngine
             get { return _name ?? ""; }
             set { _name = value; }
         }
-
-        public HideFlags hideFlags { get; set; }
 
         public override string ToString()
         {
@@ -83,23 +68,9 @@ namespace UnityEngine
             }
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            HostLoop.DestroyNow(obj);
-        }
-
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
             HostLoop.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.go;
-            if (go != null)
-            {
-                HostLoop.MoveToScene(go.transform.Root().go, SceneManagement.SceneManager.DontDestroyHandle);
-            }
         }
 
         // Active objects only; prefabs and destroyed objects are left out.
@@ -115,12 +86,6 @@ namespace UnityEngine
             T[] result = new T[found.Length];
             Array.Copy(found, result, found.Length);
             return result;
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] found = Find(type, false);
-            return found.Length > 0 ? found[0] : null;
         }
 
         // Also inactive objects; the array has the asked element type, so callers can cast it.
@@ -158,11 +123,6 @@ namespace UnityEngine
             return (Object[])result;
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, false, null, null);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Clone(original, null, false, null, null);
@@ -181,11 +141,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Clone(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false, position, rotation);
         }
 
         // Copies a GameObject with its children and components: serialized field values are copied

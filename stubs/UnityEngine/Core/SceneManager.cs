@@ -7,7 +7,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public event Action<AsyncOperation> completed;
 
         internal void Finish()
@@ -35,27 +34,11 @@ namespace UnityEngine.SceneManagement
             _handle = handle;
         }
 
-        internal int handle { get { return _handle; } }
-
-        public string name { get { return SceneManager.Data(_handle)?.name; } }
-        public int buildIndex { get { return SceneManager.Data(_handle)?.buildIndex ?? -1; } }
         public bool isLoaded { get { return SceneManager.Data(_handle)?.loaded ?? false; } }
-
-        public bool IsValid()
-        {
-            return SceneManager.Data(_handle) != null;
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return HostLoop.ObjectsOf(_handle).FindAll(go => go.transform.parentT == null).ToArray();
-        }
     }
 
     public static class SceneManager
     {
-        internal const int DontDestroyHandle = -1;
-
         internal sealed class SceneData
         {
             public int handle;
@@ -98,10 +81,6 @@ namespace UnityEngine.SceneManagement
 
         internal static SceneData Data(int handle)
         {
-            if (handle == DontDestroyHandle)
-            {
-                return new SceneData { handle = DontDestroyHandle, name = "DontDestroyOnLoad", buildIndex = -1, loaded = true };
-            }
             return scenes.Find(s => s.handle == handle);
         }
 
@@ -110,11 +89,6 @@ namespace UnityEngine.SceneManagement
             SceneData s = new SceneData { handle = nextHandle++, name = name, buildIndex = buildIndex, loaded = true };
             scenes.Add(s);
             return s;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(ActiveHandle);
         }
 
         public static Scene GetSceneByName(string name)
@@ -128,38 +102,16 @@ namespace UnityEngine.SceneManagement
             LoadScene(sceneBuildIndex, LoadSceneMode.Single);
         }
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
         // Outside a frame the scene loads at once; inside one, at the end of the frame.
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
             Request(Find(e => e.buildIndex == sceneBuildIndex, "index " + sceneBuildIndex), mode);
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            Request(Find(e => e.name == sceneName, sceneName), mode);
-        }
-
         // Completes on a later frame (null, with an error logged, for a scene not registered).
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             Entry e = Find(x => x.name == sceneName, sceneName);
-            if (e == null)
-            {
-                return null;
-            }
-            AsyncOperation op = new AsyncOperation();
-            pending.Add(() => { Load(e, mode); op.Finish(); });
-            return op;
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            Entry e = Find(x => x.buildIndex == sceneBuildIndex, "index " + sceneBuildIndex);
             if (e == null)
             {
                 return null;
@@ -220,8 +172,8 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        // Single mode destroys the other scenes' objects (not the DontDestroyOnLoad ones), then the
-        // builder runs; its objects come alive after it returns.
+        // Single mode destroys the other scenes' objects, then the builder runs; its objects come
+        // alive after it returns.
         private static void Load(Entry e, LoadSceneMode mode)
         {
             HostLoop.EnsureContext();

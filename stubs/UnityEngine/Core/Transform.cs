@@ -34,8 +34,6 @@ namespace UnityEngine
             set { localRot = parentT == null ? value : Inverse(parentT.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
         public Vector3 lossyScale
         {
             get { return parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); }
@@ -143,16 +141,6 @@ namespace UnityEngine
                 p.children.Add(this);
                 HostLoop.Adopt(go, p.go);
             }
-        }
-
-        internal Transform Root()
-        {
-            Transform t = this;
-            while (t.parentT != null)
-            {
-                t = t.parentT;
-            }
-            return t;
         }
 
         internal virtual void CopyLocal(Transform src)

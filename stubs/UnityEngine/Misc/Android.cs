@@ -4,14 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaException : Exception
-    {
-        public AndroidJavaException(string message)
-            : base(message)
-        {
-        }
-    }
-
     // No Java runs here: each call is printed as "[android] class.member(args)". A call whose result
     // is a Java object gets a new stand-in object named after the call; any other result is default(T).
     // android.os.Process.killProcess ends the host, as it ends the app on a device.
@@ -29,8 +21,6 @@ namespace UnityEngine
         {
             _className = className;
         }
-
-        public string className { get { return _className; } }
 
         public void Call(string methodName, params object[] args)
         {
@@ -58,21 +48,10 @@ namespace UnityEngine
             return Result<T>(methodName);
         }
 
-        public T Get<T>(string fieldName)
-        {
-            Print(_className + "." + fieldName, null);
-            return Result<T>(fieldName);
-        }
-
         public T GetStatic<T>(string fieldName)
         {
             Print(_className + "." + fieldName, null);
             return Result<T>(fieldName);
-        }
-
-        public void SetStatic<T>(string fieldName, T value)
-        {
-            Print(_className + "." + fieldName + " =", new object[] { value });
         }
 
         public void Dispose()

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 320f;
     }
 
     public static class SystemInfo

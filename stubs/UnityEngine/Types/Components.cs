@@ -15,11 +15,9 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public float aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 
         // The enabled camera tagged "MainCamera" that was made first.
         public static Camera main
@@ -50,16 +48,6 @@ namespace UnityEngine
                 c.x + (position.x - pixelWidth / 2f) * unitsPerPixel,
                 c.y + (position.y - pixelHeight / 2f) * unitsPerPixel,
                 c.z + position.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            float pixelsPerUnit = Mathf.Max(1, pixelHeight) / (2f * orthographicSize);
-            Vector3 c = transform.position;
-            return new Vector3(
-                pixelWidth / 2f + (position.x - c.x) * pixelsPerUnit,
-                pixelHeight / 2f + (position.y - c.y) * pixelsPerUnit,
-                position.z - c.z);
         }
     }
 
@@ -109,15 +97,10 @@ namespace UnityEngine
         }
 
         public void SetBool(int id, bool value) { P.bools[id] = value; }
-        public bool GetBool(int id) { bool v; return P.bools.TryGetValue(id, out v) && v; }
 
         public void SetInteger(int id, int value) { P.ints[id] = value; }
-        public int GetInteger(int id) { int v; return P.ints.TryGetValue(id, out v) ? v : 0; }
 
         public void SetTrigger(int id) { P.triggers.Add(id); }
-
-        // Whether the trigger was set and not yet reset.
-        public bool IsTriggerSet(int id) { return P.triggers.Contains(id); }
     }
 
     public sealed class ParticleSystem : Component

@@ -1,4 +1,4 @@
-// Stand-in for Unity: UnityEngine.Random (seedable; int Range excludes max, float Range includes it).
+// Stand-in for Unity: UnityEngine.Random (int Range excludes max, float Range includes it).
 using System;
 
 namespace UnityEngine
@@ -6,19 +6,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random _random = new System.Random();
-        static int _seed;
-
-        public static int seed
-        {
-            get { return _seed; }
-            set { InitState(value); }
-        }
-
-        public static void InitState(int seed)
-        {
-            _seed = seed;
-            _random = new System.Random(seed);
-        }
 
         // In [0, 1], both ends included.
         public static float value

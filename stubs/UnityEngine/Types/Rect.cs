@@ -1,4 +1,4 @@
-// Stand-in for Unity: Rect (position, size, min/max, Contains).
+// Stand-in for Unity: Rect (x, y, size, min/max, Contains).
 using System;
 
 namespace UnityEngine
@@ -18,12 +18,6 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public Vector2 position
-        {
-            get { return new Vector2(x, y); }
-            set { x = value.x; y = value.y; }
-        }
-
         public Vector2 size
         {
             get { return new Vector2(width, height); }
@@ -41,9 +35,6 @@ namespace UnityEngine
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
-
-        public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
-        public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
 
         public bool Equals(Rect other) { return x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height); }
         public override bool Equals(object obj) { return obj is Rect && Equals((Rect)obj); }

@@ -76,46 +76,18 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public void SetFloat(int nameID, float value) { _floats[nameID] = value; }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-
-        public float GetFloat(int nameID)
-        {
-            float v;
-            return _floats.TryGetValue(nameID, out v) ? v : 0f;
-        }
 
         public void SetVector(int nameID, Vector4 value) { _vectors[nameID] = value; }
-
-        public Vector4 GetVector(int nameID)
-        {
-            Vector4 v;
-            return _vectors.TryGetValue(nameID, out v) ? v : Vector4.zero;
-        }
     }
 
     public class Renderer : Component
     {
         private bool _enabled = true;
-        private Material _material;
 
         public bool enabled
         {
             get { return _enabled; }
             set { _enabled = value; }
-        }
-
-        // With none set, a default material of its own, as the engine gives one.
-        public Material material
-        {
-            get
-            {
-                if (_material == null)
-                {
-                    _material = new Material();
-                }
-                return _material;
-            }
-            set { _material = value; }
         }
 
         public string sortingLayerName { get; set; } = "Default";
@@ -133,7 +105,6 @@ namespace UnityEngine
 
     public interface ICanvasRaycastFilter
     {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 }
 

@@ -22,8 +22,6 @@ namespace UnityEngine.UI
             }
             set { _material = value; }
         }
-
-        public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
     }
 
     public abstract class MaskableGraphic : Graphic

@@ -158,12 +158,6 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public float minValue
-        {
-            get { return _minValue; }
-            set { _minValue = value; Set(_value); }
-        }
-
         public float maxValue
         {
             get { return _maxValue; }
