@@ -164,7 +164,7 @@ namespace UnityEngine.UI
             set { _maxValue = value; Set(_value); }
         }
 
-        // Clamped to [minValue, maxValue]; a change calls the onValueChanged listeners.
+        // Clamped to [_minValue, maxValue]; a change calls the onValueChanged listeners.
         public float value
         {
             get { return _value; }
