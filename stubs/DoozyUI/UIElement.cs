@@ -116,10 +116,11 @@ namespace DoozyUI
             buttons = list.ToArray();
         }
 
-        /// <summary>Presses the named button: runs the game's callback for it, then closes. False if there is no such button.</summary>
+        /// <summary>Presses the named button: runs the game's callback for it, then closes. False if there is no such button shown.</summary>
         public bool PressButton(string buttonName)
         {
-            if (closed || !callbacks.TryGetValue(buttonName, out var callback))
+            if (closed || !callbacks.TryGetValue(buttonName, out var callback)
+                || !System.Array.Exists(buttons, button => button != null && button.buttonName == buttonName && button.gameObject.activeSelf))
             {
                 Debug.LogWarning("[UI] notification " + title + " has no button " + buttonName);
                 return false;
@@ -147,7 +148,7 @@ namespace DoozyUI
             var text = title == null && message == null ? name : title + ": " + message;
             foreach (var button in buttons ?? new UIButton[0])
             {
-                if (button != null && button.buttonName != null)
+                if (button != null && button.buttonName != null && button.gameObject.activeSelf)
                     text += " [" + button.buttonName + (string.IsNullOrEmpty(button.text) ? "" : ": " + button.text) + "]";
             }
             return text;
