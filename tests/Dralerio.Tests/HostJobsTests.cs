@@ -182,14 +182,14 @@ namespace Dralerio.Tests
             HostGame.Do("press Locked_pizza");
             Commands.Run("press UnlockStage");
             Assert.IsType<ArgumentException>(Commands.LastError);
-            HostGame.Do("back", "press Unlock_kababi");
+            HostGame.Do("press Back", "press Unlock_kababi");
             Assert.True(HostGame.Popup("UnlockStage"));
             HostGame.Do("press UnlockStage");
             Assert.True(HostGame.Player.Stages["kababi"].Unlocked);
             Assert.Equal(100, HostGame.Player.Gold);
             Assert.True(HostGame.Save(folder).GetProperty("Stages").GetProperty("kababi").GetProperty("Unlocked").GetBoolean());
 
-            HostGame.Do("back", "press Play_kababi");
+            HostGame.Do("press Play_kababi");
             Assert.Equal("kababi", Pools.sharedInstance.data.levelSetting.StageId);
         }
 
