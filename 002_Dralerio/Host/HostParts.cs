@@ -50,14 +50,14 @@ namespace Dralerio.Host
         }
 
         /// <summary>Calls a public method by name, with its one argument parsed from text, as a persistent listener does.</summary>
-        private static object Call(Component target, string method, string argument)
+        private static void Call(Component target, string method, string argument)
         {
             var info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .Where(m => m.Name == method && m.GetParameters().Length == (argument == null ? 0 : 1)).FirstOrDefault();
             if (info == null)
                 throw new ArgumentException(target.GetType().Name + " has no public method " + method + (argument == null ? "()" : "(arg)"));
             var args = argument == null ? new object[0] : new[] { Parse(argument, info.GetParameters()[0].ParameterType) };
-            return info.Invoke(target, args);
+            info.Invoke(target, args);
         }
 
         private static object Parse(string text, Type type)

@@ -24,8 +24,6 @@ namespace Dralerio.Tests
 
         private static Pool Data => Pools.sharedInstance.data;
 
-        private static void Frames() => HostLoop.Run(0.2f, Game.Step);
-
         private static Player LoadSave()
         {
             var saved = new Player();
@@ -38,7 +36,7 @@ namespace Dralerio.Tests
         {
             var earned = HostGame.Player.Stats.TotalGoldEarned;
             var request = Data.CreateEntity().AddAddCurrency(CurrencyType.Gold, 150, CurrencySource.Shop, "pack");
-            Frames();
+            Level.Run(0.2f);
 
             Assert.Equal(450, HostGame.Player.Gold);
             Assert.True(PlayerController.Instance.CheckHash(HostGame.Player));
@@ -58,7 +56,7 @@ namespace Dralerio.Tests
             Data.CreateEntity().AddUseCurrency(false, (ok, shortOf) => { paid = ok; missing = shortOf; },
                 new List<KeyValuePair<CurrencyType, int>> { new KeyValuePair<CurrencyType, int>(CurrencyType.Gem, 11) },
                 CurrencyUsage.InteriorFastUpgrade, "tv");
-            Frames();
+            Level.Run(0.2f);
 
             Assert.False(paid);
             Assert.Equal(new[] { CurrencyType.Gem }, missing);
@@ -72,7 +70,7 @@ namespace Dralerio.Tests
         {
             HostGame.Player.Stats.TotalServedCustomers = 3;
             Data.playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
-            Frames();
+            Level.Run(0.2f);
 
             Assert.Equal(3, HostGame.Player.Achievements["achievment_1_1"].Progress);
             Assert.Equal(3, LoadSave().Achievements["achievment_1_1"].Progress);
@@ -85,7 +83,7 @@ namespace Dralerio.Tests
             int gold = HostGame.Player.Gold, gem = HostGame.Player.Gem, xp = HostGame.Player.Xp;
             AnalyticsManager.playerData = null;
             Data.CreateEntity().AddAddCurrency(CurrencyType.Xp, levels[1].Xp + levels[2].Xp + 5 - xp, CurrencySource.MatchEarnings, "");
-            Frames();
+            Level.Run(0.2f);
 
             Assert.Equal(2, HostGame.Player.Level);
             Assert.Equal(5, HostGame.Player.Xp);

@@ -202,7 +202,7 @@ namespace UnityEngine
         // Calls the named method (private too) on every component that has it.
         public void SendMessage(string methodName)
         {
-            HostLoop.SendMessage(this, methodName, null, false);
+            HostLoop.SendMessage(this, methodName);
         }
     }
 }

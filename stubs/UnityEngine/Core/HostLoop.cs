@@ -579,17 +579,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendMessage(GameObject go, string name, object value, bool hasValue)
+        internal static void SendMessage(GameObject go, string name)
         {
             bool received = false;
             foreach (Component c in go.components.ToArray())
             {
-                MethodInfo m = hasValue ? FindMethod(c.GetType(), name, 1) : null;
+                MethodInfo m = FindMethod(c.GetType(), name, 0);
                 if (m != null)
-                {
-                    Call(c, m, new[] { value });
-                }
-                else if ((m = FindMethod(c.GetType(), name, 0)) != null)
                 {
                     Call(c, m, null);
                 }
