@@ -145,7 +145,9 @@ namespace Dralerio.Host
             catch (Exception e)
             {
                 LastError = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                Console.WriteLine("[host] " + LastError);
+                // A touch the host refuses prints its reason; an exception of the game's own code keeps its trace.
+                var refused = LastError is ArgumentException && LastError.TargetSite?.DeclaringType?.Assembly == typeof(Commands).Assembly;
+                Console.WriteLine("[host] " + (refused ? LastError.Message : LastError.ToString()));
             }
             Game.Wait(0.3f);
         }
@@ -160,15 +162,16 @@ namespace Dralerio.Host
                 (Buttons().FirstOrDefault(b => b.Key == name).Value ?? throw new ArgumentException("nothing named " + name + " can be touched now")).Click();
         }
 
+        // A popup's buttons that can be touched now: none while a page covers the screen.
         private static IEnumerable<UIButton> Active(UINotification notification)
         {
-            return notification.buttons.Where(b => b != null && b.gameObject.activeSelf);
+            return notification.buttons.Where(b => b != null && b.gameObject.activeSelf && Cover() == null);
         }
 
         /// <summary>type NAME TEXT: fills a shown input field, as the keyboard does.</summary>
         private static void Type(string name, string text)
         {
-            var field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.name == name && f.IsInteractable() && Shown(f.transform))
+            var field = UnityEngine.Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.name == name && f.IsInteractable() && Touchable(f.transform))
                 ?? throw new ArgumentException("no input field " + name + " on screen");
             field.text = text;
         }
@@ -194,9 +197,18 @@ namespace Dralerio.Host
         /// <summary>The pages that cover a level's board while they are shown.</summary>
         public static readonly string[] BoardCovers = { "PausePage", "PostGamePage" };
 
+        /// <summary>The pages that cover the whole screen while they are shown: only their own buttons can be touched.</summary>
+        public static readonly string[] ScreenCovers = { "UpdatePopup" };
+
         private static bool Covered()
         {
-            return BoardCovers.Any(page => UIManager.GetUiElements(page).Any(e => e.isVisible));
+            return BoardCovers.Any(page => UIManager.GetUiElements(page).Any(e => e.isVisible)) || Cover() != null;
+        }
+
+        // The shown page that covers the screen, or null.
+        private static UIElement Cover()
+        {
+            return ScreenCovers.SelectMany(UIManager.GetUiElements).FirstOrDefault(e => e.isVisible);
         }
 
         // The board object that answers the touch: NAME or NAME#K (the K-th of that name, from 0), or PARENT/NAME
@@ -233,7 +245,7 @@ namespace Dralerio.Host
             {
                 var name = button.name.Replace("(Clone)", "");
                 var same = all.Where(b => b.name.Replace("(Clone)", "") == name).ToList().IndexOf(button);
-                if (button.Interactable && Shown(button.transform))
+                if (button.Interactable && Touchable(button.transform))
                     list.Add(new KeyValuePair<string, HostButton>(same == 0 ? name : name + "#" + same, button));
             }
             return list;
@@ -246,6 +258,16 @@ namespace Dralerio.Host
                 if (transform.GetComponent<UIElement>() != null)
                     return transform.GetComponent<UIElement>().isVisible;
             return true;
+        }
+
+        // Can be touched: on screen, and on the page that covers the screen when one is shown.
+        private static bool Touchable(Transform transform)
+        {
+            var cover = Cover();
+            for (var t = transform; t != null && cover != null; t = t.parent)
+                if (t == cover.transform)
+                    cover = null;
+            return cover == null && Shown(transform);
         }
 
         /// <summary>What the player sees: pages, popups, what can be touched, and the player's stats.</summary>
@@ -263,7 +285,7 @@ namespace Dralerio.Host
             var sliders = UnityEngine.Object.FindObjectsOfType<Slider>().Where(slider => Shown(slider.transform));
             if (sliders.Any())
                 Console.WriteLine("sliders: " + string.Join(", ", sliders.Select(slider => slider.name + " " + slider.value.ToString("0.0", CultureInfo.InvariantCulture))));
-            foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>().Where(f => Shown(f.transform)))
+            foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>().Where(f => Touchable(f.transform)))
                 Console.WriteLine("input " + field.name + ": " + field.text);
             foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != "" && Shown(t.transform)))
                 Console.WriteLine("text " + text.name + ": " + text.text);

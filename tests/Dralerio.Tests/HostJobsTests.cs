@@ -389,6 +389,8 @@ namespace Dralerio.Tests
             Assert.True(HostGame.Visible("UpdatePopup"));
             HostGame.Do("press Later");
             Assert.False(HostGame.Visible("UpdatePopup"));
+            // Hidden, the popup no longer covers the menu.
+            HostGame.Do("press Play_dralerioi");
         }
 
         [Fact]
@@ -407,6 +409,10 @@ namespace Dralerio.Tests
             }
             HostGame.Do("back");
             Assert.True(HostGame.Visible("UpdatePopup"));
+            // The popup covers the screen: the menu under it can't be touched.
+            Commands.Run("press Play_dralerioi");
+            Assert.IsType<ArgumentException>(Commands.LastError);
+            Assert.Equal(new[] { "Update", "Later" }, Commands.Buttons().Select(b => b.Key));
             HostGame.Do("press Later");
             Assert.True(HostLoop.IsQuitting);
         }
