@@ -165,7 +165,7 @@ namespace Dralerio.Host
         // A popup's buttons that can be touched now: none while a page covers the screen.
         private static IEnumerable<UIButton> Active(UINotification notification)
         {
-            return notification.buttons.Where(b => b != null && b.gameObject.activeSelf && Cover() == null);
+            return Cover() != null ? Enumerable.Empty<UIButton>() : notification.buttons.Where(b => b != null && b.gameObject.activeSelf);
         }
 
         /// <summary>type NAME TEXT: fills a shown input field, as the keyboard does.</summary>
@@ -264,10 +264,7 @@ namespace Dralerio.Host
         private static bool Touchable(Transform transform)
         {
             var cover = Cover();
-            for (var t = transform; t != null && cover != null; t = t.parent)
-                if (t == cover.transform)
-                    cover = null;
-            return cover == null && Shown(transform);
+            return Shown(transform) && (cover == null || cover.GetComponentsInChildren<Transform>().Contains(transform));
         }
 
         /// <summary>What the player sees: pages, popups, what can be touched, and the player's stats.</summary>
