@@ -64,14 +64,15 @@ namespace EltaDor.Benchmark
         // Send a install request to the tracker and returns the response
         public bool SendInstallRequest(out string Response)
         {
-            return SendRequest(string.Format(INSTALL_REQUEST_URL, InstallCode, AdvertiseID), out Response);
+            return SendRequest(string.Format(INSTALL_REQUEST_URL, Uri.EscapeDataString(InstallCode), Uri.EscapeDataString(AdvertiseID)), out Response);
         }
 
         // Send a Cafebazaar purchase request to the tracker and returns the status
         public bool SendCafebazaarPurchaseRequest(Market Market, string ClientID, string ClientSecret, string RefreshToken, string PurchaseToken, string PurchaseSKU, int Price)
         {
             var Response = "";
-            return SendRequest(string.Format(CAFEBAZAAR_PURCHASE_REQUEST_URL, PurchaseCode, AdvertiseID, (int)Market, ClientID, ClientSecret, RefreshToken, PurchaseToken, PurchaseSKU, Price), out Response);
+            // Each value is escaped, so a '+' or '&' in a token reaches the tracker as it is.
+            return SendRequest(string.Format(CAFEBAZAAR_PURCHASE_REQUEST_URL, Uri.EscapeDataString(PurchaseCode), Uri.EscapeDataString(AdvertiseID), (int)Market, Uri.EscapeDataString(ClientID), Uri.EscapeDataString(ClientSecret), Uri.EscapeDataString(RefreshToken), Uri.EscapeDataString(PurchaseToken), Uri.EscapeDataString(PurchaseSKU), Price), out Response);
         }
 
         // Send a web request to the specified URL
@@ -91,18 +92,18 @@ namespace EltaDor.Benchmark
             try
             {
                 // Send request & get server response
-                var RequestResponse = (HttpWebResponse)Request.GetResponse();
+                using(var RequestResponse = (HttpWebResponse)Request.GetResponse()) {
+                    // Check if response is OK
+                    Success = RequestResponse.StatusCode == HttpStatusCode.OK;
+                    if(Success) {
+                        var ResponseStream = RequestResponse.GetResponseStream();
+                        using(var Reader = new StreamReader(ResponseStream, Encoding.ASCII))
+                            Response = Reader.ReadToEnd();
+                    }
 
-                // Check if response is OK
-                Success = RequestResponse.StatusCode == HttpStatusCode.OK;
-                if(Success) {
-                    var ResponseStream = RequestResponse.GetResponseStream();
-                    using(var Reader = new StreamReader(ResponseStream, Encoding.ASCII))
-                        Response = Reader.ReadToEnd();
+                    // Close connection
+                    RequestResponse.Close();
                 }
-
-                // Close connection
-                RequestResponse.Close();
             }
             catch {}
 

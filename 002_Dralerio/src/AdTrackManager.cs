@@ -72,7 +72,7 @@ public static class AdTrackManager
 
         var successfullySentTokens = new List<string>();
         var response = "";
-        bool ok = await Task.Run(() => _sdk.SendInstallRequest(out response));
+        bool ok = await (_initTask = Task.Run(() => _sdk.SendInstallRequest(out response)));
         // An empty response counts as a failure, the same as a false result.
         if (!ok || response == "")
         {
@@ -129,7 +129,8 @@ public static class AdTrackManager
             if (Kernel.Instance.developerMode)
                 UnityEngine.Debug.Log($"[AdTrackManager] Retries complete. Remaining: {_cache.purchases.Count}");
             
-            if (_cache.purchases.Count != 0)
+            // Saved whenever an entry was sent, so the file no longer holds the sent ones.
+            if (_cache.purchases.Count != failedToSend.Count)
                 FileUtility.Save(_cache, "cache.dat");
         }
     }

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using UnityEngine;
 using System.Security.Cryptography;
 using Object = UnityEngine.Object;
@@ -20,10 +24,16 @@ public abstract class FileUtility
     public static void Save<T>(T data, string fileName) where T : class
     {
         fs = new FileStream(string.Format(path, fileName), FileMode.Create, FileAccess.Write);
-        cryptoStream = new CryptoStream(fs, des.CreateEncryptor(KEY, IV), CryptoStreamMode.Write);
-        formatter.Serialize(cryptoStream, data);
-        cryptoStream.Close();
-        fs.Close();
+        try
+        {
+            cryptoStream = new CryptoStream(fs, des.CreateEncryptor(KEY, IV), CryptoStreamMode.Write);
+            formatter.Serialize(cryptoStream, data);
+            cryptoStream.Close();
+        }
+        finally
+        {
+            fs.Close();
+        }
     }
 
     public static void Save(string data, string fileName)
@@ -40,6 +50,7 @@ public abstract class FileUtility
         T data;
         try
         {
+            formatter.Binder = new TypeBinder(typeof(T));
             data = (T)formatter.Deserialize(cryptoStream);
         }
         catch
@@ -86,6 +97,40 @@ public abstract class FileUtility
         cryptoStream = new CryptoStream(ms, des.CreateDecryptor(key, iv), CryptoStreamMode.Read);
         StreamReader sr = new StreamReader(cryptoStream);
         return sr.ReadToEnd();
+    }
+
+    /// <summary>
+    /// Lets the formatter make only the type that is loaded and the types its serialized fields
+    /// hold, so a changed file cannot bring in any other class; it then loads as null.
+    /// </summary>
+    private class TypeBinder : SerializationBinder
+    {
+        private readonly HashSet<Type> _allowed = new HashSet<Type>();
+
+        public TypeBinder(Type root)
+        {
+            Allow(root);
+        }
+
+        private void Allow(Type type)
+        {
+            if (type == null || !_allowed.Add(type))
+                return;
+            Allow(type.GetElementType());
+            foreach (var argument in type.GetGenericArguments())
+                Allow(argument);
+            foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!field.IsNotSerialized)
+                    Allow(field.FieldType);
+        }
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !_allowed.Contains(type))
+                throw new SerializationException("Type " + typeName + " is not allowed here");
+            return type;
+        }
     }
 
 }

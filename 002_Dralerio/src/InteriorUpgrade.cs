@@ -122,11 +122,12 @@ public class InteriorUpgrade : MonoBehaviour
     }
 
     /// <summary>
-    /// Undoes OnShow: removes the listener and returns the popup to the pool.
+    /// Undoes OnShow: removes the listeners and returns the popup to the pool.
     /// </summary>
     public void OnHide()
     {
         Kernel.Instance.RemovePlayerListener(OnPlayerChanged);
+        TutorialManager.Instance.Event.RemoveListener(OnTutorialChanged);
         if (PopupRoot != null)
         {
             _popupView.OnHide();

@@ -51,12 +51,12 @@ public class VersionBlocker : MonoBehaviour
         try
         {
             // Encodes major.minor.patch as major*10000 + minor*100 + patch; "2.5.13" gives 20513.
-            // Only the first two characters of the patch are kept. A one-character patch such as
-            // "2.5.3" throws in Substring, so version stays 999999.
+            // Only the first two characters of the patch are kept; "2.5.3" gives 20503, and a
+            // version with no patch, "2.5", gives 20500.
             var splt = versionString.Split('.');
             float bigVer = int.Parse(splt[0]);
             float smallVer = int.Parse(splt[1]);
-            float subVer = int.Parse(splt[2].Substring(0, 2));
+            float subVer = splt.Length > 2 ? int.Parse(splt[2].Substring(0, Mathf.Min(2, splt[2].Length))) : 0;
 
             version = (int)((bigVer * 10000) + (smallVer * 100) + subVer);
         }

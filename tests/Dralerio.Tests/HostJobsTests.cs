@@ -262,6 +262,22 @@ namespace Dralerio.Tests
         }
 
         [Fact]
+        public void EachInteriorUpgradeUnderwayAtTheStartIsGivenItsFinishNotification()
+        {
+            var folder = HostGame.Launch();
+            var stage = StatHelper.GetPlayerStageData("dralerioi");
+            foreach (var id in new[] { "tv", "plants" })
+                stage.InteriorUpgradables[id] = new Dralerio.Component.PlayerData.Upgradable { Id = id, InProgress = true, StartedTime = DateTime.UtcNow.ToBinary() };
+            HostGame.Player.SavePlayerData();
+            HostGame.Relaunch(folder);
+            EasyMobile.NotificationRequest[] pending = null;
+            EasyMobile.Notifications.GetPendingLocalNotifications(requests => pending = requests);
+            HostGame.Do("wait 0.1");
+            Assert.Contains(pending, n => n.content.userInfo.ContainsKey("TV"));
+            Assert.Contains(pending, n => n.content.userInfo.ContainsKey("Plants"));
+        }
+
+        [Fact]
         public void J15_AnAchievementIsClaimed()
         {
             var folder = HostGame.Launch();
@@ -384,13 +400,18 @@ namespace Dralerio.Tests
         [Fact]
         public void J24_AnOldVersionIsAskedToUpdate()
         {
-            HostGame.Launch(server: true, version: "0.9.00");
+            var folder = HostGame.Launch(server: true, version: "0.9.00");
             HostGame.Do("wait 1");
             Assert.True(HostGame.Visible("UpdatePopup"));
             HostGame.Do("press Later");
             Assert.False(HostGame.Visible("UpdatePopup"));
             // Hidden, the popup no longer covers the menu.
             HostGame.Do("press Play_dralerioi");
+
+            // A version with no patch part is compared with the cached head version as well.
+            HostLoop.Quit();
+            HostGame.Launch(folder, version: "0.9");
+            Assert.True(HostGame.Visible("UpdatePopup"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text.RegularExpressions;
 using Dralerio.Ui.Controllers;
+using Dralerio.Utilities;
 using UnityEngine;
 using Xunit;
 using Player = Dralerio.Component.PlayerData.Player;
@@ -46,6 +47,16 @@ namespace Dralerio.Tests
             AssertConverted(HostGame.Player);
             Assert.True(HostGame.Visible("MainMenu"));
             Assert.Equal(10018, new JSONObject(File.ReadAllText(Path.Combine(folder, "player.dat")))["Version"].i);
+        }
+
+        [Fact]
+        public void ANullCollectionIsSavedAsNullAndLoadedEmpty()
+        {
+            var folder = HostGame.Launch();
+            new Player { Id = "p-2", Achievements = null }.SavePlayerData();
+            var loaded = new Player();
+            Assert.True(loaded.LoadPlayerData(File.ReadAllText(Path.Combine(folder, "player.dat"))));
+            Assert.Empty(loaded.Achievements);
         }
 
         [Fact]

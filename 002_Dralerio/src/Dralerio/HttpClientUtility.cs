@@ -122,14 +122,18 @@ namespace Dralerio
         /// </summary>
         private static async Task Post(HttpClient httpClient, string path, HttpContent content, string logPrefix, Action<string> onSuccess, Action onFail)
         {
+            // The client may dispose the content it sent, so each try posts its own copy of the body.
+            var body = await content.ReadAsByteArrayAsync();
             // The loop is 1-based so the log shows #1 and #2, and i == REQUEST_TRIES marks the
             // final try.
             for (int i = 1; i <= REQUEST_TRIES; i++)
             {
+                var tryContent = new ByteArrayContent(body);
+                tryContent.Headers.ContentType = content.Headers.ContentType;
                 HttpResponseMessage response = null;
                 try
                 {
-                    response = await httpClient.PostAsync(path, content);
+                    response = await httpClient.PostAsync(path, tryContent);
                 }
                 catch (Exception exception)
                 {
@@ -152,6 +156,7 @@ namespace Dralerio
                 // The body is read before the status check so failed responses can include it in
                 // the log.
                 var resultContent = await response.Content.ReadAsStringAsync();
+                response.Dispose();
 
                 if (!response.IsSuccessStatusCode)
                 {

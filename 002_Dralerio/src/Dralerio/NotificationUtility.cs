@@ -103,10 +103,9 @@ namespace Dralerio
         {
             Notifications.GetPendingLocalNotifications(notifs =>
             {
-                // SingleOrDefault throws if more than one pending notification has the key, and
-                // every pending one must carry userInfo.
-                var notif = notifs.SingleOrDefault(i => i.content.userInfo.ContainsKey(userInfoId));
-                if (notif != null)
+                // Every pending notification with the key is cancelled; one without userInfo has
+                // no key.
+                foreach (var notif in notifs.Where(i => i.content.userInfo != null && i.content.userInfo.ContainsKey(userInfoId)))
                 {
                     Notifications.CancelPendingLocalNotification(notif.id);
                 }

@@ -17,6 +17,8 @@ public class TaplighController : MonoBehaviour
     private static TaplighController instance;
 
     private string adToken = string.Empty;
+    // The token of the rewarded ad, kept for a retried verification after a new ad has loaded.
+    private string rewardToken = string.Empty;
     /// <summary>
     /// True when no load is in flight; Tick only requests a new ad while this is true and nothing
     /// is loaded, so loads never overlap.
@@ -175,7 +177,8 @@ public class TaplighController : MonoBehaviour
         // A reward of "0" is treated as no reward, so no verification or payout follows.
         if (reward != "0")
         {
-            Tapligh.Reward.VerifyToken(adToken);
+            rewardToken = adToken;
+            Tapligh.Reward.VerifyToken(rewardToken);
         }
     }
 
@@ -250,7 +253,7 @@ public class TaplighController : MonoBehaviour
     private IEnumerator VerifyAgain()
     {
         yield return new WaitForSecondsRealtime(1f);
-        Tapligh.Reward.VerifyToken(adToken);
+        Tapligh.Reward.VerifyToken(rewardToken);
     }
 
     #endregion

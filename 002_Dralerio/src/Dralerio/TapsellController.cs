@@ -40,10 +40,9 @@ public class TapsellController : MonoBehaviour
     public static TapsellController Instance;
 
     /// <summary>
-    /// One stored ad is shared by all zones, so the last ad to arrive is the one played, whatever
-    /// zone PlayAd is given.
+    /// The last ad to arrive for each zone, so PlayAd shows the ad of the zone it is given.
     /// </summary>
-    private TapsellAd storedAd;
+    private Dictionary<string, TapsellAd> storedAd = new Dictionary<string, TapsellAd>();
 
     [Space]
     public string[] AlwaysCacheZones;
@@ -107,7 +106,7 @@ public class TapsellController : MonoBehaviour
             zoneData.Pending = false;
             zoneData.Id = result.adId;
             zoneData.RequestResult = TapsellAdData.AdRequestResult.Ready;
-            storedAd = result;
+            storedAd[zone] = result;
         },
         (zoneId) =>
         {
@@ -189,7 +188,7 @@ public class TapsellController : MonoBehaviour
             showDialog = true
         };
 
-        Tapsell.showAd(storedAd, showOptions);
+        Tapsell.showAd(storedAd[zoneId], showOptions);
     }
 
     public void RegisterVideoResultListener(UnityAction<TapsellAdFinishedResult> action)

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace Entitas {
     public partial class Entity {
         /// <summary>
-        /// Slot 4 is also used by completeCakeEvent; the cast to Player fails if that event is
-        /// stored there.
+        /// Slot 4 is Player's in the Data pool; completeCakeEvent's slot 4 is the Gameplay pool's,
+        /// and an entity belongs to one pool.
         /// </summary>
         public Player player { get { return (Player)GetComponent(4); } }
         public bool hasPlayer { get { return HasComponent(4); } }

@@ -9,8 +9,8 @@ namespace Entitas {
         static readonly Dralerio.Component.Touch.ClickableComponent clickableComponent = new Dralerio.Component.Touch.ClickableComponent();
 
         public bool isClickable {
-            // Slot 2 is also used by the game component; the flag reads true when either occupies
-            // it.
+            // Slot 2 is Clickable's in the Gameplay pool; the game component's slot 2 is the Data
+            // pool's, and an entity belongs to one pool.
             get { return HasComponent(2); }
             set {
                 // The value guard keeps repeated sets from throwing or sending events.

@@ -35,11 +35,12 @@ namespace Dralerio.Tutorial {
         }
 
         /// <summary>
-        /// Removes the listener without clearing isListening, so a later Subscribe after
-        /// re-enabling returns early and the component stays unsubscribed.
+        /// Removes the listener and clears isListening, so a later Subscribe after re-enabling
+        /// adds it again.
         /// </summary>
         private void OnDisable() {
             TutorialManager.Instance.Event.RemoveListener(OnTutorialEvent);
+            isListening = false;
         }
 
         /// <summary>

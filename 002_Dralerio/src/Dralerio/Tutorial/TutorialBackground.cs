@@ -145,11 +145,11 @@ Vector3 t3 = _highlightArea.rect.max;
 
             if (_highlightType == HighlightType.Ellipse) {
                 // https://en.wikipedia.org/wiki/Ellipse#General_ellipse
-                var v1 = Mathf.Pow(localPoint.x / a.width, 2);
-                var v2 = Mathf.Pow(localPoint.y / a.height, 2);
+                var v1 = Mathf.Pow(localPoint.x / (a.width * 0.5f), 2);
+                var v2 = Mathf.Pow(localPoint.y / (a.height * 0.5f), 2);
                 
-                // Assumes the highlight area's pivot is centred. Dividing by the full width rather
-                // than the half-width makes this hit ellipse twice the size of the drawn one.
+                // Assumes the highlight area's pivot is centred; the radii are the half-width and
+                // half-height, as in the drawn ellipse.
                 return (v1 + v2) > 1;
             }
 

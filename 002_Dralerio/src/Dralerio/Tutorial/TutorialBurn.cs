@@ -113,7 +113,7 @@ namespace Dralerio.Tutorial{
                 if (entity.dropEvent.DroppedType == DropType.Meal) {
                     MaterialComponent materialComponent = entity.dropEvent.DroppedEntity.material;
                     if (materialComponent.Type == MaterialType.Meal) {
-                        if (entity.dropEvent.Entity.isGarbage) {
+                        if (entity.dropEvent.Entity.isGarbage && entity.dropEvent.DroppedEntity.hasCookable && entity.dropEvent.DroppedEntity.cookable.Stage == CookingStage.Burnt) {
                             SendGameEvent("BurntMealDestroyed");
                         }
                     }

@@ -175,12 +175,13 @@ namespace Dralerio.Utilities
             }
         }
         /// <summary>
-        /// Walks keys and list by the same index. Duplicate keys make Dictionary.Add throw.
+        /// Walks keys and list by the same index. Duplicate keys make Dictionary.Add throw. A null
+        /// node, nullJO or one read back from a save, leaves the target empty.
         /// </summary>
         public static void FromJson<T>(this Dictionary<string, T> dictionary, JSONObject json) where T : IJsonable, new()
         {
             dictionary.Clear();
-            if (json == JSONObject.nullJO) return;
+            if (json.type == JSONObject.Type.NULL) return;
 
             for (int i = 0; i < json.keys.Count; i++)
             {
@@ -194,7 +195,7 @@ namespace Dralerio.Utilities
         public static void FromJson(this Dictionary<string, List<long>> dictionary, JSONObject json)
         {
             dictionary.Clear();
-            if (json == JSONObject.nullJO) return;
+            if (json.type == JSONObject.Type.NULL) return;
 
             for (int i = 0; i < json.keys.Count; i++)
             {
@@ -208,7 +209,7 @@ namespace Dralerio.Utilities
         public static void FromJson(this Dictionary<string, int> dictionary, JSONObject json)
         {
             dictionary.Clear();
-            if (json == JSONObject.nullJO) return;
+            if (json.type == JSONObject.Type.NULL) return;
 
             for (int i = 0; i < json.keys.Count; i++)
             {
@@ -221,7 +222,7 @@ namespace Dralerio.Utilities
         public static void FromJson(this Dictionary<string, float> dictionary, JSONObject json)
         {
             dictionary.Clear();
-            if (json == JSONObject.nullJO) return;
+            if (json.type == JSONObject.Type.NULL) return;
 
             for (int i = 0; i < json.keys.Count; i++)
             {
@@ -233,7 +234,7 @@ namespace Dralerio.Utilities
         public static void FromJson(this SortedList<string, int> dictionary, JSONObject json)
         {
             dictionary.Clear();
-            if (json == JSONObject.nullJO) return;
+            if (json.type == JSONObject.Type.NULL) return;
 
             for (int i = 0; i < json.keys.Count; i++)
             {
@@ -245,7 +246,7 @@ namespace Dralerio.Utilities
         public static void FromJson(this SortedList<string, bool> dictionary, JSONObject json)
         {
             dictionary.Clear();
-            if (json == JSONObject.nullJO) return;
+            if (json.type == JSONObject.Type.NULL) return;
 
             for (int i = 0; i < json.keys.Count; i++)
             {

@@ -59,6 +59,8 @@ namespace Dralerio.Views
         public void OnFastDestroy ()
         {
             DragTarget.DOKill();
+            // Back at home, so the next reuse captures the same home position.
+            DragTarget.localPosition = _startingLocalPosition;
         }
 
         private void SetSortingGroup (DragState dragState)

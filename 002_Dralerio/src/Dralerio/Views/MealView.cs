@@ -326,8 +326,9 @@ namespace Dralerio.Views
                         _cookingSoundResult = null;
                     }
                 }
-                else if (entity.hasCookable)
+                else if (entity.hasCookable && _cookingSoundResult == null)
                 {
+                    // The loop may already have been started by the stage change above.
                     _cookingSoundResult = MasterAudio.PlaySound(sounds.CookingSound);
                 }
 

@@ -133,9 +133,12 @@ namespace Dralerio.Views
 
             if (occupable.IsOccupied)
             {
+                // A spot can change occupant with no empty notification between them.
+                if (_cachedOccupingEntity != null)
+                    _cachedOccupingEntity.OnComponentReplaced -= OccupingEntityOnOnComponentAdded;
                 _cachedOccupingEntity = occupable.OccupingEntity;
                 // Subscribing here lets stage changes reach the oven without another occupancy
-                // event; the handler is removed when the spot empties.
+                // event; the handler is removed when the spot empties or changes occupant.
                 _cachedOccupingEntity.OnComponentReplaced += OccupingEntityOnOnComponentAdded;
                 OnFullVisualChanged(_cachedOccupingEntity.cookable.Stage);
             }

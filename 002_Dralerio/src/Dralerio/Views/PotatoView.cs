@@ -124,8 +124,10 @@ namespace Dralerio.Views
 
         public void OnDraggableChanged(Entity entity)
         {
-            // Shared visuals refresh first; this method adds only the pick and cooking sounds.
-            OnCookableMaterialChanged(entity);
+            // Shared visuals refresh first, for an entity still cookable; this method adds only the
+            // pick and cooking sounds.
+            if (entity.hasCookable)
+                OnCookableMaterialChanged(entity);
 
             DragState newDragState = entity.draggable.State;
             if (_prevDragState != newDragState)
@@ -142,10 +144,10 @@ namespace Dralerio.Views
                 }
                 else
                 {
-                    if (entity.hasCookable)
+                    if (entity.hasCookable && _cookingSoundResult == null)
                     {
                         // Putting it back restarts the cooking loop, but only for an entity still
-                        // cookable.
+                        // cookable and not already playing it (a drop onto a raw stage starts it).
                         _cookingSoundResult = MasterAudio.PlaySound(CookingSound);
                     }
                 }

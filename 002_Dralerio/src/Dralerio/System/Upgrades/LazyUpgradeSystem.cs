@@ -63,18 +63,13 @@ namespace Dralerio.System.Upgrades
                             var timeToEnd = TimeSpan.FromSeconds(requiredDuration - diffInSeconds);
                             NotificationUtility.ScheduleUpgradeFinish(gameUpgradable.Name, timeToEnd);
                         }
-                        _firtTimeInExecute = false;
                         continue;
                     }
-
-                    // Clearing the flag here as well keeps later frames from scheduling
-                    // notifications once any upgrade has been checked.
-                    _firtTimeInExecute = false;
 
                     NotificationUtility.SafeCancelNotification(gameUpgradable.Name);
                     
                     // The new level is one above the current progress, so an upgrade at progress 2
-                    // moves to level 3.
+                    // moves to level 3; Progress holds the new level from here on.
                     StatHelper.SetInteriorLevel(gameStage.Id, upgradable.Id, upgradable.Progress + 1);
 
                     changed = true;
@@ -82,7 +77,7 @@ namespace Dralerio.System.Upgrades
                     //analytics
                     GameAnalytics.NewDesignEvent(
                         $"Upgrade:Interior:{upgradable.Id}:Done",
-                        upgradable.Progress + 1);
+                        upgradable.Progress);
                     
                     //notify
                     UIManager.ShowNotification(
@@ -94,6 +89,10 @@ namespace Dralerio.System.Upgrades
                         PrefabRepository.Instance.LevelUpIcon);
                 }
             }
+
+            // Every upgrade in progress has been checked once, so later frames schedule no
+            // notifications.
+            _firtTimeInExecute = false;
 
             if (changed)
                 DataSerialization.SavePlayerData(player);

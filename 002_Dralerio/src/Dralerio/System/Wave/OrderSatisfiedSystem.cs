@@ -35,7 +35,7 @@ namespace Dralerio.System.Wave
 				var order = entity.orderSatisfiedEvent.Entity;
 				var customer = order.order.Customer;
 				// A customer already in Outro is skipped, so a second event for the same customer
-				// cannot pay twice or restart the exit.
+				// cannot pay or count twice or restart the exit.
 				if (customer.customer.State != CustomerState.Outro)
 				{
 					// Only a waiting customer earns a payout; other non-Outro states are still
@@ -114,17 +114,16 @@ namespace Dralerio.System.Wave
 					customer.customer.StateElapsed = 0f;
 
 					customer.TriggerComponentReplacement(12);
-				}
 
-				// The counters change even when the customer was already in Outro, so each event
-				// counts once.
-				if (entity.orderSatisfiedEvent.Success)
-				{
-					_pool.level.CustomersServed++;
-				}
-				else
-				{
-					_pool.level.CustomersLost++;
+					// Each customer is counted once, by the event that sends it to Outro.
+					if (entity.orderSatisfiedEvent.Success)
+					{
+						_pool.level.CustomersServed++;
+					}
+					else
+					{
+						_pool.level.CustomersLost++;
+					}
 				}
 
 				_pool.levelEntity.TriggerComponentReplacement(24);

@@ -95,6 +95,12 @@ namespace Dralerio.Ui.Controllers
 							// Xp is granted at purchase, before the timed upgrade finishes.
 							StatHelper.StartInteriorLazyUpgrade(id);
 							DataSerialization.SavePlayerData(pool.player);
+
+							// UpgradeDuration is in minutes; e.g. 30 becomes an 1800-second notification delay.
+							var t = TimeSpan.FromSeconds(((LazyUpgrade) nextUpgrade.Key).UpgradeDuration * 60);
+							NotificationUtility.ScheduleUpgradeFinish(
+								upgradable.Name,
+								t);
 						}
 						else
 						{
@@ -109,14 +115,8 @@ namespace Dralerio.Ui.Controllers
 				CurrencyUsage.InteriorUpgrade,
 				id);
 
-			// UpgradeDuration is in minutes; e.g. 30 becomes an 1800-second notification delay.
-			var t = TimeSpan.FromSeconds(((LazyUpgrade) nextUpgrade.Key).UpgradeDuration * 60);
-			// Notification is scheduled as soon as payment is requested, whether or not payment
-			// later succeeds, and the method returns true either way.
-			NotificationUtility.ScheduleUpgradeFinish(
-				upgradable.Name,
-				t);
-				
+			// The finish notification is scheduled once the payment succeeds; true means the
+			// payment was requested.
 			return true;
 		}
 
@@ -164,6 +164,8 @@ namespace Dralerio.Ui.Controllers
 						playerUpgradable.StartedTime = DateTime.MinValue.ToBinary();
 
 						DataSerialization.SavePlayerData(pool.player);
+
+						NotificationUtility.SafeCancelNotification(upgradable.Name);
 					},
 				new List<KeyValuePair<CurrencyType, int>>
 					{
@@ -171,10 +173,6 @@ namespace Dralerio.Ui.Controllers
 					},
 				CurrencyUsage.InteriorFastUpgrade,
 				id);
-
-			// The finish notification is cancelled right after the payment request, before its
-			// result is known.
-			NotificationUtility.SafeCancelNotification(upgradable.Name);
 		}
 
 		public void OnShow()

@@ -345,6 +345,7 @@ namespace Dralerio.Ui.Controllers
 		{
 			Upgradable upgradable = GetUpgradableData(_selectedIndex);
 			int currentLevel = GetUpgradableLevel(_selectedIndex);
+			int selectedIndex = _selectedIndex;
 
 			// Already at max level; no upgrade left to buy.
 			if(currentLevel >= upgradable.Upgrades.Length)
@@ -368,9 +369,9 @@ namespace Dralerio.Ui.Controllers
 						GameAnalytics.NewDesignEvent(string.Format("Upgrade:Kitchen:{0}:Success", upgradable.Id),
 							currentLevel + 1);
 						
-						// Level is written using the selection at callback time, so changing
-						// selection before payment completes would upgrade a different item.
-						SetUpgradableLevel(_selectedIndex, currentLevel + 1);
+						// Level is written to the item selected when the upgrade was bought, even if
+						// the selection changed before the payment completed.
+						SetUpgradableLevel(selectedIndex, currentLevel + 1);
 						DataSerialization.SavePlayerData(pool.player);
 						
 						MasterAudio.PlaySoundAndForget(UpgradeSound);

@@ -150,6 +150,7 @@ namespace Dralerio.Ui.Views {
 				var next = pair.Value as InteriorStat;
 				SetStatBars(gameAggregate, playerAggregate, current, next);
 			} else {
+				UpgradeFreeGameObject.SetActive(false);
 				GemRoot.SetActive(false);
 				GoldRoot.SetActive(false);
 				PlusRoot.SetActive(false);

@@ -198,6 +198,7 @@ namespace Dralerio.Ui.Views {
 					FastUpgradeIcon.enabled = false;
 					UpgradeGemGameObject.SetActive(false);
 					UpgradeGoldGameObject.SetActive(false);
+					UpgradeFreeGameObject.SetActive(false);
 				}
 			}
 		}

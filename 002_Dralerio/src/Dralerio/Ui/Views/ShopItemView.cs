@@ -131,7 +131,8 @@ namespace Dralerio.Ui.Views
                 return;
 
             // The tag root is forced on, so a countdown shows even for items with no tag.
-            TagRoot.SetActive(true);
+            if (TagRoot != null)
+                TagRoot.SetActive(true);
             // After expiry a last-moment label is shown; under a day it switches to a clock, hours
             // dropping once under an hour.
             if (remaining.TotalSeconds < 0)

@@ -124,6 +124,7 @@ namespace Dralerio.Ui.Views
             }
             else
             {
+                RooTransform.DOKill();
                 _spot = null;
 
                 if (_uiElement.isVisible)
@@ -135,6 +136,8 @@ namespace Dralerio.Ui.Views
 
         public void Close()
         {
+            // The move's OnUpdate reads the step and spot cleared below.
+            RooTransform.DOKill();
             _data = null;
             _spot = null;
 
