@@ -91,7 +91,7 @@ namespace EltaDor.Benchmark
             var Success = false;
             try
             {
-                // Send request & get server response
+                // Send request & get server response; leaving the block closes the connection
                 using(var RequestResponse = (HttpWebResponse)Request.GetResponse()) {
                     // Check if response is OK
                     Success = RequestResponse.StatusCode == HttpStatusCode.OK;
@@ -100,9 +100,6 @@ namespace EltaDor.Benchmark
                         using(var Reader = new StreamReader(ResponseStream, Encoding.ASCII))
                             Response = Reader.ReadToEnd();
                     }
-
-                    // Close connection
-                    RequestResponse.Close();
                 }
             }
             catch {}

@@ -62,10 +62,10 @@ namespace Dralerio.Tests
         }
 
         /// <summary>The same save, started again after the app was closed.</summary>
-        public static void Relaunch(string folder, bool server = false)
+        public static void Relaunch(string folder, bool server = false, string version = "1.0.00")
         {
             HostLoop.Quit();
-            Launch(folder, server);
+            Launch(folder, server, version);
         }
 
         public static void Do(params string[] lines)
@@ -409,8 +409,7 @@ namespace Dralerio.Tests
             HostGame.Do("press Play_dralerioi");
 
             // A version with no patch part is compared with the cached head version as well.
-            HostLoop.Quit();
-            HostGame.Launch(folder, version: "0.9");
+            HostGame.Relaunch(folder, version: "0.9");
             Assert.True(HostGame.Visible("UpdatePopup"));
         }
 
