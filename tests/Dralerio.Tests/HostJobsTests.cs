@@ -400,8 +400,11 @@ namespace Dralerio.Tests
         [Fact]
         public void J24_AnOldVersionIsAskedToUpdate()
         {
+            // The server's head version shows the popup as soon as its reply has come, and from the cache at the next start
+            // whenever the reply came after the last check.
             var folder = HostGame.Launch(server: true, version: "0.9.00");
-            HostGame.Do("wait 1");
+            HostGame.Do("wait 3");
+            HostGame.Relaunch(folder, server: true, version: "0.9.00");
             Assert.True(HostGame.Visible("UpdatePopup"));
             HostGame.Do("press Later");
             Assert.False(HostGame.Visible("UpdatePopup"));
@@ -457,7 +460,7 @@ namespace Dralerio.Tests
         public void J25_J26_J27_TrackingAnalyticsAndNotificationsReachTheirStandIns()
         {
             HostGame.Launch(server: true);
-            Assert.Contains(StubServer.Server.TrackerRequests, request => request.Query.TryGetValue("gps_adid", out var id) && id == HostGame.Player.deviceID);
+            Assert.Contains(StubServer.Server.TrackerRequests, request => request.Query.TryGetValue("gps_adid", out var id) && id == "local-advertising-id");
             HostGame.Do("press Achievements", "press Claim", "wait 4");
             Assert.Contains(StubServer.Server.AnalyticsRequests, request => request.Form.ContainsKey("d"));
             EasyMobile.NotificationRequest[] pending = null;

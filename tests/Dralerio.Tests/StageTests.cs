@@ -208,6 +208,26 @@ namespace Dralerio.Tests
         }
 
         [Fact]
+        public void TheBurnTutorialStopsTheLevelUntilTheBurntMealIsThrownAway()
+        {
+            Level.Play("dralerioi", "sandwich", "samosas", "achievement");
+            var exceptions = new global::System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (condition, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(condition); };
+            Level.Tap("BreadSpawner");
+            Level.Tap("MealSpawner");
+            Assert.True(Level.RunUntil(() => TutorialManager.Instance.IsTutorialRunning()));
+            Assert.False(Level.Pool.levelSystemConfig.EnableLevelTimeAdvance);
+            Level.TutorialTap();
+            Level.TutorialTap();
+            // Thrown away while the hint still moves onto its spot: the tutorial ends at once.
+            Level.Drag("Pan0/MealView", "Garbage");
+            Level.Run(1f);
+            Assert.False(TutorialManager.Instance.IsTutorialRunning());
+            Assert.True(Level.Pool.levelSystemConfig.EnableLevelTimeAdvance);
+            Assert.DoesNotContain(exceptions, condition => condition.StartsWith("NullReferenceException"));
+        }
+
+        [Fact]
         public void AnOrderTakesOnlyTheMatchingItem_ExtrasAndSaucesCount()
         {
             Level.Play("dralerioi", Level.DralerioiTutorials);

@@ -204,7 +204,11 @@ namespace Dralerio
                 await Task.Delay(100);
             }
 
-            return $"Ping to server:  {pingMainServer.time}, 8.8.8.8 ping: {pingGooglePublicServer.time}";
+            var log = $"Ping to server:  {pingMainServer.time}, 8.8.8.8 ping: {pingGooglePublicServer.time}";
+            // Each ping holds a native object until it is destroyed.
+            pingMainServer.DestroyPing();
+            pingGooglePublicServer.DestroyPing();
+            return log;
         }
 
         #endregion

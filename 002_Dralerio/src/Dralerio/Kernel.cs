@@ -367,18 +367,19 @@ namespace Dralerio
 
 
             var id = string.Empty;
-            // The callback may run later than this method. If it does, id is still empty at the
-            // check below and the device ID is used.
-            Application.RequestAdvertisingIdentifierAsync((advertisingId, trackingEnabled, error) =>
+            // The callback may run later than this method, so ad tracking starts in it; the device
+            // ID is used when no identifier comes, or when the request is not supported.
+            var requested = Application.RequestAdvertisingIdentifierAsync((advertisingId, trackingEnabled, error) =>
             {
                 id = advertisingId;
+                AdTrackManager.Init(string.IsNullOrEmpty(id) ? player.deviceID : id);
             });
 
-            if (id == string.Empty)
+            if (!requested)
             {
                 id = player.deviceID;
+                AdTrackManager.Init(id);
             }
-            AdTrackManager.Init(id);
             DataSerialization.SavePlayerData(player);
             FirebaseMessaging.TokenReceived += OnTokenReceived;
             FirebaseMessaging.MessageReceived += OnMessageReceived;

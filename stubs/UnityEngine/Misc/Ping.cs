@@ -11,5 +11,10 @@ namespace UnityEngine
         public string ip { get; private set; }
         public bool isDone { get { return true; } }
         public int time { get { return -1; } }
+
+        // Nothing native to release here.
+        public void DestroyPing()
+        {
+        }
     }
 }

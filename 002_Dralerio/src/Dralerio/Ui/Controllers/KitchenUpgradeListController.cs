@@ -119,8 +119,9 @@ namespace Dralerio.Ui.Controllers
 			
 			MyScroller.JumpToDataIndex(0);
 
-			// Index 0 is selected only after the detail view was cleared, so the panel stays empty
-			// until the user selects an item or the tutorial sets it.
+			// Index 0 is selected after the detail view was cleared; RegisterPlayerListener below
+			// calls OnPlayerChanged at once, which shows it. Otherwise the panel stays empty until
+			// the user selects an item or the tutorial sets it.
 			if (!Kernel.Instance.applyNewTutorial || StatHelper.GetTutorialProgress("achievement"))
 				_selectedIndex = 0;
 
