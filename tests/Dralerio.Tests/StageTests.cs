@@ -1,6 +1,7 @@
 // A level of each stage played through the host's stage scenes and the game's own systems (J8-J11, J29's in-level
 // tutorials), by the host's commands for a player's touches, and the rules that play rests on.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DoozyUI;
@@ -211,7 +212,7 @@ namespace Dralerio.Tests
         public void TheBurnTutorialStopsTheLevelUntilTheBurntMealIsThrownAway()
         {
             Level.Play("dralerioi", "sandwich", "samosas", "achievement");
-            var exceptions = new global::System.Collections.Generic.List<string>();
+            var exceptions = new List<string>();
             Application.logMessageReceived += (condition, stackTrace, type) => { if (type == LogType.Exception) exceptions.Add(condition); };
             Level.Tap("BreadSpawner");
             Level.Tap("MealSpawner");

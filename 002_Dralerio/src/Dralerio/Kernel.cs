@@ -366,19 +366,16 @@ namespace Dralerio
             NotificationUtility.ScheduleWeMissYou(2);
 
 
-            var id = string.Empty;
             // The callback may run later than this method, so ad tracking starts in it; the device
             // ID is used when no identifier comes, or when the request is not supported.
             var requested = Application.RequestAdvertisingIdentifierAsync((advertisingId, trackingEnabled, error) =>
             {
-                id = advertisingId;
-                AdTrackManager.Init(string.IsNullOrEmpty(id) ? player.deviceID : id);
+                AdTrackManager.Init(string.IsNullOrEmpty(advertisingId) ? player.deviceID : advertisingId);
             });
 
             if (!requested)
             {
-                id = player.deviceID;
-                AdTrackManager.Init(id);
+                AdTrackManager.Init(player.deviceID);
             }
             DataSerialization.SavePlayerData(player);
             FirebaseMessaging.TokenReceived += OnTokenReceived;
