@@ -1,15 +1,10 @@
 using Entitas;
 public partial class DataMatcher {
-    /// <summary>
-    /// The index 1 is a literal rather than a named constant. It must be kept equal to this
-    /// component's position in DataComponentIds.componentNames by hand, because reordering that
-    /// table retargets the filter without any compile error.
-    /// </summary>
     static IMatcher _matcherAddCurrency;
     public static IMatcher AddCurrency {
         get {
             if(_matcherAddCurrency == null) {
-                var matcher = (Matcher)Matcher.AllOf(1);
+                var matcher = (Matcher)Matcher.AllOf(DataComponentIds.AddCurrency);
                 matcher.componentNames = DataComponentIds.componentNames;
                 _matcherAddCurrency = matcher;
             }
@@ -23,7 +18,7 @@ public partial class DataMatcher {
     public static IMatcher UseCurrency {
         get {
             if(_matcherUseCurrency == null) {
-                var matcher = (Matcher)Matcher.AllOf(6);
+                var matcher = (Matcher)Matcher.AllOf(DataComponentIds.UseCurrency);
                 matcher.componentNames = DataComponentIds.componentNames;
                 _matcherUseCurrency = matcher;
             }
@@ -37,7 +32,7 @@ public partial class DataMatcher {
     public static IMatcher Game {
         get {
             if(_matcherGame == null) {
-                var matcher = (Matcher)Matcher.AllOf(2);
+                var matcher = (Matcher)Matcher.AllOf(DataComponentIds.Game);
                 matcher.componentNames = DataComponentIds.componentNames;
                 _matcherGame = matcher;
             }
@@ -51,7 +46,7 @@ public partial class DataMatcher {
     public static IMatcher Player {
         get {
             if(_matcherPlayer == null) {
-                var matcher = (Matcher)Matcher.AllOf(4);
+                var matcher = (Matcher)Matcher.AllOf(DataComponentIds.Player);
                 matcher.componentNames = DataComponentIds.componentNames;
                 _matcherPlayer = matcher;
             }
@@ -65,7 +60,7 @@ public partial class DataMatcher {
     public static IMatcher LevelSetting {
         get {
             if(_matcherLevelSetting == null) {
-                var matcher = (Matcher)Matcher.AllOf(3);
+                var matcher = (Matcher)Matcher.AllOf(DataComponentIds.LevelSetting);
                 matcher.componentNames = DataComponentIds.componentNames;
                 _matcherLevelSetting = matcher;
             }
@@ -81,7 +76,7 @@ public partial class DataMatcher {
             if(_matcherAchievementClaim == null) {
                 // The seven Data filters use each index from 0 to 6 exactly once, so no two of
                 // them select on the same component.
-                var matcher = (Matcher)Matcher.AllOf(0);
+                var matcher = (Matcher)Matcher.AllOf(DataComponentIds.AchievementClaim);
                 matcher.componentNames = DataComponentIds.componentNames;
                 _matcherAchievementClaim = matcher;
             }
@@ -95,7 +90,7 @@ public partial class DataMatcher {
     public static IMatcher TaskClaim {
         get {
             if(_matcherTaskClaim == null) {
-                var matcher = (Matcher)Matcher.AllOf(5);
+                var matcher = (Matcher)Matcher.AllOf(DataComponentIds.TaskClaim);
                 matcher.componentNames = DataComponentIds.componentNames;
                 _matcherTaskClaim = matcher;
             }
