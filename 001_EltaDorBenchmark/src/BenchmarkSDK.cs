@@ -57,8 +57,7 @@ namespace EltaDor.Benchmark
         // Send a install request to the tracker and returns the status
         public bool SendInstallRequest()
         {
-            var Response = "";
-            return SendInstallRequest(out Response);
+            return SendInstallRequest(out _);
         }
 
         // Send a install request to the tracker and returns the response
@@ -70,9 +69,8 @@ namespace EltaDor.Benchmark
         // Send a Cafebazaar purchase request to the tracker and returns the status
         public bool SendCafebazaarPurchaseRequest(Market Market, string ClientID, string ClientSecret, string RefreshToken, string PurchaseToken, string PurchaseSKU, int Price)
         {
-            var Response = "";
             // Each value is escaped, so a '+' or '&' in a token reaches the tracker as it is.
-            return SendRequest(string.Format(CAFEBAZAAR_PURCHASE_REQUEST_URL, Uri.EscapeDataString(PurchaseCode), Uri.EscapeDataString(AdvertiseID), (int)Market, Uri.EscapeDataString(ClientID), Uri.EscapeDataString(ClientSecret), Uri.EscapeDataString(RefreshToken), Uri.EscapeDataString(PurchaseToken), Uri.EscapeDataString(PurchaseSKU), Price), out Response);
+            return SendRequest(string.Format(CAFEBAZAAR_PURCHASE_REQUEST_URL, Uri.EscapeDataString(PurchaseCode), Uri.EscapeDataString(AdvertiseID), (int)Market, Uri.EscapeDataString(ClientID), Uri.EscapeDataString(ClientSecret), Uri.EscapeDataString(RefreshToken), Uri.EscapeDataString(PurchaseToken), Uri.EscapeDataString(PurchaseSKU), Price), out _);
         }
 
         // Send a web request to the specified URL
