@@ -12,7 +12,7 @@ namespace Dralerio.System.GameData
 {
     public class GameDataSystem : ISetPool, IInitializeSystem
     {
-        private const int GameComponentIndex = 2;
+        private const int GameComponentIndex = DataComponentIds.Game;
 
         public static GameComponent gameComponent { get; private set; }
 
@@ -44,7 +44,6 @@ namespace Dralerio.System.GameData
                 throw new InvalidProgramException("Game data hash mismatch");
 
             var json = new JSONObject(_config.DatabaseAsset.text, -2, false, false);
-            var sheetsJson = json["sheets"];
 
             // The component is created first and attached only after every parser has run, so the
             // entity carries a fully filled component.
@@ -103,12 +102,12 @@ namespace Dralerio.System.GameData
             game.Customers = new Dictionary<string, Component.GameData.Customer>(customersJson.Count);
             for (int i = 0; i < customersJson.Count; i++)
             {
-                var sheetsJson = customersJson[i];
+                var customerJson = customersJson[i];
 
                 var gameCustomer = new Component.GameData.Customer
                 {
-                    Id = sheetsJson["Id"].str,
-                    Name = sheetsJson["Name"].str
+                    Id = customerJson["Id"].str,
+                    Name = customerJson["Name"].str
                 };
                 game.Customers.Add(gameCustomer.Id, gameCustomer);
             }
@@ -129,15 +128,15 @@ namespace Dralerio.System.GameData
                 var stageId = line["Stage"].str;
                 var gameStage = game.Stages[stageId];
 
-                var linesJson = line["Levels"];
-                gameStage.Levels = new Dictionary<string, Component.GameData.Level>(linesJson.Count);
+                var levelsJson = line["Levels"];
+                gameStage.Levels = new Dictionary<string, Component.GameData.Level>(levelsJson.Count);
 
                 // Only visible levels are numbered. For example, the sequence visible, hidden,
                 // visible gets Index 0, -1, 1.
                 int levelIndex = 0;
-                for (int j = 0; j < linesJson.Count; j++)
+                for (int j = 0; j < levelsJson.Count; j++)
                 {
-                    var levelJson = linesJson[j];
+                    var levelJson = levelsJson[j];
                     
                     // A missing "Hidden" field counts as visible.
                     var hidden = levelJson.HasField("Hidden") && levelJson["Hidden"].b;
@@ -220,23 +219,23 @@ namespace Dralerio.System.GameData
                             gameOrder.Choloes = new CholoComponent[cholosJson.Count];
                             for (int l = 0; l < cholosJson.Count; l++)
                             {
-                                var sandwichJson = cholosJson[l];
-                                var gameSandwich = new CholoComponent
+                                var choloJson = cholosJson[l];
+                                var gameCholo = new CholoComponent
                                 {
-                                    Base = (CholoBase)sandwichJson["Base"].i,
-                                    Meal = (MealType) sandwichJson["Meal"].i,
+                                    Base = (CholoBase)choloJson["Base"].i,
+                                    Meal = (MealType) choloJson["Meal"].i,
                                     Extras = new HashSet<ExtrasType>()
                                 };
 
-                                var extras = sandwichJson["Extras"].i;
+                                var extras = choloJson["Extras"].i;
                                 var extrasValues = Enum.GetValues(typeof(ExtrasType));
                                 for (int m = 0; m < extrasValues.Length; m++)
                                 {
                                     if ((extras & (1 << m)) > 0)
-                                        gameSandwich.Extras.Add((ExtrasType)m);
+                                        gameCholo.Extras.Add((ExtrasType)m);
                                 }
 
-                                gameOrder.Choloes[l] = gameSandwich;
+                                gameOrder.Choloes[l] = gameCholo;
                             }
                         }
                         
@@ -316,10 +315,10 @@ namespace Dralerio.System.GameData
                             gameOrder.Drinks = new DrinkType[drinksJson.Count];
                             for (int l = 0; l < drinksJson.Count; l++)
                             {
-                                var cholosJson = drinksJson[l];
+                                var drinkJson = drinksJson[l];
 
-                                var drinkJson = (DrinkType) cholosJson["Type"].i;
-                                gameOrder.Drinks[l] = drinkJson;
+                                var drinkType = (DrinkType) drinkJson["Type"].i;
+                                gameOrder.Drinks[l] = drinkType;
                             }
                         }
 
@@ -338,13 +337,13 @@ namespace Dralerio.System.GameData
                         
                         if (orderJson.HasField("Ajils"))
                         {
-                            var choroksJson = orderJson["Ajils"];
-                            gameOrder.Ajils = new AjilType[choroksJson.Count];
-                            for (int l = 0; l < choroksJson.Count; l++)
+                            var ajilsJson = orderJson["Ajils"];
+                            gameOrder.Ajils = new AjilType[ajilsJson.Count];
+                            for (int l = 0; l < ajilsJson.Count; l++)
                             {
-                                var choroksJson1 = choroksJson[l];
+                                var ajilJson = ajilsJson[l];
 
-                                var ajilType = (AjilType) choroksJson1["Type"].i;
+                                var ajilType = (AjilType) ajilJson["Type"].i;
                                 gameOrder.Ajils[l] = ajilType;
                             }
                         }
@@ -373,14 +372,14 @@ namespace Dralerio.System.GameData
                                     Sauces = new HashSet<SauceType>()
                                 };
 
-                                var friesJson1 = friesJson[l];
-                                var fries = friesJson1["Sauces"].i;
-                                var friesValues = Enum.GetValues(typeof(SauceType));
+                                var friesEntryJson = friesJson[l];
+                                var sauces = friesEntryJson["Sauces"].i;
+                                var sauceValues = Enum.GetValues(typeof(SauceType));
                                 // The loop starts at bit 1, so bit 0 and SauceType value 0 are
                                 // never added. For example, Sauces 7 adds values 1 and 2 only.
-                                for (int m = 1; m < friesValues.Length; m++)
+                                for (int m = 1; m < sauceValues.Length; m++)
                                 {
-                                    if ((fries & (1 << m)) > 0)
+                                    if ((sauces & (1 << m)) > 0)
                                         gameFries.Sauces.Add((SauceType) m);
                                 }
 
@@ -505,16 +504,16 @@ namespace Dralerio.System.GameData
 
             for (int j = 0; j < linesJson.Count; j++)
             {
-                var taskssJson = linesJson[j];
+                var lineJson = linesJson[j];
                 
-                var stageId = taskssJson["Stage"].str;
+                var stageId = lineJson["Stage"].str;
                 var gameStage = game.Stages[stageId];
 
-                var taskssJson1 = taskssJson["Tasks"];
-                gameStage.Tasks = new Dictionary<string, Component.GameData.Task>(taskssJson1.Count);
-                for (int i = 0; i < taskssJson1.Count; i++)
+                var tasksJson = lineJson["Tasks"];
+                gameStage.Tasks = new Dictionary<string, Component.GameData.Task>(tasksJson.Count);
+                for (int i = 0; i < tasksJson.Count; i++)
                 {
-                    var taskJson = taskssJson1[i];
+                    var taskJson = tasksJson[i];
 
                     var task = new Component.GameData.Task
                     {
@@ -578,18 +577,18 @@ namespace Dralerio.System.GameData
         /// </summary>
         public static void ParseDailyRewards(string json, GameComponent game, RemoteConfig.GeneralData.GemGold rewardMultipliers)
         {
-            var stages = UnityEngine.JsonUtility.FromJson<DailyRewardsJson>(json);
-            if (stages.Days.Count < 2)
+            var dailyRewards = UnityEngine.JsonUtility.FromJson<DailyRewardsJson>(json);
+            if (dailyRewards.Days.Count < 2)
             {
                 UnityEngine.Debug.LogWarning($"[GameDataSystem] ParseDailyRewards failed. json: {json}");
                 return;
             }
 
             // Index is the day's position in the list.
-            game.DailyRewards = new List<Component.GameData.DailyReward>(stages.Days.Count);
-            for (int i = 0; i < stages.Days.Count; i++)
+            game.DailyRewards = new List<Component.GameData.DailyReward>(dailyRewards.Days.Count);
+            for (int i = 0; i < dailyRewards.Days.Count; i++)
             {
-                var day = stages.Days[i];
+                var day = dailyRewards.Days[i];
                 game.DailyRewards.Add(new Component.GameData.DailyReward()
                 {
                     Index = i,
@@ -950,24 +949,24 @@ namespace Dralerio.System.GameData
                             Xp = Mathf.CeilToInt(jsonInteriorProps.Xp * rewardMultipliers.xp),
                             UpgradeDuration = jsonInteriorProps.UpgradeDuration
                         };
-                        var gameInteriorStat1 = new Component.GameData.InteriorStat
+                        var gameTierStat = new Component.GameData.InteriorStat
                         {
                             ExtraClientsIncrease = jsonInteriorProps.ExtraClientsIncrease,
                             CustomerWaitingTimeIncrease = jsonInteriorProps.CustomerWaitingTimeIncrease,
                             TipAmountIncrease = jsonInteriorProps.TipAmountIncrease,
                             TipTimeIncrease = jsonInteriorProps.TipTimeIncrease
                         };
-                        gameUpgradable.Upgrades[i] = new KeyValuePair<Component.GameData.Upgrade, Component.GameData.Stat>(gameLazyUpgrade, gameInteriorStat1);
+                        gameUpgradable.Upgrades[i] = new KeyValuePair<Component.GameData.Upgrade, Component.GameData.Stat>(gameLazyUpgrade, gameTierStat);
 
                         // Only the last tier is added to the aggregate, since its values are
                         // treated as the final state. For example, two upgradables whose final
                         // ExtraClientsIncrease values are 2 and 3 give a total of 5.
                         if (i == jsonInteriorUpgrades.Count - 1)
                         {
-                            gameInteriorStat.ExtraClientsIncrease += gameInteriorStat1.ExtraClientsIncrease;
-                            gameInteriorStat.CustomerWaitingTimeIncrease += gameInteriorStat1.CustomerWaitingTimeIncrease;
-                            gameInteriorStat.TipAmountIncrease += gameInteriorStat1.TipAmountIncrease;
-                            gameInteriorStat.TipTimeIncrease += gameInteriorStat1.TipTimeIncrease;
+                            gameInteriorStat.ExtraClientsIncrease += gameTierStat.ExtraClientsIncrease;
+                            gameInteriorStat.CustomerWaitingTimeIncrease += gameTierStat.CustomerWaitingTimeIncrease;
+                            gameInteriorStat.TipAmountIncrease += gameTierStat.TipAmountIncrease;
+                            gameInteriorStat.TipTimeIncrease += gameTierStat.TipTimeIncrease;
                         }
                     }
 
@@ -1016,18 +1015,18 @@ namespace Dralerio.System.GameData
                 gameStage.FoodUpgradables = new Dictionary<string, Component.GameData.Upgradable>(jsonFoods.Count);
                 foreach (var jsonFoodUpgrade in jsonFoods)
                 {
-                    var jsonEquipmentUpgrades = jsonFoodUpgrade.Upgrades;
+                    var jsonFoodUpgrades = jsonFoodUpgrade.Upgrades;
                     var gameUpgradable = new Component.GameData.Upgradable
                     {
                         Id = jsonFoodUpgrade.Id,
                         Name = jsonFoodUpgrade.Name,
                         MinStageLevel = jsonFoodUpgrade.MinStageLevel,
-                        Upgrades = new KeyValuePair<Component.GameData.Upgrade, Component.GameData.Stat>[jsonEquipmentUpgrades.Count],
+                        Upgrades = new KeyValuePair<Component.GameData.Upgrade, Component.GameData.Stat>[jsonFoodUpgrades.Count],
                     };
 
-                    for (int i = 0; i < jsonEquipmentUpgrades.Count; i++)
+                    for (int i = 0; i < jsonFoodUpgrades.Count; i++)
                     {
-                        var jsonFoodProps = jsonEquipmentUpgrades[i];
+                        var jsonFoodProps = jsonFoodUpgrades[i];
                         var gameUpgrade = new Component.GameData.Upgrade
                         {
                             Name = jsonFoodProps.Name,
