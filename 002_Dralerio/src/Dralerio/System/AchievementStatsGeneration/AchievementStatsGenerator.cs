@@ -31,7 +31,7 @@ namespace Dralerio.System.AchievementStatsGeneration
         {
             _pool = pool;
             _aggregatedGroup = _pool.GetGroup(Matcher.AnyOf(_statGenerators
-                .Select(generator => (IMatcher) generator.Matcher).ToArray()));
+                .Select(generator => generator.Matcher).ToArray()));
         }
 
         public void Initialize()
@@ -66,7 +66,7 @@ namespace Dralerio.System.AchievementStatsGeneration
                 // Replacing the player component here also reruns AchievementUnlockSystem against
                 // the new stats.
                 DataSerialization.SavePlayerData(player);
-                playerEntity.TriggerComponentReplacement(4);
+                playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
             }
         }
     }

@@ -56,7 +56,7 @@ namespace Dralerio.System.Achievements
             // Saved once per batch after all claims; the claim events are destroyed afterwards so
             // they do not fire again.
             DataSerialization.SavePlayerData(_pool.player);
-            _pool.playerEntity.TriggerComponentReplacement(4);
+            _pool.playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
             AnalyticsManager.Log();
             
             foreach (Entity entity in entities)

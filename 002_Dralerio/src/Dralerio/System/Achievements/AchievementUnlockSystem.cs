@@ -143,7 +143,7 @@ namespace Dralerio.System.Achievements
                 DataSerialization.SavePlayerData(playerData);
                 // Replacing the player component triggers this system again, and that second pass
                 // finds nothing changed, so it ends.
-                playerEntity.TriggerComponentReplacement(4);
+                playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
             }
         }
         

@@ -139,7 +139,7 @@ namespace Dralerio.System.Cooking
                     if (cookable.cake.Cooked != isCooked)
                     {
                         cookable.cake.Cooked = isCooked;
-                        cookable.TriggerComponentReplacement(0);
+                        cookable.TriggerComponentReplacement(GameplayComponentIds.Cake);
                     }
                 }
                 else if (cookable.hasPizza)
@@ -149,7 +149,7 @@ namespace Dralerio.System.Cooking
                     if (cookable.pizza.Cooked != isCooked)
                     {
                         cookable.pizza.Cooked = isCooked;
-                        cookable.TriggerComponentReplacement(33);
+                        cookable.TriggerComponentReplacement(GameplayComponentIds.Pizza);
                     }
                 }
                 

@@ -20,7 +20,7 @@ namespace Dralerio.System.Currency
         /// Component index of the player component on the player entity, used to force a
         /// replacement event after the Player object is mutated in place.
         /// </summary>
-        private const int PlayerComponentIndex = 4;
+        private const int PlayerComponentIndex = DataComponentIds.Player;
 
         Entitas.Pool _pool;
 
@@ -69,7 +69,7 @@ namespace Dralerio.System.Currency
             {
                 UIManager.ShowNotification(PrefabRepository.Instance.PopupBack, -1f, false,
                     "نکن داداش", "جای این هکر بازی ها برو بازیتو خوب کن!",
-                    PrefabRepository.Instance.PoliceIcon, (UnityAction)null);
+                    PrefabRepository.Instance.PoliceIcon, null);
                 PlayerController.Instance.ResetCriticalStats(player);
                 // Player is changed in place, so replacement has to be triggered by hand for
                 // reactive systems to see the change.
@@ -140,14 +140,14 @@ namespace Dralerio.System.Currency
                                     UIManager.AddItemToNavigationHistory(navigation);
                                 },
                                 () => { }
-                            }, (UnityAction)null);
+                            }, null);
                     }
 
                     else if (outType.Contains(CurrencyType.Gold))
                     {
                         UIManager.ShowNotification(PrefabRepository.Instance.PopupBack, -1f, false,
                             "پول نداری", "برو کار می کن مگو چیست کار...باید بیشتر پول جمع کنی !!!",
-                            PrefabRepository.Instance.GoldIcon, (UnityAction)null);
+                            PrefabRepository.Instance.GoldIcon, null);
                     }
                 }
             }

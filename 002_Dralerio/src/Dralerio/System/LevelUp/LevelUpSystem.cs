@@ -35,15 +35,15 @@ namespace Dralerio.System.LevelUp
         
         public void Execute(List<Entity> entities)
         {
-            var p1 = entities[0];
-            var player = p1.player;
+            var playerEntity = entities[0];
+            var player = playerEntity.player;
             // If the stored hash does not match, critical stats are reset and saved, and no level
             // up is granted.
             var hashMatch = PlayerController.Instance.CheckHash(player);
             if (!hashMatch)
             {
                 PlayerController.Instance.ResetCriticalStats(player);
-                p1.TriggerComponentReplacement(DataComponentIds.Player);
+                playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
                 DataSerialization.SavePlayerData(player);
                 return;
             }
@@ -125,7 +125,7 @@ namespace Dralerio.System.LevelUp
             
             player.Hash = PlayerController.Instance.ComputeHash(player);
             
-            p1.TriggerComponentReplacement(DataComponentIds.Player);
+            playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
             DataSerialization.SavePlayerData(player);
             
             AnalyticsManager.Log(false);

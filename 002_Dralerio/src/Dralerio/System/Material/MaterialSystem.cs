@@ -73,7 +73,7 @@ namespace Dralerio.System.Material
                     emptyCake.cake.Type = (CakeType)spawnMaterialEvent.Material.ExactType;
                     // The type is changed in place, so the replacement must be raised by hand for
                     // observers of this component to react.
-                    emptyCake.TriggerComponentReplacement(0);
+                    emptyCake.TriggerComponentReplacement(GameplayComponentIds.Cake);
 
                     continue;
                 }
@@ -89,7 +89,7 @@ namespace Dralerio.System.Material
                         .First();
 
                     emptyPizza.pizza.Type = (PizzaType)spawnMaterialEvent.Material.ExactType;
-                    emptyPizza.TriggerComponentReplacement(33);
+                    emptyPizza.TriggerComponentReplacement(GameplayComponentIds.Pizza);
 
                     continue;
                 }
@@ -194,8 +194,8 @@ namespace Dralerio.System.Material
                     potEntity.regenator.RegenElapsed = 0;
                     potEntity.pot.Remaining++;
 
-                    potEntity.TriggerComponentReplacement(39);
-                    potEntity.TriggerComponentReplacement(37);
+                    potEntity.TriggerComponentReplacement(GameplayComponentIds.Regenator);
+                    potEntity.TriggerComponentReplacement(GameplayComponentIds.Pot);
                 }
             }
         }
@@ -243,7 +243,7 @@ namespace Dralerio.System.Material
                 // timer.
                 if (fillable.pot.Remaining >= fillable.pot.Capacity) {
                     fillable.filler.Enabled = false;
-                    fillable.TriggerComponentReplacement(19);
+                    fillable.TriggerComponentReplacement(GameplayComponentIds.Filler);
 
                     continue;
                 }
@@ -253,8 +253,8 @@ namespace Dralerio.System.Material
                     fillable.filler.Enabled = false;
                     
                     fillable.pot.Remaining = fillable.pot.Capacity;
-                    fillable.TriggerComponentReplacement(19);
-                    fillable.TriggerComponentReplacement(37);
+                    fillable.TriggerComponentReplacement(GameplayComponentIds.Filler);
+                    fillable.TriggerComponentReplacement(GameplayComponentIds.Pot);
                 }
             }
         }
@@ -330,7 +330,7 @@ namespace Dralerio.System.Material
 
                 // Gold was changed in place, so the level component replacement is raised to
                 // refresh observers.
-                _pool.levelEntity.TriggerComponentReplacement(24);
+                _pool.levelEntity.TriggerComponentReplacement(GameplayComponentIds.Level);
             }
 
 
@@ -346,13 +346,13 @@ namespace Dralerio.System.Material
     /// </summary>
     public class WarmerPlacementSystem : ISetPool, IReactiveSystem, IReactiveExecuteSystem
     {
-        private Pool _poo;
+        private Pool _pool;
 
         public TriggerOnEvent trigger { get; private set; }
 
         //==================================SETUP===============================
         public void SetPool(Pool pool) {
-            _poo = pool;
+            _pool = pool;
             trigger = GameplayMatcher.PlaceInWarmerEvent.OnEntityAdded();
         }
 
@@ -386,7 +386,7 @@ namespace Dralerio.System.Material
             }
 
             foreach (Entity entity in entities) {
-                _poo.DestroyEntity(entity);
+                _pool.DestroyEntity(entity);
             }
         }
     }

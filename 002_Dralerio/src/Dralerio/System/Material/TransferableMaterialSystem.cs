@@ -67,7 +67,7 @@ namespace Dralerio.System.Material
                     _usedEntities.Add(completer);
 
                     friedPotato.fries.HasPotato = true;
-                    friedPotato.TriggerComponentReplacement(21);
+                    friedPotato.TriggerComponentReplacement(GameplayComponentIds.Fries);
                 }
                 else if (completer.material.Type == MaterialType.CholoBase)
                 {
@@ -82,12 +82,12 @@ namespace Dralerio.System.Material
                                  .AddMaterial(completer.material.Type, completer.material.ExactType)
                                  .AddDraggable(DropType.None, DragState.OnTable, default(Vec2))
                                  .AddPlaceable(breadSpot)
-                                 .AddInstantiable((GameObject)PrefabRepository.Instance.CookedBreadView)
+                                 .AddInstantiable(PrefabRepository.Instance.CookedBreadView)
                                  .AddView(null);
                         }
 
                         completer.pot.Remaining -= 1;
-                        completer.TriggerComponentReplacement(37);
+                        completer.TriggerComponentReplacement(GameplayComponentIds.Pot);
 
                     }
                 }
@@ -102,14 +102,14 @@ namespace Dralerio.System.Material
                         if (soup != null)
                         {
                             soup.soup.HasSoup = true;
-                            soup.TriggerComponentReplacement(42);
+                            soup.TriggerComponentReplacement(GameplayComponentIds.Soup);
 
                             // The container becomes draggable only once it holds soup.
                             soup.AddDraggable(DropType.Fries, DragState.OnTable, default(Vec2));
                         }
                     
                         completer.pot.Remaining -= 1;
-                        completer.TriggerComponentReplacement(37);
+                        completer.TriggerComponentReplacement(GameplayComponentIds.Pot);
                     }
                 }
                 else if (completer.material.Type == MaterialType.FriedMushroom)
@@ -122,13 +122,13 @@ namespace Dralerio.System.Material
                         if (mushroom != null)
                         {
                             mushroom.friedMushrom.HasMushroom = true;
-                            mushroom.TriggerComponentReplacement(20);
+                            mushroom.TriggerComponentReplacement(GameplayComponentIds.FriedMushrom);
 
                             mushroom.AddDraggable(DropType.Fries, DragState.OnTable, default(Vec2));
                         }
                     
                         completer.pot.Remaining -= 1;
-                        completer.TriggerComponentReplacement(37);
+                        completer.TriggerComponentReplacement(GameplayComponentIds.Pot);
                     }
                 }
             }

@@ -397,7 +397,7 @@ namespace Dralerio.System.Task
                 DataSerialization.SavePlayerData(player);
                 // This runs only when at least one task's progress or unlock state changed,
                 // together with the save above.
-                entity.TriggerComponentReplacement(4);
+                entity.TriggerComponentReplacement(DataComponentIds.Player);
             }
         }
 

@@ -40,7 +40,7 @@ namespace Dralerio.System.Wave
 				level.TipGoldGained += pickedGold.pickableGold.Tip;
 				level.XpGained += pickedGold.pickableGold.Xp;
 
-				_pool.levelEntity.TriggerComponentReplacement(24);
+				_pool.levelEntity.TriggerComponentReplacement(GameplayComponentIds.Level);
 
 				_pool.DestroyEntity(pickedGold);
 			}

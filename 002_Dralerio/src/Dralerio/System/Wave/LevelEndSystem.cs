@@ -64,7 +64,7 @@ namespace Dralerio.System.Wave
                     _gamePool.CreateEntity().AddPickGoldEvent(goldEntity);
                 }
 
-                levelEntity.TriggerComponentReplacement((int) GameplayComponentIds.Level);
+                levelEntity.TriggerComponentReplacement(GameplayComponentIds.Level);
                 return;
             }
             
@@ -105,15 +105,15 @@ namespace Dralerio.System.Wave
 
                 var data = Pools.sharedInstance.data.player;
                 int countLevels = 0;
-                float average = 0;
+                float totalStars = 0;
                 foreach(var info in data.Stages)
                 {
                     countLevels += info.Value.LevelStars.Count;
-                    average += info.Value.LevelStars.Sum(kvp => kvp.Value);
+                    totalStars += info.Value.LevelStars.Sum(kvp => kvp.Value);
                 }
                 // Average stars over every recorded level of every stage; 0 when none exist,
                 // avoiding division by zero.
-                var avgAll = countLevels == 0 ? 0 : average / countLevels;
+                var avgAll = countLevels == 0 ? 0 : totalStars / countLevels;
                 var listCount = data.playerLevelStats.Count;
 
                 // Pads playerLevelStats so index data.Level exists; padded entries all get the
@@ -153,7 +153,7 @@ namespace Dralerio.System.Wave
 
             _gamePool
                 .CreateEntity()
-                .AddComponent((int) GameplayComponentIds.LevelResult, levelResult);
+                .AddComponent(GameplayComponentIds.LevelResult, levelResult);
         }
 
         LevelResultComponent ComputeLevelResult(LevelComponent level)

@@ -123,7 +123,7 @@ namespace Dralerio.System.Wave
 
                     order.Sandwiches.Remove(component);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                     _pool.DestroyEntity(itemEntity);
                 }
                 else if (itemEntity.hasCholo)
@@ -135,7 +135,7 @@ namespace Dralerio.System.Wave
 
                     order.Choloes.Remove(component);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                     _pool.DestroyEntity(itemEntity);
                 }
                 else if (itemEntity.hasCake)
@@ -147,7 +147,7 @@ namespace Dralerio.System.Wave
 
                     order.Cakes.Remove(component);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                     _pool.DestroyEntity(itemEntity);
                 }
                 else if (itemEntity.hasPizza)
@@ -159,7 +159,7 @@ namespace Dralerio.System.Wave
 
                     order.Pizzas.Remove(component);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                     _pool.DestroyEntity(itemEntity);
                 }
                 else if (itemEntity.hasMaterial && itemEntity.material.Type == MaterialType.Drink)
@@ -175,9 +175,9 @@ namespace Dralerio.System.Wave
                     // Drinks, pashmak and ajil come from a pot: one serving is taken and the pot
                     // entity stays instead of being destroyed.
                     itemEntity.pot.Remaining -= 1;
-                    itemEntity.TriggerComponentReplacement((int) GameplayComponentIds.Pot);
+                    itemEntity.TriggerComponentReplacement(GameplayComponentIds.Pot);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                 }
                 else if (itemEntity.hasMaterial && itemEntity.material.Type == MaterialType.Pashmak)
                 {
@@ -188,9 +188,9 @@ namespace Dralerio.System.Wave
                     if (!result) continue;
 
                     itemEntity.pot.Remaining -= 1;
-                    itemEntity.TriggerComponentReplacement((int) GameplayComponentIds.Pot);
+                    itemEntity.TriggerComponentReplacement(GameplayComponentIds.Pot);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                 }
                 else if (itemEntity.hasMaterial && itemEntity.material.Type == MaterialType.Ajil)
                 {
@@ -201,16 +201,16 @@ namespace Dralerio.System.Wave
                     if (!result) continue;
 
                     itemEntity.pot.Remaining -= 1;
-                    itemEntity.TriggerComponentReplacement((int) GameplayComponentIds.Pot);
+                    itemEntity.TriggerComponentReplacement(GameplayComponentIds.Pot);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                 }
                 else if (itemEntity.hasMaterial && itemEntity.material.Type == MaterialType.Consumable)
                 {
                     // Consumables are accepted by any order, with no match required, and add their
                     // own price and xp to the order as extras.
                     itemEntity.pot.Remaining--;
-                    itemEntity.TriggerComponentReplacement((int) GameplayComponentIds.Pot);
+                    itemEntity.TriggerComponentReplacement(GameplayComponentIds.Pot);
 
                     var foodId = Constants.Food.GetFoodId(MaterialType.Consumable, itemEntity.material.ExactType);
 
@@ -221,7 +221,7 @@ namespace Dralerio.System.Wave
                     ExtendTime(order);
                     order.ExtraGold += itemEntity.material.ComputePrice();
                     order.ExtraXp += itemEntity.material.ComputeXp();
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                 }
                 else if (itemEntity.hasFries)
                 {
@@ -232,7 +232,7 @@ namespace Dralerio.System.Wave
 
                     order.Fries.Remove(component);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                     _pool.DestroyEntity(itemEntity);
                 }
                 else if (itemEntity.hasSoup)
@@ -244,7 +244,7 @@ namespace Dralerio.System.Wave
 
                     order.Soups.Remove(component);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                     _pool.DestroyEntity(itemEntity);
                 }
                 else if (itemEntity.hasFriedMushrom)
@@ -256,7 +256,7 @@ namespace Dralerio.System.Wave
 
                     order.FriedMushrooms.Remove(component);
                     ExtendTime(order);
-                    orderEntity.TriggerComponentReplacement((int) GameplayComponentIds.Order);
+                    orderEntity.TriggerComponentReplacement(GameplayComponentIds.Order);
                     _pool.DestroyEntity(itemEntity);
                 }
 

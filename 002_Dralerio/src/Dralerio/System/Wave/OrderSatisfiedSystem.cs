@@ -71,7 +71,7 @@ namespace Dralerio.System.Wave
 						// otherwise the late sound plays and nothing is spawned.
 						if (tempGold > 0 || tempXp > 0)
 						{
-							var pg = _pool.CreateEntity()
+							_pool.CreateEntity()
 								.AddPickableGold(tempGold, tempTip, tempXp)
 								.IsClickable(true)
 								.AddPlaceable(orderSlot)
@@ -113,7 +113,7 @@ namespace Dralerio.System.Wave
 					customer.customer.State = CustomerState.Outro;
 					customer.customer.StateElapsed = 0f;
 
-					customer.TriggerComponentReplacement(12);
+					customer.TriggerComponentReplacement(GameplayComponentIds.Customer);
 
 					// Each customer is counted once, by the event that sends it to Outro.
 					if (entity.orderSatisfiedEvent.Success)
@@ -126,7 +126,7 @@ namespace Dralerio.System.Wave
 					}
 				}
 
-				_pool.levelEntity.TriggerComponentReplacement(24);
+				_pool.levelEntity.TriggerComponentReplacement(GameplayComponentIds.Level);
 			}
 
 			// Events are destroyed in a second pass so none is removed while the first loop still

@@ -222,7 +222,7 @@ namespace Dralerio.System.Wave
                 level.Ended = true;
                 // The Level component is changed in place, so replacement is forced to notify
                 // reactive systems such as LevelEndSystem.
-                _pool.levelEntity.TriggerComponentReplacement((int) GameplayComponentIds.Level);
+                _pool.levelEntity.TriggerComponentReplacement(GameplayComponentIds.Level);
             }
 
             // Game still running
@@ -289,7 +289,7 @@ namespace Dralerio.System.Wave
                         if (_customersGroup.count == 0)
                         {
                             level.Ended = true;
-                            _pool.levelEntity.TriggerComponentReplacement((int) GameplayComponentIds.Level);
+                            _pool.levelEntity.TriggerComponentReplacement(GameplayComponentIds.Level);
                         }
 
                         break;
@@ -299,7 +299,7 @@ namespace Dralerio.System.Wave
                     {
                         // Delayed order
 
-                        var orderEntity = _pool
+                        _pool
                             .CreateEntity()
                             .AddPlaceable(spotEntity)
                             .AddDelayOrder(order);
