@@ -64,7 +64,7 @@ namespace Dralerio.Ui.Controllers
 			playerData.DailyReward.LastClaimTimestamp = lastClaimTimestamp.ToBinary();
 
 			// Forces a player component replacement so listeners see the new streak before saving.
-			playerEntity.TriggerComponentReplacement(4);
+			playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
 			
 			DataSerialization.SavePlayerData(playerData);
 		}

@@ -232,7 +232,7 @@ namespace Dralerio.Ui.Controllers
 			{
 				var playerEntity = Pools.sharedInstance.data.playerEntity;
 				// Component replacement notifies player listeners, which refresh this list.
-				playerEntity.TriggerComponentReplacement(4);
+				playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
 
 				var playerData = playerEntity.player;
 				DataSerialization.SavePlayerData(playerData);
@@ -309,9 +309,7 @@ namespace Dralerio.Ui.Controllers
 			var cellViewPrefab = dataIndex < _unlockedKitchenUpgrades.Count || Kernel.Instance.unlockAllLevels
 				? Prefab
 				: LockedPrefab;
-			var cellView = scroller.GetCellView(cellViewPrefab) as UpgradableListItemView;
-			
-			return cellView;
+			return scroller.GetCellView(cellViewPrefab);
 		}
 
 		#endregion
@@ -403,7 +401,7 @@ namespace Dralerio.Ui.Controllers
 			var currentUpgrade = upgradable.Upgrades[level - 1];
 			// Six is the full stock; cost scales with missing units, e.g. 2 left at 5 gems each
 			// costs 20.
-			var gemCost = (6 - consumableCount) * ((RefillableFoodStat) currentUpgrade.Value).RefillGem;
+			var gemCost = (RefillableFoodStat.MaxCount - consumableCount) * ((RefillableFoodStat) currentUpgrade.Value).RefillGem;
 			
 			var pool = Pools.sharedInstance.data;
 			
@@ -415,7 +413,7 @@ namespace Dralerio.Ui.Controllers
 					{
 						GameAnalytics.NewDesignEvent(string.Format("Refill:{0}:Success", upgradable.Id));
 						
-						StatHelper.SetConsumableCount(upgradable.Id, 6);
+						StatHelper.SetConsumableCount(upgradable.Id, RefillableFoodStat.MaxCount);
 						DataSerialization.SavePlayerData(Pools.sharedInstance.data.player);
 						DataSerialization.SavePlayerData(pool.player);
 						

@@ -106,9 +106,7 @@ namespace Dralerio.Ui.Controllers
             // empty id or a count of 0 throws.
             int lastChar = Convert.ToInt32(id[id.Length - 1]);
 
-            int res = lastChar % segmentsCount + 1;
-
-            return res;
+            return lastChar % segmentsCount + 1;
         }  
     }
 }

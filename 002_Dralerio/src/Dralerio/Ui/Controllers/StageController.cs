@@ -120,7 +120,7 @@ namespace Dralerio.Ui.Controllers
                 // Refillable food starts with 6 consumables. Consumables.Add throws if the key is
                 // already there.
                 if (stat is RefillableFoodStat)
-                    stage.Consumables.Add(pair.Key, 6);
+                    stage.Consumables.Add(pair.Key, RefillableFoodStat.MaxCount);
             }
 
             foreach (var pair in stageData.EquipmentUpgradables)
@@ -145,9 +145,9 @@ namespace Dralerio.Ui.Controllers
         {
             GameComponent gameData = Pools.sharedInstance.data.game;
 
-            var idLevelPair = gameData.Stages[stage.Id];
+            var stageData = gameData.Stages[stage.Id];
             // Replaces any existing tasks with fresh ones holding only the ids.
-            stage.Tasks = idLevelPair.Tasks.ToDictionary(pair => pair.Key, pair =>
+            stage.Tasks = stageData.Tasks.ToDictionary(pair => pair.Key, pair =>
             {
                 PlayerData.Task task = new PlayerData.Task();
                 task.Id = pair.Value.Id;
@@ -179,7 +179,7 @@ namespace Dralerio.Ui.Controllers
             this.InitStage(s);
             // Add throws if the stage is already unlocked.
             player.Stages.Add(s.Id, s);
-            playerEntity.TriggerComponentReplacement(4);
+            playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
         }
 
         public void InitPlayerStages(Player player)

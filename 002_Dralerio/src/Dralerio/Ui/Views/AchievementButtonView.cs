@@ -27,10 +27,10 @@ namespace Dralerio.Ui.Views
     {
       // Counts achievements that are unlocked but not yet claimed. The badge and its number are
       // hidden when the count is zero.
-      var anyAchievementReady = player.Achievements.Count(pair => pair.Value.Unlocked && !pair.Value.Claimed);
-      BobbleImage.enabled = anyAchievementReady > 0;
-      CountText.enabled = anyAchievementReady > 0;
-      CountText.text = anyAchievementReady.ToString();
+      var claimableAchievementCount = player.Achievements.Count(pair => pair.Value.Unlocked && !pair.Value.Claimed);
+      BobbleImage.enabled = claimableAchievementCount > 0;
+      CountText.enabled = claimableAchievementCount > 0;
+      CountText.text = claimableAchievementCount.ToString();
     }
   }
 }

@@ -52,30 +52,30 @@ namespace Dralerio.Ui.Views
     public override void RefreshCellView()
     {
       base.RefreshCellView();
-      var playerTask = StatHelper.GetPlayerAchievement(_id);
-      var gameTask = StatHelper.GetGameAchievement(_id);
-      NameText.text = gameTask.Name;
-      DescriptionText.text = gameTask.Description;
-      PanelImage.sprite = playerTask.Unlocked ? UnlockedSprite : LockedSprite;
-      GemRoot.SetActive(!playerTask.Claimed && gameTask.Gem > 0);
-      GoldRoot.SetActive(!playerTask.Claimed && gameTask.Gold > 0);
-      XpRoot.SetActive(!playerTask.Claimed && gameTask.Xp > 0);
-      GemText.text = $"{gameTask.Gem}";
-      GoldText.text = $"{gameTask.Gold}";
-      XpText.text = $"{gameTask.Xp}";
-      ProgressRoot.SetActive(!playerTask.Unlocked && gameTask.Incremental);
-      if (gameTask.Incremental)
+      var playerAchievement = StatHelper.GetPlayerAchievement(_id);
+      var gameAchievement = StatHelper.GetGameAchievement(_id);
+      NameText.text = gameAchievement.Name;
+      DescriptionText.text = gameAchievement.Description;
+      PanelImage.sprite = playerAchievement.Unlocked ? UnlockedSprite : LockedSprite;
+      GemRoot.SetActive(!playerAchievement.Claimed && gameAchievement.Gem > 0);
+      GoldRoot.SetActive(!playerAchievement.Claimed && gameAchievement.Gold > 0);
+      XpRoot.SetActive(!playerAchievement.Claimed && gameAchievement.Xp > 0);
+      GemText.text = $"{gameAchievement.Gem}";
+      GoldText.text = $"{gameAchievement.Gold}";
+      XpText.text = $"{gameAchievement.Xp}";
+      ProgressRoot.SetActive(!playerAchievement.Unlocked && gameAchievement.Incremental);
+      if (gameAchievement.Incremental)
       {
         // Progress is a fraction, for example 3 of 4 steps fills 0.75 of the bar. Steps of zero
         // would divide by zero.
-        var progress = (float)playerTask.Progress / (float)gameTask.Steps;
+        var progress = (float)playerAchievement.Progress / gameAchievement.Steps;
         ProgressBar.fillAmount = progress;
-        ProgressText.text = $"{playerTask.Progress}/{gameTask.Steps}";
+        ProgressText.text = $"{playerAchievement.Progress}/{gameAchievement.Steps}";
       }
-      DoneText.enabled = playerTask.Claimed;
-      DoneImage.enabled = playerTask.Claimed;
-      TagImage.enabled = playerTask.Unlocked && !playerTask.Claimed;
-      RecieveButton.gameObject.SetActive(playerTask.Unlocked && !playerTask.Claimed);
+      DoneText.enabled = playerAchievement.Claimed;
+      DoneImage.enabled = playerAchievement.Claimed;
+      TagImage.enabled = playerAchievement.Unlocked && !playerAchievement.Claimed;
+      RecieveButton.gameObject.SetActive(playerAchievement.Unlocked && !playerAchievement.Claimed);
     }
 
     /// <summary>

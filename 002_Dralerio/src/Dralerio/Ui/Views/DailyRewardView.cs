@@ -60,8 +60,8 @@ namespace Dralerio.Ui.Views
       var streak = DailyRewardController.ComputeStreak() - 1;
       for (int i = 0; i < DayImages.Length; i++)
       {
-        foreach (var go in DayImages[i].UnlockedImages)
-          go.enabled = i <= streak;
+        foreach (var image in DayImages[i].UnlockedImages)
+          image.enabled = i <= streak;
         DayImages[i].LockedImage.enabled = i > streak;
         // The "tomorrow" tag is clamped to the last day, so on the final day it stays on the last
         // slot.

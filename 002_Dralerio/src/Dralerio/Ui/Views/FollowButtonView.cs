@@ -37,8 +37,7 @@ namespace Dralerio.Ui.Views
     private bool RewardClaimed()
     {
       var player = Entitas.Pools.sharedInstance.data.player;
-      var claimedId = player.ClaimedSpecialRewards.Contains(RewardKey);
-      return claimedId;
+      return player.ClaimedSpecialRewards.Contains(RewardKey);
     }
 
     /// <summary>

@@ -87,8 +87,8 @@ namespace Dralerio.Ui.Views {
 
 					// Each bar spans from the previous target to its own. Example: targets 100,
 					// 250, 400 and 175 gold fill the second bar to (175-100)/(250-100) = 0.5.
-					var goldLogRange = i <= 0 ? 0 : level.Data.GoldTargets[i - 1];
-					var progress = (float)(totalGoldGained - goldLogRange) / (float)(level.Data.GoldTargets[i] - goldLogRange);
+					var previousGoldTarget = i <= 0 ? 0 : level.Data.GoldTargets[i - 1];
+					var progress = (float)(totalGoldGained - previousGoldTarget) / (level.Data.GoldTargets[i] - previousGoldTarget);
 					GoldStarBarImages[i].DOFillAmount(Mathf.Clamp01(progress), GoldBarFillDuration).SetDelay(1.1f).SetEase(Ease.InOutElastic);
 				}
 				_cachedPrevGold = totalGoldGained;

@@ -114,13 +114,13 @@ namespace Dralerio.Ui.Views
             PlayerData.Stage playerData = StatHelper.GetPlayerStageData();
             int currentIndex = Mathf.Min(_levelItems.Length - 1, playerData.LevelsProgress + 1);
             // Four items per row.
-            int utilRow = currentIndex / 4;
+            int currentRow = currentIndex / 4;
             int totalRows = stage.Levels.Count(pair => pair.Value.Hidden == false)/ 4;
             
             // Scroll position runs from 1 at the top down to 0 at the bottom. With 20 levels (5
             // rows) and current index 9 (row 2): 1 - 2 / 2.8 ≈ 0.29. With fewer than 3 rows the
             // divisor is zero or negative, and the clamp keeps the result inside 0..1.
-            float verticalValue = 1 - (float)utilRow / ((float)(totalRows - 2.2f));
+            float verticalValue = 1 - (float)currentRow / (totalRows - 2.2f);
             verticalValue = Mathf.Clamp01(verticalValue);
                    
             ItemsScroll.DOVerticalNormalizedPos(verticalValue, 0.9f).SetEase(Ease.InOutCubic);

@@ -31,8 +31,8 @@ namespace Dralerio.Ui.Views
         /// </summary>
         private void Start()
         {
-            var gameplayPool = Pools.sharedInstance.data;
-            var levelSettingGroup = gameplayPool.GetGroup(DataMatcher.LevelSetting);
+            var dataPool = Pools.sharedInstance.data;
+            var levelSettingGroup = dataPool.GetGroup(DataMatcher.LevelSetting);
             levelSettingGroup.OnEntityAdded += OnLevelSettingChanged;
 
             TasksButton.gameObject.SetActive(false);
@@ -47,8 +47,8 @@ namespace Dralerio.Ui.Views
             TasksButton.gameObject.SetActive(showTaskButton);
             if (showTaskButton)
             {
-                var playerEntity = Pools.sharedInstance.data.player;
-                TaskBubbleView.OnPlayerChanged(playerEntity);
+                var player = Pools.sharedInstance.data.player;
+                TaskBubbleView.OnPlayerChanged(player);
             }
         }
 
@@ -75,9 +75,9 @@ namespace Dralerio.Ui.Views
             {
                 // Experience is measured against the next level's Xp; for 150 of 300 the bar is
                 // half full.
-                var levelSetting = playerLevels[player.Level + 1];
-                XpText.text = $"{player.Xp}/{levelSetting.Xp}";
-                XpBarImage.fillAmount = (float)player.Xp / levelSetting.Xp;
+                var nextLevel = playerLevels[player.Level + 1];
+                XpText.text = $"{player.Xp}/{nextLevel.Xp}";
+                XpBarImage.fillAmount = (float)player.Xp / nextLevel.Xp;
             }
         }
 

@@ -142,10 +142,10 @@ namespace Dralerio.Ui.Views
             }
 
             //unload stage
-            var currentLevelSetting = Pools.sharedInstance.data.levelSetting.StageId;
+            var stageId = Pools.sharedInstance.data.levelSetting.StageId;
             // The stage is unloaded only if it is still loaded and no unload is already running,
             // so the event is not sent twice.
-            if (UIManager.sceneLoader.IsSceneLoaded(currentLevelSetting)
+            if (UIManager.sceneLoader.IsSceneLoaded(stageId)
                 && !UIManager.sceneLoader.IsUnloadingScene())
             {
                 UIManager.SendGameEvent("UnloadGameLevel");

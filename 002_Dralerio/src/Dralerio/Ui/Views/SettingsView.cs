@@ -130,14 +130,13 @@ namespace Dralerio.Ui.Views
         /// </summary>
         public void OnResetData()
         {
-            var playerEntityment = Pools.sharedInstance.data.playerEntity;
+            var playerEntity = Pools.sharedInstance.data.playerEntity;
             var player = new Player();
             player.Initialize();
-            player.Id = playerEntityment.player.Id;
+            player.Id = playerEntity.player.Id;
             DataSerialization.SavePlayerData(player);
 
-            // The component index 4 must be the one holding Player data on the player entity.
-            playerEntityment.ReplaceComponent(4, player);
+            playerEntity.ReplaceComponent(DataComponentIds.Player, player);
 
             PersistentAudioSettings.MusicVolume = 1f;
             PersistentAudioSettings.SetBusVolume(MenuSfxBusName, 1f);

@@ -116,7 +116,7 @@ namespace Dralerio.Ui.Views
             Component.GameData.VideoReward videoReward = game.VideoRewards[player.VideoReward.CurrentStreak];
 
             // Example: zone "abc" at streak 2 gives the source id "abc.2".
-            string stageId = string.Format("{0}.{1}", ZoneId, player.VideoReward.CurrentStreak);
+            string sourceId = string.Format("{0}.{1}", ZoneId, player.VideoReward.CurrentStreak);
             Answers.LogCustom("VideoAd", new Dictionary<string, object>(2)
             {
                 {
@@ -132,12 +132,12 @@ namespace Dralerio.Ui.Views
 
             if (videoReward.Gem > 0)
             {
-                Pools.sharedInstance.data.CreateEntity().AddAddCurrency(CurrencyType.Gem, videoReward.Gem, CurrencySource.VideoAd, stageId);
+                Pools.sharedInstance.data.CreateEntity().AddAddCurrency(CurrencyType.Gem, videoReward.Gem, CurrencySource.VideoAd, sourceId);
             }
 
             if (videoReward.Gold > 0)
             {
-                Pools.sharedInstance.data.CreateEntity().AddAddCurrency(CurrencyType.Gold, videoReward.Gold, CurrencySource.VideoAd, stageId);
+                Pools.sharedInstance.data.CreateEntity().AddAddCurrency(CurrencyType.Gold, videoReward.Gold, CurrencySource.VideoAd, sourceId);
             }
 
             // The claim time is stored with the new streak, so the next video's wait is counted
@@ -149,7 +149,7 @@ namespace Dralerio.Ui.Views
 
             // Forces a player replacement so listeners see the new streak before the data is
             // saved.
-            playerEntity.TriggerComponentReplacement(4);
+            playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
             DataSerialization.SavePlayerData(player);
             // Refreshes the buttons at once, without waiting for the next one-second tick.
             Tick();
@@ -183,7 +183,7 @@ namespace Dralerio.Ui.Views
                 player.VideoReward.CurrentStreak = 0;
                 player.VideoReward.LastClaimTimestamp = now.ToBinary();
 
-                playerEntity.TriggerComponentReplacement(4);
+                playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
                 DataSerialization.SavePlayerData(player);
 
                 // From here on the reset time stands in for the last claim, so the first video's

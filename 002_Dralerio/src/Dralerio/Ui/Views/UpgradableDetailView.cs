@@ -166,12 +166,12 @@ namespace Dralerio.Ui.Views
 
                 // Refill fills up to 6. With 2 held and a RefillGem of 5, the price is (6 - 2) * 5
                 // = 20. At 6 or more, the button and price are hidden.
-                RefillButton.gameObject.SetActive(count < 6);
-                RefillPriceRoot.SetActive(count < 6);
+                RefillButton.gameObject.SetActive(count < RefillableFoodStat.MaxCount);
+                RefillPriceRoot.SetActive(count < RefillableFoodStat.MaxCount);
 
-                if (count < 6)
+                if (count < RefillableFoodStat.MaxCount)
                 {
-                    var value = (6 - count) * ((RefillableFoodStat)before).RefillGem;
+                    var value = (RefillableFoodStat.MaxCount - count) * ((RefillableFoodStat)before).RefillGem;
                     RefillPriceText.text = value.ToString();
                 }
             }
