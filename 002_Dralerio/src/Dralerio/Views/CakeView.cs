@@ -70,7 +70,7 @@ namespace Dralerio.Views
 
                 // A finished cake always uses the Cooked stage; a held cake still in the oven
                 // uses its current stage.
-                var cookingStage = (CookingStage)(cake.Cooked ? CookingStage.Cooked : entity.cookable.Stage);
+                var cookingStage = cake.Cooked ? CookingStage.Cooked : entity.cookable.Stage;
 
                 CakeTypeView.CookedBaseSprite baseSprite = element.CookedBaseSprites.Single(sprite => sprite.CookingStage == cookingStage);
                 element.CookedBaseRenderer.sprite = baseSprite.LevelSprites[baseLevel - 1];

@@ -73,13 +73,13 @@ namespace Dralerio.Views
             if (cholo.Base != CholoBase.None)
             {   // Base
                 var foodId = Constants.Food.GetFoodId(MaterialType.CholoBase, (int)cholo.Base);
-                var allLevel = StatHelper.GetFoodLevel(foodId);
+                var baseLevel = StatHelper.GetFoodLevel(foodId);
 
-                BaseRenderer.sprite = BaseSprites.Single(baseSprite => baseSprite.Type == cholo.Base).LevelSprites[allLevel - 1];
+                BaseRenderer.sprite = BaseSprites.Single(baseSprite => baseSprite.Type == cholo.Base).LevelSprites[baseLevel - 1];
 
                 // Extra rice layers appear only from base level 3 and 4 upward.
-                RiceTahchinRenderer.enabled = cholo.Base == CholoBase.Rice && allLevel >= 3;
-                RicePesteRenderer.enabled = cholo.Base == CholoBase.Rice && allLevel >= 4;
+                RiceTahchinRenderer.enabled = cholo.Base == CholoBase.Rice && baseLevel >= 3;
+                RicePesteRenderer.enabled = cholo.Base == CholoBase.Rice && baseLevel >= 4;
             }
             else
             {
@@ -94,12 +94,12 @@ namespace Dralerio.Views
                 MealRiceRenderer.enabled = cholo.Base == CholoBase.Rice;
 
                 var foodId = Constants.Food.GetFoodId(MaterialType.Meal, (int)cholo.Meal);
-                var allLevel = StatHelper.GetFoodLevel(foodId);
+                var mealLevel = StatHelper.GetFoodLevel(foodId);
 
                 // A sprite set must exist for each meal and base pair, including a None base, or
                 // Single throws.
                 CholoMealSprite mealSprite = MealSprites.Single(candidate => candidate.MealType == cholo.Meal && candidate.BaseType == cholo.Base);
-                Sprite sprite = mealSprite.Sprites[allLevel - 1];
+                Sprite sprite = mealSprite.Sprites[mealLevel - 1];
 
                 // Both renderers get the sprite, and the enabled flags above decide which one is
                 // visible.

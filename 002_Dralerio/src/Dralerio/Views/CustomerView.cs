@@ -60,8 +60,8 @@ namespace Dralerio.Views
                     // Distance from the centre between spots 1 and 2 sets the walk length: index 0
                     // or 3 gives ceil(3.5) = 4, index 1 or 2 gives ceil(2.5) = 3 intro units, less
                     // 0.7 s.
-                    var spotIndex = Mathf.CeilToInt (2 + Mathf.Abs (customerComponent.CachedSpotIndex - 1.5f));
-                    var duration  = spotIndex * Pools.sharedInstance.gameplay.level.Data.CustomerIntroDuration;
+                    var introUnits = Mathf.CeilToInt (2 + Mathf.Abs (customerComponent.CachedSpotIndex - 1.5f));
+                    var duration  = introUnits * Pools.sharedInstance.gameplay.level.Data.CustomerIntroDuration;
                     duration -= 0.7f;
                     
                     transform.localPosition = Vector3.zero;
@@ -92,8 +92,8 @@ namespace Dralerio.Views
 
                 // Outro length is the reverse: index 0 or 3 gives 3 - 2 = 1 unit and index 1 or 2
                 // gives 3 - 1 = 2 units.
-                var spotIndex = 3 - Mathf.CeilToInt (Mathf.Abs (customerComponent.CachedSpotIndex - 1.5f));
-                var duration  = spotIndex * Pools.sharedInstance.gameplay.level.Data.CustomerIntroDuration;
+                var outroUnits = 3 - Mathf.CeilToInt (Mathf.Abs (customerComponent.CachedSpotIndex - 1.5f));
+                var duration  = outroUnits * Pools.sharedInstance.gameplay.level.Data.CustomerIntroDuration;
                 var endingX   = customerComponent.CachedSpotIndex >= 2 ? 8f : -8f;
 
                 transform.DOMoveX (endingX, duration)

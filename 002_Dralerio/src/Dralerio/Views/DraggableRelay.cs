@@ -21,10 +21,10 @@ namespace Dralerio.Views
             
             const DragState dragState     = DragState.OnAir;
             var             pressPosition = eventData.pressEventCamera.ScreenToWorldPoint (eventData.position);
-            var             vector2       = new Vec2 {X = pressPosition.x, Y = pressPosition.y};
+            var             location       = new Vec2 {X = pressPosition.x, Y = pressPosition.y};
 
             // The drop type is carried over unchanged; only the state and position are replaced.
-            _entityLink.Entity.ReplaceDraggable (_entityLink.Entity.draggable.DropType, dragState, vector2);
+            _entityLink.Entity.ReplaceDraggable (_entityLink.Entity.draggable.DropType, dragState, location);
 
             // Drag events are created only on begin and end; per-frame moves update the component
             // alone.
@@ -35,9 +35,9 @@ namespace Dralerio.Views
         {
             const DragState dragState    = DragState.OnAir;
             var position = eventData.pressEventCamera.ScreenToWorldPoint (eventData.position);
-            var vector2  = new Vec2 {X = position.x, Y = position.y};
+            var location  = new Vec2 {X = position.x, Y = position.y};
 
-            _entityLink.Entity.ReplaceDraggable (_entityLink.Entity.draggable.DropType, dragState, vector2);
+            _entityLink.Entity.ReplaceDraggable (_entityLink.Entity.draggable.DropType, dragState, location);
         }
 
         public void OnEndDrag (PointerEventData eventData)
@@ -46,9 +46,9 @@ namespace Dralerio.Views
             
             const DragState dragState     = DragState.OnTable;
             var             pressPosition = eventData.pressEventCamera.ScreenToWorldPoint (eventData.position);
-            var             vector2       = new Vec2 {X = pressPosition.x, Y = pressPosition.y};
+            var             location       = new Vec2 {X = pressPosition.x, Y = pressPosition.y};
 
-            _entityLink.Entity.ReplaceDraggable (_entityLink.Entity.draggable.DropType, dragState, vector2);
+            _entityLink.Entity.ReplaceDraggable (_entityLink.Entity.draggable.DropType, dragState, location);
 
             Pools.sharedInstance.gameplay.CreateEntity ().AddDragEvent (_entityLink.Entity, dragState);
         }

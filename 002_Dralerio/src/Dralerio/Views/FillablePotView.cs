@@ -67,7 +67,7 @@ namespace Dralerio.Views
                 {
                     PortionRenderers[i].DOFade(0.5f, 0.2f);
                 }
-                else if (BlinkEffect && i > pot.Remaining && isCooking != false)
+                else if (BlinkEffect && i > pot.Remaining && isCooking)
                 {
                     // Portions still filling start half transparent, then pulse between that and
                     // invisible forever until the next update kills it.

@@ -77,8 +77,8 @@ namespace Dralerio.Views
             {
                 // Extras only count when they are cookable; other material types except Meal and
                 // Potato show nothing.
-                bool desiredLevelTest = materialEntity.material.Type == MaterialType.Extras && materialEntity.hasCookable;
-                if (materialEntity.material.Type != MaterialType.Meal && materialEntity.material.Type != MaterialType.Potato && !desiredLevelTest) return;
+                bool isCookableExtras = materialEntity.material.Type == MaterialType.Extras && materialEntity.hasCookable;
+                if (materialEntity.material.Type != MaterialType.Meal && materialEntity.material.Type != MaterialType.Potato && !isCookableExtras) return;
 
                 price = materialEntity.material.ComputePrice();
             }

@@ -25,10 +25,10 @@ namespace Dralerio.Views
 		/// </summary>
 		public void SetData(FriesComponent fries)
 		{
-            var levelIndex = StatHelper.GetFoodLevel(Constants.Food.Fries);
+            var foodLevel = StatHelper.GetFoodLevel(Constants.Food.Fries);
 			for (int i = 0; i < FriesLevelSprites.Length; i++)
 			{
-                var match = (i == levelIndex - 1);
+                var match = (i == foodLevel - 1);
                 FriesLevelSprites[i].RootGameObject.SetActive(match);
 
                 if (!match)

@@ -21,14 +21,14 @@ namespace Dralerio.Views
                 typeView.gameObject.SetActive(typeView.Type == pizza.Type);
             }
 
-            var typeViews = TypeViews.Single((elements) => (elements.Type == pizza.Type));
+            var pizzaTypeView = TypeViews.Single((elements) => (elements.Type == pizza.Type));
 
             var foodId = Constants.Food.GetFoodId(Component.Material.MaterialType.PizzaBread, (int)pizza.Type);
             var foodLevel = StatHelper.GetFoodLevel(foodId);
 
-            typeViews.BreadImage.sprite = typeViews.BreadLevelSprites[foodLevel - 1];
+            pizzaTypeView.BreadImage.sprite = pizzaTypeView.BreadLevelSprites[foodLevel - 1];
 
-            foreach (var extrasElement in typeViews.ExtrasElements)
+            foreach (var extrasElement in pizzaTypeView.ExtrasElements)
             {
                 // A null extras list hides every extras image. A level is looked up only for the
                 // extras that are shown.

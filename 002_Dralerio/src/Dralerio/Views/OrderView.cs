@@ -7,7 +7,6 @@ using Dralerio.LevelDesign;
 using Dralerio.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
-using OrderData = Dralerio.Component.Wave.OrderComponent;
 
 namespace Dralerio.Views
 {
@@ -56,7 +55,7 @@ namespace Dralerio.Views
                 }
             }
 
-            OrderData order = entity.order;
+            OrderComponent order = entity.order;
 
             Dralerio.Component.PlayerData.Stage playerStageData = StatHelper.GetPlayerStageData();
             // The stage's interior bonus lengthens the wait, for example 20 seconds plus 5 gives

@@ -13,12 +13,6 @@ namespace Dralerio.Views
     /// </summary>
     public class OvenView : LevelDesignNode, IDroppableVisualHandler, IOccupableSpotVisualHandler
     {
-        /// <summary>
-        /// The replaced-component index is compared against this fixed value, so it has to match
-        /// the cookable component's index in the generated component list.
-        /// </summary>
-        private const int CookableComponentIndex = 10;
-
         public SpriteRenderer[] OpenRenderers;
         public SpriteRenderer[] HalfRenderers;
         public SpriteRenderer[] CloseRenderers;
@@ -135,30 +129,30 @@ namespace Dralerio.Views
             {
                 // A spot can change occupant with no empty notification between them.
                 if (_cachedOccupingEntity != null)
-                    _cachedOccupingEntity.OnComponentReplaced -= OccupingEntityOnOnComponentAdded;
+                    _cachedOccupingEntity.OnComponentReplaced -= OccupingEntityOnComponentReplaced;
                 _cachedOccupingEntity = occupable.OccupingEntity;
                 // Subscribing here lets stage changes reach the oven without another occupancy
                 // event; the handler is removed when the spot empties or changes occupant.
-                _cachedOccupingEntity.OnComponentReplaced += OccupingEntityOnOnComponentAdded;
+                _cachedOccupingEntity.OnComponentReplaced += OccupingEntityOnComponentReplaced;
                 OnFullVisualChanged(_cachedOccupingEntity.cookable.Stage);
             }
             else
             {
                 if (_cachedOccupingEntity != null)
                 {
-                    _cachedOccupingEntity.OnComponentReplaced -= OccupingEntityOnOnComponentAdded;
+                    _cachedOccupingEntity.OnComponentReplaced -= OccupingEntityOnComponentReplaced;
                     _cachedOccupingEntity = null;
                 }
                 OnEmptyVisualChanged(DropState.Distant);
             }
         }
 
-        private void OccupingEntityOnOnComponentAdded(Entity entity,
+        private void OccupingEntityOnComponentReplaced(Entity entity,
             int index,
             IComponent oldComponent,
             IComponent newComponent)
         {
-            if (index != CookableComponentIndex)
+            if (index != GameplayComponentIds.Cookable)
                 return;
 
             // The index check above ensures both components are cookable before casting.

@@ -39,9 +39,9 @@ namespace Dralerio.Views
 
             // The plate's sorting layer and order are captured once here so Update can draw the
             // occupant one order above the plate.
-            var sortingGroup = PlateTransform.GetComponent<SpriteRenderer>();
-            _plateLayerName = sortingGroup.sortingLayerName;
-            _plateLayerOrder = sortingGroup.sortingOrder;
+            var plateRenderer = PlateTransform.GetComponent<SpriteRenderer>();
+            _plateLayerName = plateRenderer.sortingLayerName;
+            _plateLayerOrder = plateRenderer.sortingOrder;
 
             _cachedOccupingEntity = null;
             OnEmptyVisualChanged(DropState.Distant);
@@ -119,7 +119,7 @@ namespace Dralerio.Views
                 _cachedOccupingEntity = comp.OccupingEntity;
                 // Stage changes are heard through component replacement on the occupant; the
                 // handler is removed when the spot empties.
-                _cachedOccupingEntity.OnComponentReplaced += OccupingEntityOnOnComponentAdded;
+                _cachedOccupingEntity.OnComponentReplaced += OccupingEntityOnComponentReplaced;
 
                 var cookingStage = _cachedOccupingEntity.cookable.Stage;
                 OnFullVisualChanged(cookingStage);
@@ -128,7 +128,7 @@ namespace Dralerio.Views
             {
                 if (_cachedOccupingEntity != null)
                 {
-                    _cachedOccupingEntity.OnComponentReplaced -= OccupingEntityOnOnComponentAdded;
+                    _cachedOccupingEntity.OnComponentReplaced -= OccupingEntityOnComponentReplaced;
                     _cachedOccupingEntity = null;
                 }
 
@@ -136,11 +136,10 @@ namespace Dralerio.Views
             }
         }
 
-        private void OccupingEntityOnOnComponentAdded(Entity entity, int index, IComponent oldComponent, IComponent newComponent)
+        private void OccupingEntityOnComponentReplaced(Entity entity, int index, IComponent oldComponent, IComponent newComponent)
         {
-            // Only the component at index 10 is handled, and it is cast to CookableComponent, so
-            // that index must stay the cookable one.
-            if (index != 10)
+            // Only the cookable component is handled; it is cast to CookableComponent.
+            if (index != GameplayComponentIds.Cookable)
                 return;
 
             CookableComponent oldCookable = (CookableComponent)oldComponent;

@@ -68,7 +68,7 @@ namespace Dralerio.Views
                     // The entity must be placed on a spot when on the table.
                     int spotIndex = entity.placeable.Spot.spot.Index;
                     CookingExtrasSprite elements = Sprites.Single(extrasSprite => extrasSprite.Type == extrasType);
-                    CookingExtrasSprite.CookingStageSprite stageSprite = elements.TableSprites.Single(stageSprite2 => stageSprite2.Stage == cookingStage);
+                    CookingExtrasSprite.CookingStageSprite stageSprite = elements.TableSprites.Single(candidate => candidate.Stage == cookingStage);
 
                     sprite = stageSprite.SpotSprites[spotIndex];
 

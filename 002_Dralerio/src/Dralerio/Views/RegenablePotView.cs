@@ -116,8 +116,8 @@ namespace Dralerio.Views
 
             if (entity.hasDraggable)
             {
-                Dralerio.Component.Touch.DragState newDraggable = entity.draggable.State;
-                if (newDraggable != _prevDragState)
+                Dralerio.Component.Touch.DragState newDragState = entity.draggable.State;
+                if (newDragState != _prevDragState)
                 {
                     if (entity.draggable.State == DragState.OnAir && !String.IsNullOrEmpty(PickSound))
                     {
