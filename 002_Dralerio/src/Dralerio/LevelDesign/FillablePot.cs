@@ -66,11 +66,11 @@ namespace Dralerio.LevelDesign
                     break;
             }
 
-            var playerLevel = StatHelper.GetEquipmentLevel(equipKey);
+            var equipmentLevel = StatHelper.GetEquipmentLevel(equipKey);
             // With Level above 0, the pot is kept only at that exact equipment level. With Level
             // at 0 or below, it is kept at any level. Level 0, meaning not owned, always removes
             // it.
-            if (Level > 0 && playerLevel != Level || playerLevel == 0)
+            if (Level > 0 && equipmentLevel != Level || equipmentLevel == 0)
             {
                 Destroy(gameObject);
                 return;

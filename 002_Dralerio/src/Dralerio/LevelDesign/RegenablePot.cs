@@ -48,7 +48,7 @@ namespace Dralerio.LevelDesign
                 var count = StatHelper.GetConsumableCount(foodId);   
                 // Consumables never regenerate; at most 6 are shown, e.g. a count of 9 shows 6 and
                 // 4 shows 4.
-                regenablePotEntity.AddPot(0, Mathf.Min(count, 6));
+                regenablePotEntity.AddPot(0, Mathf.Min(count, RefillableFoodStat.MaxCount));
                 regenablePotEntity.AddRegenator(0, 0);
             }
 

@@ -22,39 +22,39 @@ namespace Dralerio.LevelDesign
 
             var pools = Pools.sharedInstance;
 
-            var foodKey = string.Empty;
+            var equipKey = string.Empty;
             if (SpotType == SpotType.Pan)
-                foodKey = Constants.Equipment.FryingPan;
+                equipKey = Constants.Equipment.FryingPan;
             else if (SpotType == SpotType.Basket)
-                foodKey = Constants.Equipment.DeepFryer;
+                equipKey = Constants.Equipment.DeepFryer;
             else if (SpotType == SpotType.Sandwich)
-                foodKey = Constants.Equipment.SandwichPlate;
+                equipKey = Constants.Equipment.SandwichPlate;
             else if (SpotType == SpotType.Fries)
-                foodKey = Constants.Equipment.FriesPlate;
+                equipKey = Constants.Equipment.FriesPlate;
             else if (SpotType == SpotType.Manghal)
-                foodKey = Constants.Equipment.Manghal;
+                equipKey = Constants.Equipment.Manghal;
             else if (SpotType == SpotType.Cholo)
-                foodKey = Constants.Equipment.Plates;
+                equipKey = Constants.Equipment.Plates;
             else if (SpotType == SpotType.Furnace || SpotType == SpotType.NoonDooni)
-                foodKey = Constants.Equipment.Furnace;
+                equipKey = Constants.Equipment.Furnace;
             else if (SpotType == SpotType.Soup)
-                foodKey = Constants.Equipment.SoupPot;
+                equipKey = Constants.Equipment.SoupPot;
             else if (SpotType == SpotType.Cake)
-                foodKey = Constants.Equipment.CakePlate;
+                equipKey = Constants.Equipment.CakePlate;
             else if (SpotType == SpotType.Oven)
-                foodKey = Constants.Equipment.Oven;
+                equipKey = Constants.Equipment.Oven;
             else if (SpotType == SpotType.Pizza)
-                foodKey = Constants.Equipment.PizzaPlate;
+                equipKey = Constants.Equipment.PizzaPlate;
             else if (SpotType == SpotType.FriedMushroom)
-                foodKey = Constants.Equipment.DeepFryer;
+                equipKey = Constants.Equipment.DeepFryer;
             else if (GetComponent<Warmer>() != null)
-                foodKey = Constants.Equipment.FoodWarmer;
+                equipKey = Constants.Equipment.FoodWarmer;
 
 
             // Spot types with no equipment key are always created.
-            if (!string.IsNullOrEmpty(foodKey))
+            if (!string.IsNullOrEmpty(equipKey))
             {
-                var eqStat = StatHelper.GetEquipmentStat(foodKey);
+                var eqStat = StatHelper.GetEquipmentStat(equipKey);
                 // Index is zero-based against the equipment's portion count: with PortionAtOnce 3,
                 // spots 0 to 2 exist and spot 3 onward is skipped.
                 if (eqStat == null || Index >= eqStat.PortionAtOnce)

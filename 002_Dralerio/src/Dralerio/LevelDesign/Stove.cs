@@ -27,21 +27,21 @@ namespace Dralerio.LevelDesign
 
             // StoveType values outside these five leave the stat null, as does missing equipment,
             // and AddStove then throws.
-            Component.GameData.EquipmentStat EquipmentStat = null;
+            Component.GameData.EquipmentStat equipmentStat = null;
             if (StoveType == StoveType.Pan)
-                EquipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.FryingPan);
+                equipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.FryingPan);
             else if (StoveType == StoveType.Basket)
-                EquipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.DeepFryer);
+                equipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.DeepFryer);
             else if (StoveType == StoveType.Manghal)
-                EquipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.Manghal);
+                equipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.Manghal);
             else if (StoveType == StoveType.Furnace)
-                EquipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.Furnace);
+                equipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.Furnace);
             else if (StoveType == StoveType.Oven)
-                EquipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.Oven);
+                equipmentStat = StatHelper.GetEquipmentStat(Constants.Equipment.Oven);
 
             // Prep and burn times come from the equipment's current level, so upgrades change
             // cooking speed.
-            stoveEntity.AddStove(StoveType, IsOn, EquipmentStat.PrepTime, EquipmentStat.BurnTime);
+            stoveEntity.AddStove(StoveType, IsOn, equipmentStat.PrepTime, equipmentStat.BurnTime);
 
 #pragma warning disable 612, 618
             if (IsDroppable)

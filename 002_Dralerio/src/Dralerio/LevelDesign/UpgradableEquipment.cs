@@ -17,32 +17,32 @@ namespace Dralerio.LevelDesign
         {
             if (stage != 0) return;
 
-            var foodKey = string.Empty;
+            var equipKey = string.Empty;
             if (EquipmentType == EquipmentType.Fridge)
-                foodKey = Constants.Equipment.DrinkFridge;
+                equipKey = Constants.Equipment.DrinkFridge;
             else if (EquipmentType == EquipmentType.FryingPan)
-                foodKey = Constants.Equipment.FryingPan;
+                equipKey = Constants.Equipment.FryingPan;
             else if (EquipmentType == EquipmentType.TableTop)
-                foodKey = Constants.Equipment.SandwichPlate;
+                equipKey = Constants.Equipment.SandwichPlate;
             else if (EquipmentType == EquipmentType.FoodWarmer)
-                foodKey = Constants.Equipment.FoodWarmer;
+                equipKey = Constants.Equipment.FoodWarmer;
             else if (EquipmentType == EquipmentType.Fryer)
-                foodKey = Constants.Equipment.DeepFryer;
+                equipKey = Constants.Equipment.DeepFryer;
             else if (EquipmentType == EquipmentType.Pashmaker)
-                foodKey = Constants.Equipment.Pashmaker;
+                equipKey = Constants.Equipment.Pashmaker;
             else if (EquipmentType == EquipmentType.Oven)
-                foodKey = Constants.Equipment.Oven;
+                equipKey = Constants.Equipment.Oven;
             else if (EquipmentType == EquipmentType.Manghal)
-                foodKey = Constants.Equipment.Manghal;
+                equipKey = Constants.Equipment.Manghal;
             else if (EquipmentType == EquipmentType.CakePlate)
-                foodKey = Constants.Equipment.CakePlate;
+                equipKey = Constants.Equipment.CakePlate;
             else if (EquipmentType == EquipmentType.PizzaPlate)
-                foodKey = Constants.Equipment.PizzaPlate;
+                equipKey = Constants.Equipment.PizzaPlate;
 
             // Equipment types with no key leave the object active.
-            if (!string.IsNullOrEmpty(foodKey))
+            if (!string.IsNullOrEmpty(equipKey))
             {
-                var eqStat = StatHelper.GetEquipmentStat(foodKey);
+                var eqStat = StatHelper.GetEquipmentStat(equipKey);
                 // Missing equipment hides the object; hidden objects stay hidden for this load
                 // since nothing reactivates them here.
                 if (eqStat == null || eqStat.PortionAtOnce < MinPortions || eqStat.PortionAtOnce > MaxPortion)

@@ -69,14 +69,14 @@ namespace Dralerio.Tutorial{
                 step.AdvanceId == TutorialTapButtonName
             );
 
-            Color t1 = _image.color;
+            Color color = _image.color;
 
             // hideDarkPanel only zeroes the alpha; the hole and raycast rules still apply.
             if (step.hideDarkPanel)
-                t1.a = 0;
-            else t1.a = _imageAlphaChannel;
+                color.a = 0;
+            else color.a = _imageAlphaChannel;
 
-            _image.color = t1;
+            _image.color = color;
             _highlightType = step.HighlightType;
             _keywordArray[0] = _keywords[_highlightType];
 
@@ -86,34 +86,34 @@ namespace Dralerio.Tutorial{
                 _highlightArea = spot.HighlightArea;
 
                 // calculate screen coordinates for highlight area corners
-                Vector3 t2 = _highlightArea.rect.min;
-Vector3 t3 = _highlightArea.rect.max;
-                Vector3 t4 = _highlightArea.TransformPoint(t2);
-                Vector3 t5 = _highlightArea.TransformPoint(t3);
+                Vector3 areaMin = _highlightArea.rect.min;
+Vector3 areaMax = _highlightArea.rect.max;
+                Vector3 worldMin = _highlightArea.TransformPoint(areaMin);
+                Vector3 worldMax = _highlightArea.TransformPoint(areaMax);
                 // Transform them into our coordinate space
                 
-                Vector3 t6 = transform.InverseTransformPoint(t4);
-                Vector3 t7 = transform.InverseTransformPoint(t5);
+                Vector3 localMin = transform.InverseTransformPoint(worldMin);
+                Vector3 localMax = transform.InverseTransformPoint(worldMax);
                 // convert them to [0..1] coordinate space
                 
-                Rect t8 = _myRectTransform.rect;
+                Rect overlayRect = _myRectTransform.rect;
                 // Assumes a centred pivot on the overlay: local 0 maps to 0.5. For example, x =
                 // -100 on an 800-wide overlay gives 0.375.
-                Vector2 t9 = new Vector2(t6.x / t8.width + 0.5f, t6.y / t8.height + 0.5f);
-                Vector2 t10 = new Vector2(t7.x / t8.width + 0.5f, t7.y / t8.height + 0.5f);
+                Vector2 normalizedMin = new Vector2(localMin.x / overlayRect.width + 0.5f, localMin.y / overlayRect.height + 0.5f);
+                Vector2 normalizedMax = new Vector2(localMax.x / overlayRect.width + 0.5f, localMax.y / overlayRect.height + 0.5f);
                 // Now we have valid [0..1] rect
                 if (_highlightType == HighlightType.Rect) {
-                    _rect.x = t9.x; _rect.y = t9.y;
-                    _rect.z = t10.x; _rect.w = t10.y;
+                    _rect.x = normalizedMin.x; _rect.y = normalizedMin.y;
+                    _rect.z = normalizedMax.x; _rect.w = normalizedMax.y;
                 }
                 // for ellipse we compute center and radiuses
                 else if (_highlightType == HighlightType.Ellipse) {
                     // Ellipse packing is centre in xy and radii in zw. For example, corners 0.2
                     // and 0.6 give a centre of 0.4 and a radius of 0.2.
-                    _rect.x = (t9.x + t10.x)*0.5f;
-                    _rect.y = (t9.y + t10.y)*0.5f;
-                    _rect.z = (t10.x - t9.x)*0.5f;
-                    _rect.w = (t10.y - t9.y)*0.5f;
+                    _rect.x = (normalizedMin.x + normalizedMax.x)*0.5f;
+                    _rect.y = (normalizedMin.y + normalizedMax.y)*0.5f;
+                    _rect.z = (normalizedMax.x - normalizedMin.x)*0.5f;
+                    _rect.w = (normalizedMax.y - normalizedMin.y)*0.5f;
                 }
             }
 
@@ -141,21 +141,21 @@ Vector3 t3 = _highlightArea.rect.max;
             // first transform point into local coordinate system of highlight area
             Vector3 localPoint = _highlightArea.InverseTransformPoint(eventCamera.ScreenToWorldPoint(sp));
             // then compare it with area rect
-            Rect a = _highlightArea.rect;
+            Rect areaRect = _highlightArea.rect;
 
             if (_highlightType == HighlightType.Ellipse) {
                 // https://en.wikipedia.org/wiki/Ellipse#General_ellipse
-                var v1 = Mathf.Pow(localPoint.x / (a.width * 0.5f), 2);
-                var v2 = Mathf.Pow(localPoint.y / (a.height * 0.5f), 2);
+                var xTerm = Mathf.Pow(localPoint.x / (areaRect.width * 0.5f), 2);
+                var yTerm = Mathf.Pow(localPoint.y / (areaRect.height * 0.5f), 2);
                 
                 // Assumes the highlight area's pivot is centred; the radii are the half-width and
                 // half-height, as in the drawn ellipse.
-                return (v1 + v2) > 1;
+                return (xTerm + yTerm) > 1;
             }
 
             return !(
                 _highlightType == HighlightType.Rect && 
-                a.Contains(localPoint)
+                areaRect.Contains(localPoint)
             );
         }
     }

@@ -79,7 +79,7 @@ namespace Dralerio.Tutorial{
             // Replacing the component notifies systems that the config changed. Destroy only takes
             // effect at the end of the frame, so this still runs after the final step.
             Entity levelSystemConfigEntity = GamePool.levelSystemConfigEntity;
-            levelSystemConfigEntity.TriggerComponentReplacement(26);
+            levelSystemConfigEntity.TriggerComponentReplacement(GameplayComponentIds.LevelSystemConfig);
         }
 
         protected override void OnOnEntityAdded(Group group, Entity entity, int index, IComponent component) {
@@ -91,15 +91,15 @@ namespace Dralerio.Tutorial{
                 ) {
                     // Moves the panel horizontally, and the drag hint's start point, onto the
                     // burnt item's spot before showing the tutorial.
-                    Transform mtrlT = cookEvent.Entity.placeable.Spot.view.GameObject.transform;
+                    Transform burntSpotTransform = cookEvent.Entity.placeable.Spot.view.GameObject.transform;
                     TutorialManager.Instance.CacheSpots();
                     TutorialSpot spot = TutorialManager.Instance.GetSpot("burn_1");    
-                    TutorialSpot spot2 = TutorialManager.Instance.GetSpot(!Kernel.Instance.applyNewTutorial? "burn_2":"burn_2_1");
+                    TutorialSpot dragSpot = TutorialManager.Instance.GetSpot(!Kernel.Instance.applyNewTutorial? "burn_2":"burn_2_1");
                     spot.PanelRoot.position = new Vector3(
-                        mtrlT.position.x,
+                        burntSpotTransform.position.x,
                         spot.PanelRoot.transform.position.y,
                         0);
-                    spot2.StartPoint.position = mtrlT.position;
+                    dragSpot.StartPoint.position = burntSpotTransform.position;
                     TutorialManager.Instance.ShowTutorial(!Kernel.Instance.applyNewTutorial ? TutorialId : "burn_1");
                 }
                 

@@ -92,7 +92,7 @@ namespace Dralerio.Tutorial{
             }
 
             Entity levelSystemConfigEntity = GamePool.levelSystemConfigEntity;
-            levelSystemConfigEntity.TriggerComponentReplacement(26);
+            levelSystemConfigEntity.TriggerComponentReplacement(GameplayComponentIds.LevelSystemConfig);
         }
 
         protected override void OnOnEntityAdded(Group @group, Entity entity, int index, IComponent component) {

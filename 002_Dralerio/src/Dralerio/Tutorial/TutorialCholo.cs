@@ -86,7 +86,7 @@ namespace Dralerio.Tutorial
 			// The flags are changed in place, so the component must be re-triggered for systems
 			// watching it to see the new values.
 			var configEntity = GamePool.levelSystemConfigEntity;
-			configEntity.TriggerComponentReplacement(26);
+			configEntity.TriggerComponentReplacement(GameplayComponentIds.LevelSystemConfig);
 		}
 
 		/// <summary>
@@ -106,37 +106,37 @@ namespace Dralerio.Tutorial
 			}
 			else if (_spawnMaterialGroup.ContainsEntity(entity))
 			{
-				SpawnMaterialEvent component1 = entity.spawnMaterialEvent;
-				if (component1.Material.Type == MaterialType.Meal && component1.Material.ExactType == (int)MealType.Koobideh)
+				SpawnMaterialEvent spawnMaterial = entity.spawnMaterialEvent;
+				if (spawnMaterial.Material.Type == MaterialType.Meal && spawnMaterial.Material.ExactType == (int)MealType.Koobideh)
 				{
 					SendGameEvent(CholoTutorialEvent.MealKoobidehSpawned);
 				}
 			}
 			else if (_cookeEventGroup.ContainsEntity(entity))
 			{
-				CookEvent component1 = entity.cookEvent;
-				MaterialComponent component2 = component1.Entity.material;
+				CookEvent cookEvent = entity.cookEvent;
+				MaterialComponent materialComponent = cookEvent.Entity.material;
 				// Only the Cooked stage counts; other cooking stage events for Koobideh are
 				// ignored.
-				if (component1.Stage == Dralerio.Component.Cooking.CookingStage.Cooked &&
-				    component2.Type == MaterialType.Meal &&
-				    component2.ExactType == (int)MealType.Koobideh)
+				if (cookEvent.Stage == Dralerio.Component.Cooking.CookingStage.Cooked &&
+				    materialComponent.Type == MaterialType.Meal &&
+				    materialComponent.ExactType == (int)MealType.Koobideh)
 				{
 					SendGameEvent(CholoTutorialEvent.MealKoobidehCooked);
 				}
 			}
 			else if (_completeCholoGroup.ContainsEntity(entity))
 			{
-				CompleteCholoEvent component1 = entity.completeCholoEvent;
-				MaterialComponent component2 = component1.MaterialEntity.material;
+				CompleteCholoEvent completeCholo = entity.completeCholoEvent;
+				MaterialComponent materialComponent = completeCholo.MaterialEntity.material;
 
 				// A cholo gaining bread or Koobideh each raises its own event, so the data can
 				// require either order.
-				if (component2.Type == MaterialType.CholoBase && component2.ExactType == (int)CholoBase.Bread)
+				if (materialComponent.Type == MaterialType.CholoBase && materialComponent.ExactType == (int)CholoBase.Bread)
 				{
 					SendGameEvent(CholoTutorialEvent.CholoGotBread);
 				}
-				else if (component2.Type == MaterialType.Meal && component2.ExactType == (int)MealType.Koobideh)
+				else if (materialComponent.Type == MaterialType.Meal && materialComponent.ExactType == (int)MealType.Koobideh)
 				{
 					SendGameEvent(CholoTutorialEvent.CholoGotKoobideh);
 				}

@@ -59,7 +59,7 @@ namespace Dralerio.Tutorial
 			// The config is changed in place, so the replacement has to be re-triggered for
 			// systems to pick up the new flags.
 			var configEntity = GamePool.levelSystemConfigEntity;
-			configEntity.TriggerComponentReplacement(26);
+			configEntity.TriggerComponentReplacement(GameplayComponentIds.LevelSystemConfig);
 		}
 
 		protected override void OnOnEntityAdded(Group group, Entity entity, int index, IComponent component)

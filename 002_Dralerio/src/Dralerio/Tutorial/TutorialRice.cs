@@ -64,7 +64,7 @@ namespace Dralerio.Tutorial
 			}
 
 			var configEntity = GamePool.levelSystemConfigEntity;
-			configEntity.TriggerComponentReplacement(26);
+			configEntity.TriggerComponentReplacement(GameplayComponentIds.LevelSystemConfig);
 		}
 		
 		protected override void OnOnEntityAdded(Group group, Entity entity, int index, IComponent component)
@@ -79,9 +79,9 @@ namespace Dralerio.Tutorial
 			}
 			else if (_completeCholoGroup.ContainsEntity(entity))
 			{
-				CompleteCholoEvent component1 = entity.completeCholoEvent;
-				MaterialComponent component2 = component1.MaterialEntity.material;
-				if (component2.Type == MaterialType.CholoBase && component2.ExactType == (int) CholoBase.Rice)
+				CompleteCholoEvent completeCholo = entity.completeCholoEvent;
+				MaterialComponent material = completeCholo.MaterialEntity.material;
+				if (material.Type == MaterialType.CholoBase && material.ExactType == (int) CholoBase.Rice)
 				{
 					SendGameEvent(RiceTutorialEvent.CholoGotRice);
 				}

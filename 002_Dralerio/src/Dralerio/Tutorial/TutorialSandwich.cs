@@ -159,7 +159,7 @@ namespace Dralerio.Tutorial
                         regenator.regenator.RegenElapsed += 7;
                         // Replacing the component notifies groups and systems that the regen time
                         // changed; a plain field write would not.
-                        regenator.TriggerComponentReplacement(39);
+                        regenator.TriggerComponentReplacement(GameplayComponentIds.Regenator);
                     }
                 }
             }
@@ -180,7 +180,7 @@ namespace Dralerio.Tutorial
             var levelConfigEntity = GamePool.levelSystemConfigEntity;
             // Runs after every step, including ones that match no branch, so systems re-read the
             // config flags set above.
-            levelConfigEntity.TriggerComponentReplacement(26);
+            levelConfigEntity.TriggerComponentReplacement(GameplayComponentIds.LevelSystemConfig);
         }
 
         protected override void OnOnEntityAdded(Group group, Entity entity, int index, IComponent component)
@@ -229,7 +229,7 @@ namespace Dralerio.Tutorial
                 {
                     replacedDralerio = true;
                     entity.cookable.CookedTime += 5;
-                    entity.TriggerComponentReplacement(10);
+                    entity.TriggerComponentReplacement(GameplayComponentIds.Cookable);
                 }
             }
             else if (_cookeEventGroup.ContainsEntity(entity))
