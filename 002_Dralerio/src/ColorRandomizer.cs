@@ -48,8 +48,6 @@ public class ColorRandomizer : MonoBehaviour
             colorPool = colorStack;
         }
 
-        var color = colorPool.Pop();
-
-        _renderer.color = color;
+        _renderer.color = colorPool.Pop();
     }
 }

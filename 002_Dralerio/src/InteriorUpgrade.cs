@@ -95,8 +95,8 @@ public class InteriorUpgrade : MonoBehaviour
                 PrefabRepository.Instance.InteriorUpgradePopupUp :
                 PrefabRepository.Instance.InteriorUpgradePopup;
 
-            var prefab = _prefab.FastInstantiate(PopupRoot.transform);
-            _popupView = prefab.GetComponent<InteriorUpgradePopupView>();
+            var popup = _prefab.FastInstantiate(PopupRoot.transform);
+            _popupView = popup.GetComponent<InteriorUpgradePopupView>();
             _popupView.SetId(Id);
 
             _popupView.OnSelectedChanged(false);

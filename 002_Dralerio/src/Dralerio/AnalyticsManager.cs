@@ -198,7 +198,7 @@ namespace Dralerio
             LogAsync(logIndex, force);
         }
 
-        private static async void LogAsync(int num, bool force)
+        private static async void LogAsync(int requestIndex, bool force)
         {
             if (Kernel.Instance.developerMode)
                 Debug.Log("[AnalyticsManager] Preparing to log to Analytics Server");
@@ -208,7 +208,7 @@ namespace Dralerio
             // The snapshot is taken after the delay, so it reflects the state at send time.
             AnalyticsManager.playerData = new AnalyticsData(player);
             if (!force)
-                if (AnalyticsManager.logIndex != num || !RemoteConfig.RecievedSegment)
+                if (AnalyticsManager.logIndex != requestIndex || !RemoteConfig.RecievedSegment)
                 {
                     if (Kernel.Instance.developerMode)
                         Debug.Log("[AnalyticsManager] Cancelled logging to Analytics Server");

@@ -114,7 +114,7 @@ namespace Dralerio
             var config = new LevelSystemConfigComponent();
             // Adds the component at a fixed index 26 in the gameplay pool. It must be present
             // before Initialize so the systems can find the config.
-            configEntity.AddComponent(26, config);
+            configEntity.AddComponent(GameplayComponentIds.LevelSystemConfig, config);
             CreateGameplaySystems(_pool);
             // Initialize has to come before InitLevelDesignNodes and before reading _pool.level
             // below, which the systems are expected to set up.

@@ -160,8 +160,7 @@ namespace Dralerio
             #endregion
 
             var playerEntity = pools.data.CreateEntity();
-            // Component index 4 is used here and again in AddComponent below. The two must match.
-            player = playerEntity.CreateComponent<Player>(4);
+            player = playerEntity.CreateComponent<Player>(DataComponentIds.Player);
 
             DataSerialization.Init();
             var playerData = DataSerialization.ValidSaveDataFound();
@@ -195,7 +194,7 @@ namespace Dralerio
                 DataSerialization.SavePlayerData(player);
                 RestoreBackupUtility.NoSaveFound = true;
             }
-            playerEntity.AddComponent(4, player);
+            playerEntity.AddComponent(DataComponentIds.Player, player);
 
             if (developerMode)
                 Debug.Log($"[Kernel] Device ID: {player.deviceID}");
@@ -303,7 +302,7 @@ namespace Dralerio
 
 					if (!isGranted)
 					{
-						var notification = UIManager.ShowNotification(
+						UIManager.ShowNotification(
 						 PrefabRepository.Instance.PopupBack,
 						 -1,
 						 true,
@@ -332,7 +331,7 @@ namespace Dralerio
 					// extra 15 gems on top of the daily reward.
 					if (elapsedDays >= 10)
 					{
-						var notification = UIManager.ShowNotification(
+						UIManager.ShowNotification(
 							 PrefabRepository.Instance.PopupBack,
 							 -1,
 							 true,

@@ -44,7 +44,7 @@ namespace Dralerio.Utilities
             var defaultSavePath = IO.Path.Combine(global::UnityEngine.Application.persistentDataPath, SaveDataFileName);
             if (defaultSavePath != _saveDataPath)
             {
-                Debug.LogErrorFormat("Using a custom save location [{0}] instead of the default one [{1}]", new object[]{_saveDataPath, defaultSavePath});
+                Debug.LogErrorFormat("Using a custom save location [{0}] instead of the default one [{1}]", _saveDataPath, defaultSavePath);
             }
             
             //Init converters
@@ -79,14 +79,14 @@ namespace Dralerio.Utilities
             var converterChain = new List<IConverter>();
             while (head != DataVersion)
             {
-                var nextHead = Converters.SingleOrDefault(converter => converter.SourceVersion() == head);
-                if (nextHead == null)
+                var nextConverter = Converters.SingleOrDefault(converter => converter.SourceVersion() == head);
+                if (nextConverter == null)
                 {
                     return null;
                 }
 
-                head = nextHead.TargetVersion();
-                converterChain.Add(nextHead);
+                head = nextConverter.TargetVersion();
+                converterChain.Add(nextConverter);
             }
 
             return converterChain;
@@ -178,8 +178,7 @@ namespace Dralerio.Utilities
         private static string ReadPlayerData(bool checkHash = false)
         {
             var bytes = File.ReadAllBytes(_saveDataPath);
-            var data = SaveDataEncoding.GetString(bytes);
-            return data;
+            return SaveDataEncoding.GetString(bytes);
         }
 
         public static void SavePlayerData(this Dralerio.Component.PlayerData.Player player)

@@ -449,9 +449,9 @@ namespace Dralerio.Utilities
             // The base tip rate is 25% of the price, and the interior stat adds to the rate, not
             // to the final amount. Example: an increase of 0.1 on a price of 200 gives (0.25 +
             // 0.1) * 200 = 70.
-            var tipAmount = 0.25f + tipIncrease;
+            var tipRate = 0.25f + tipIncrease;
             
-            return tipAmount * price;
+            return tipRate * price;
         }
         
         /// <summary>

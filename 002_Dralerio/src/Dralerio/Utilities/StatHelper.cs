@@ -19,7 +19,7 @@ namespace Dralerio.Utilities
         /// Index passed to TriggerComponentReplacement after every player-data write below.
         /// Changing it changes which component is reported as replaced.
         /// </summary>
-        private const int PlayerComponentId = 4;
+        private const int PlayerComponentId = DataComponentIds.Player;
 
         public static Component.GameData.Stage GetStage(string stageId)
         {
