@@ -1,4 +1,4 @@
-// The menu jobs (J2-J7, J12-J29) run through the host's start and scenes and the game's own classes, as the
+// The menu jobs run through the host's start and scenes and the game's own classes, as the
 // player's typed commands drive them, plus the rules those jobs rest on.
 using System;
 using System.IO;
@@ -118,7 +118,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J2_J3_FirstLaunchCreatesTheSaveAndTheSecondCountsALogin()
+        public void FirstLaunchCreatesTheSaveAndTheSecondCountsALogin()
         {
             var folder = HostGame.Launch();
             Assert.True(HostGame.Visible("MainMenu"));
@@ -134,7 +134,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J29_IntroTutorialRunsToItsEnd()
+        public void IntroTutorialRunsToItsEnd()
         {
             var folder = HostGame.Launch();
             Assert.True(HostGame.Visible("Tutorial_1"));
@@ -144,7 +144,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J4_J5_AReturningPlayerGetsTheDailyAndTheUpdateReward()
+        public void AReturningPlayerGetsTheDailyAndTheUpdateReward()
         {
             var folder = HostGame.LaunchReturning();
             Assert.True(HostGame.Visible("DailyReward"));
@@ -175,7 +175,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J6_J7_SelectAndBuyAStage()
+        public void SelectAndBuyAStage()
         {
             var folder = HostGame.Launch();
             // A stage above the player's level shows its popup without the buy button.
@@ -194,7 +194,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J7_AStageIsNotSoldWithoutTheMoney()
+        public void AStageIsNotSoldWithoutTheMoney()
         {
             HostGame.LaunchReturning();
             HostGame.Do("press Close", "back", "back", "press Play_dralerioi");
@@ -208,7 +208,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J12_AKitchenUpgradeIsBoughtAndSaved()
+        public void AKitchenUpgradeIsBoughtAndSaved()
         {
             var folder = HostGame.Launch();
             HostGame.Do("press Play_dralerioi");
@@ -221,7 +221,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J13_AConsumableIsRefilledWithGems()
+        public void AConsumableIsRefilledWithGems()
         {
             // Samosas start at 0 of the 6 a refill brings; each missing one costs 2 gems.
             HostGame.Launch();
@@ -233,7 +233,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J14_AnInteriorUpgradeStartsAndIsFastFinishedWithGems()
+        public void AnInteriorUpgradeStartsAndIsFastFinishedWithGems()
         {
             var folder = HostGame.Launch();
             HostGame.Do("press Play_dralerioi", "press Interior", "press tv", "press Upgrade");
@@ -278,7 +278,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J15_AnAchievementIsClaimed()
+        public void AnAchievementIsClaimed()
         {
             var folder = HostGame.Launch();
             HostGame.Do("press Achievements");
@@ -291,7 +291,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J16_J17_ATaskIsClaimedAndThePlayerLevelsUp()
+        public void ATaskIsClaimedAndThePlayerLevelsUp()
         {
             var folder = HostGame.Launch();
             HostGame.Do("press Play_dralerioi");
@@ -309,7 +309,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J18_ReachingAStagesLevelRemindsToUnlockIt()
+        public void ReachingAStagesLevelRemindsToUnlockIt()
         {
             var folder = HostGame.LaunchReturning();
             string shown = null;
@@ -322,7 +322,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J19_ASponsorVideoIsWatchedForItsReward()
+        public void ASponsorVideoIsWatchedForItsReward()
         {
             var folder = HostGame.Launch();
             HostGame.Do("press Sponsor", "wait 1.5");
@@ -335,7 +335,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J20_AnUnpaidPurchaseGrantsNothing()
+        public void AnUnpaidPurchaseGrantsNothing()
         {
             var folder = HostGame.Launch();
             HostGame.Do("press Shop", "wait 0.5", "press Buy");
@@ -345,7 +345,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J20_APaidPurchaseRefusedByTheServerGrantsNothing()
+        public void APaidPurchaseRefusedByTheServerGrantsNothing()
         {
             var folder = HostGame.Launch(server: true);
             BazaarPlugin.BazaarIAB.QueueTestPurchase("token-refused");
@@ -358,7 +358,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J21_FollowingThePageIsRewardedOnce()
+        public void FollowingThePageIsRewardedOnce()
         {
             var folder = HostGame.Launch();
             HostGame.Do("press Sponsor", "press Follow", "press Follow");
@@ -368,7 +368,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J22_SettingsChangeTheVolumeAndResetTheProgress()
+        public void SettingsChangeTheVolumeAndResetTheProgress()
         {
             var folder = HostGame.Launch();
             HostGame.Do("press Settings", "press DecreaseMusic", "press DecreaseSfx", "press DecreaseSfx");
@@ -383,7 +383,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J23_TheServersBackupIsOfferedAndRestored()
+        public void TheServersBackupIsOfferedAndRestored()
         {
             // The backup is an old version's save: it is converted when offered, and written only when accepted.
             StubServer.Server.Backups[SystemInfo.deviceUniqueIdentifier] = SaveTests.OldSave(SystemInfo.deviceUniqueIdentifier);
@@ -398,7 +398,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J24_AnOldVersionIsAskedToUpdate()
+        public void AnOldVersionIsAskedToUpdate()
         {
             // The server's head version shows the popup as soon as its reply has come, and from the cache at the next start
             // whenever the reply came after the last check.
@@ -457,7 +457,7 @@ namespace Dralerio.Tests
         }
 
         [Fact]
-        public void J25_J26_J27_TrackingAnalyticsAndNotificationsReachTheirStandIns()
+        public void TrackingAnalyticsAndNotificationsReachTheirStandIns()
         {
             HostGame.Launch(server: true);
             Assert.Contains(StubServer.Server.TrackerRequests, request => request.Query.TryGetValue("gps_adid", out var id) && id == "local-advertising-id");

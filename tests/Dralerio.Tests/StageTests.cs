@@ -1,4 +1,4 @@
-// A level of each stage played through the host's stage scenes and the game's own systems (J8-J11, J29's in-level
+// A level of each stage played through the host's stage scenes and the game's own systems (with the in-level
 // tutorials), by the host's commands for a player's touches, and the rules that play rests on.
 using System;
 using System.Collections.Generic;
