@@ -15,12 +15,6 @@ namespace Dralerio.Utilities
     /// </summary>
     public static class StatHelper
     {
-        /// <summary>
-        /// Index passed to TriggerComponentReplacement after every player-data write below.
-        /// Changing it changes which component is reported as replaced.
-        /// </summary>
-        private const int PlayerComponentId = DataComponentIds.Player;
-
         public static Component.GameData.Stage GetStage(string stageId)
         {
             var data = Pools.sharedInstance.data;
@@ -108,7 +102,7 @@ namespace Dralerio.Utilities
                 item.Progress = level;
             else
                 playerStage.FoodUpgradables.Add(id, new Component.PlayerData.Upgradable { Id = id, Progress = level });
-            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(PlayerComponentId);
+            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
         }
 
         public static void SetFoodLevel(string id, int level)
@@ -126,7 +120,7 @@ namespace Dralerio.Utilities
                 item.Progress = level;
             else
                 playerStage.EquipmentUpgradables.Add(id, new Component.PlayerData.Upgradable { Id = id, Progress = level });
-            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(PlayerComponentId);
+            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
         }
 
         public static void SetEquipmentLevel(string id, int level)
@@ -152,7 +146,7 @@ namespace Dralerio.Utilities
             }
             else
                 playerStage.InteriorUpgradables.Add(id, new Component.PlayerData.Upgradable { Id = id, Progress = level });
-            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(PlayerComponentId);
+            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
         }
 
         public static void SetInteriorLevel(string id, int level)
@@ -178,7 +172,7 @@ namespace Dralerio.Utilities
             }
             else
                 playerStage.InteriorUpgradables.Add(id, new Component.PlayerData.Upgradable { Id = id, InProgress = true, StartedTime = DateTime.UtcNow.ToBinary() });
-            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(PlayerComponentId);
+            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
         }
 
         public static void StartInteriorLazyUpgrade(string id)
@@ -222,7 +216,7 @@ namespace Dralerio.Utilities
             // Indexer assignment adds or overwrites, so count replaces the stored value rather
             // than adding to it.
             playerStage.Consumables[id] = count;
-            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(PlayerComponentId);
+            Pools.sharedInstance.data.playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
         }
 
         public static void SetConsumableCount(string id, int count)

@@ -16,12 +16,6 @@ namespace Dralerio.System.Currency
 {
     public class CurrencySystem : ISetPool, IMultiReactiveSystem
     {
-        /// <summary>
-        /// Component index of the player component on the player entity, used to force a
-        /// replacement event after the Player object is mutated in place.
-        /// </summary>
-        private const int PlayerComponentIndex = DataComponentIds.Player;
-
         Entitas.Pool _pool;
 
         public TriggerOnEvent[] triggers { get; private set; }
@@ -73,7 +67,7 @@ namespace Dralerio.System.Currency
                 PlayerController.Instance.ResetCriticalStats(player);
                 // Player is changed in place, so replacement has to be triggered by hand for
                 // reactive systems to see the change.
-                playerEntity.TriggerComponentReplacement(PlayerComponentIndex);
+                playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
                 DataSerialization.SavePlayerData(player);
                 component.Callback(false, new List<CurrencyType>(0));
                 return;
@@ -168,7 +162,7 @@ namespace Dralerio.System.Currency
                 // The hash is recomputed after every balance change and before saving, so the next
                 // CheckHash matches the new values.
                 player.Hash = PlayerController.Instance.ComputeHash(player);
-                playerEntity.TriggerComponentReplacement(PlayerComponentIndex);
+                playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
                 DataSerialization.SavePlayerData(player);
             }
             // On success outType stays null. On failure it lists the short types, or is empty
@@ -203,7 +197,7 @@ namespace Dralerio.System.Currency
             // This runs for any currency type, so an unmatched type still rehashes, saves and
             // reports the amount.
             player.Hash = PlayerController.Instance.ComputeHash(player);
-            playerEntity.TriggerComponentReplacement(PlayerComponentIndex);
+            playerEntity.TriggerComponentReplacement(DataComponentIds.Player);
             DataSerialization.SavePlayerData(player);
             GameAnalytics.NewResourceEvent(GAResourceFlowType.Source, component.Currency.ToString(), component.Amount, component.Source.ToString(), component.SourceId);
         }

@@ -12,8 +12,6 @@ namespace Dralerio.System.GameData
 {
     public class GameDataSystem : ISetPool, IInitializeSystem
     {
-        private const int GameComponentIndex = DataComponentIds.Game;
-
         public static GameComponent gameComponent { get; private set; }
 
         private Pool _pool;
@@ -48,7 +46,7 @@ namespace Dralerio.System.GameData
             // The component is created first and attached only after every parser has run, so the
             // entity carries a fully filled component.
             var entity = _pool.CreateEntity();
-            var game = entity.CreateComponent<GameComponent>(GameComponentIndex);
+            var game = entity.CreateComponent<GameComponent>(DataComponentIds.Game);
             // The static gameComponent points at this same object, so it is reachable while the
             // parsers below are still filling it in.
             gameComponent = game;
@@ -72,7 +70,7 @@ namespace Dralerio.System.GameData
             ParseVideoRewards(RemoteConfig.VideoRewards, game, RemoteConfig.RewardMultipliers.video);
             ParseShopItems(RemoteConfig.ShopItems, game);
             
-            entity.AddComponent(GameComponentIndex, game);
+            entity.AddComponent(DataComponentIds.Game, game);
         }
 
         /// <summary>
